@@ -35,7 +35,7 @@ namespace DraveLia
 
 
             // Create the inner hash.
-            byte[] innerHash = SHA256.MessageSHA256(inner);
+            byte[] innerHash = SHA256.Create().ComputeHash(inner);
 
 
             // Holds 64 key bytes plus the inner hash, e.g. 64 + 32 = 96.
@@ -61,7 +61,7 @@ namespace DraveLia
             }
 
 
-            innerHash = SHA256.MessageSHA256(inner);
+            innerHash = SHA256.Create().ComputeHash(inner);
 
 
 
