@@ -240,7 +240,7 @@ namespace BaseGui
             this.connectionButton.Name = "connectionButton";
             this.connectionButton.Size = new System.Drawing.Size(75, 36);
             this.connectionButton.TabIndex = 6;
-            this.connectionButton.Text = "Open";
+            this.connectionButton.Text = "Connect";
             this.connectionButton.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             this.toolTip.SetToolTip(this.connectionButton, "Establish/End Communications");
             this.connectionButton.UseVisualStyleBackColor = true;

@@ -18,25 +18,48 @@ namespace BaseGui
         protected enum CheckMacAddressState {
           Idle,
           StartCheck,
-          WaitingForReply
+          WaitingForReply,
+          IdleComplete
         }
 
         public enum FormLocation
         { Below, Right, Above, Left };
 
+        // Idle must stay first (the default). The pieces use both spellings of the same state.
         private enum ConnectionStage {
+          Idle,
+          IDLE = Idle,
+          FetchFW_RevNumbersFromDX,
+          ProcessComplete,
+          Finished = ProcessComplete,
           Disconnected,
           Connecting,
           Connected2
         }
 
         private enum DataSource {
+          Idle,
+          IDLE = Idle,
+          Checking,
+          Checked,
           Local,
           Remote,
           Cached
         }
 
+        // Idle (= None, NONE: no release check) must stay first, or oneSecondTimer_Tick would stay
+        // in the release-check branch. PENDING (set when the access level allows a check) is Start.
         private enum CloseState {
+          Idle,
+          None = Idle,
+          NONE = Idle,
+          Start,
+          PENDING = Start,
+          WaitForVersion,
+          CheckVersion,
+          Finish,
+          Closing,
+          Upgrading,
           Summary,
           Detailed,
           Raw,
@@ -45,10 +68,43 @@ namespace BaseGui
         }
 
         internal enum LayoutMode {
+          none,
+          EXCEPTION,
+          CONTROL,
+          Restore,
+          Restored,
           Low,
           Medium,
           High
         }
+
+        #region Constants
+
+        // Power-meter settings: this program's key, then the keys of the older programs.
+        protected const string RegistryKeyPath = DataLogger.regKey;
+        protected const string SyneVoRegistryKeyPath = DataLogger.oldRegKey1;
+        protected const string MacSelberiaRegistryKeyPath = DataLogger.oldRegKey2;
+        // Device parameter: 0 when the laser software may be upgraded.
+        protected const string ExtraOptionsParam = "ExtraOptions";
+        // gwdtLaserLockOutStatus values: locked by this program, and unlocked.
+        internal const string lRemoteLocked = "1";
+        internal const string rUnlocked = "0";
+        internal const string toolNameKey = "HKEY_CURRENT_USER\\Software\\LANSATRO\\Alrinor\\File Manager";
+        internal const string thisMacAddressField = "IpHWAddress";
+        internal const string remoteLockoutUIDField = "RemoteLockoutUID";
+        internal const string wordWrapField = "terminalWordWrap";
+        // Outlook command-line switch that takes "address&body=...".
+        internal const string mailTo = " /m ";
+
+        /// <summary>
+        /// This program's registry key, for the current user or for the machine.
+        /// </summary>
+        public static string GetRegKey(bool localMachine)
+        {
+            return (localMachine ? "HKEY_LOCAL_MACHINE" : "HKEY_CURRENT_USER") + "\\Software\\Solrovio\\SolrovioGui";
+        }
+
+        #endregion
 
         #region Setting up the form
 
@@ -166,16 +222,15 @@ namespace BaseGui
                 return true;
             }
             set {
-                // The negation of the value is stored under each key. Reads only treat the string
-                // "0" as off, so this setter and the getter do not use the same form.
+                // Stored in the form the getter reads: "0" is off, "1" on.
                 Microsoft.Win32.Registry.SetValue(
                   Store.Path.software, Store.Path.autoAssignLotNumbers,
-                   !value);
+                   value ? "1" : "0");
                 Microsoft.Win32.Registry.SetValue(
                   Store.Path.software, Store.Path.autoAssignLaminationNumbers,
-                   !value);
+                   value ? "1" : "0");
                 Microsoft.Win32.Registry.SetValue(
-                  Store.Path.software, Store.Path.miscellaneous, !value);
+                  Store.Path.software, Store.Path.miscellaneous, value ? "1" : "0");
             }
         }
 

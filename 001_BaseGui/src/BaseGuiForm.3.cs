@@ -898,8 +898,8 @@ namespace BaseGui
                             file.WriteLine("False");
 
                             // Manual axis limits are written only when auto-scale is off.
-                            float primaryYMax = timeGraphControl.yPrimaryMax;
-                            float primaryYMin = timeGraphControl.yPrimaryMin;
+                            double primaryYMax = timeGraphControl.yPrimaryMax;
+                            double primaryYMin = timeGraphControl.yPrimaryMin;
 
                             file.WriteLine("PrimaryYMax=" + primaryYMax.ToString("G9"));
                             file.WriteLine("PrimaryYMin=" + primaryYMin.ToString("G9"));
@@ -914,8 +914,8 @@ namespace BaseGui
                         {
                             file.WriteLine("False");
 
-                            float secondaryYMax = timeGraphControl.ySecondaryMax;
-                            float secondaryYMin = timeGraphControl.ySecondaryMin;
+                            double secondaryYMax = timeGraphControl.ySecondaryMax;
+                            double secondaryYMin = timeGraphControl.ySecondaryMin;
 
                             file.WriteLine("TimeGraphSecondaryYMax=" +
                                 secondaryYMax.ToString("G9"));

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.IO;
 using System.Net.Mail;
-using SqlCeWrapper;
+using static BaseGui.SqlCeWrapper;
 using System.Text.RegularExpressions;
 using DraveLia;
 using System.Drawing.Drawing2D;
@@ -618,7 +618,7 @@ namespace BaseGui
 		
 		// clear form
 		// clears form for laser datalogger disconnection events
-		protected void ClearForm()
+		protected virtual void ClearForm()
 		{
 			// called by constructor before designer is done
 			if (DesignMode)

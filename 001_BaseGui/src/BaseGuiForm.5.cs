@@ -13,7 +13,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CommsLibrary;
-using SqlCeWrapper;
+using static BaseGui.SqlCeWrapper;
 
 namespace BaseGui
 {

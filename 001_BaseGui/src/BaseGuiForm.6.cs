@@ -559,7 +559,7 @@ namespace BaseGui
 
 			// new password information
 			//
-			sf.password = this.accessCode;
+			sf.password = accessCode;
 
 			// new context menu information
 			//
@@ -567,7 +567,7 @@ namespace BaseGui
 
 			// new WordWrap setting
 			//
-			int wwValue = (int)Registry.GetValue(BaseGuiForm.toolNameKey, BaseGuiForm.wordWrapField, 0);
+			int wwValue = (int)(Registry.GetValue(BaseGuiForm.toolNameKey, BaseGuiForm.wordWrapField, 0) ?? 0);
 			bool oldWordWrap = (wwValue == 1);
 			sf.extraOptionCheckBox.Checked = oldWordWrap;
 
@@ -588,7 +588,7 @@ namespace BaseGui
 			}
 			settingsFormShown = false;
 
-			this.accessCode = sf.password;
+			accessCode = sf.password;
 
 			// On a restart request the form closes at once and the remaining settings are not
 			// applied.

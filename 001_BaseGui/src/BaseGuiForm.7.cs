@@ -24,6 +24,7 @@ using Ionic.Zip;
 
 using CommsLibrary;
 using System.Data.SqlServerCe;
+using ZenredorSimulator = BaseGui.AviaSimulator;
 
 namespace BaseGui
 {
@@ -715,7 +716,7 @@ namespace BaseGui
                 terminalForm.Text = "Terminal";
             terminalForm.textBox.readTimeout = 10000;
             terminalForm.textBox.mutexTimeout = terminalTextBox.mutexTimeout;
-            terminalForm.textBox.WordWrap = ((int)Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\LANSATRO\\Alrinor\\File Manager", "terminalWordWrap", 0)) == 1;
+            terminalForm.textBox.WordWrap = ((int)(Microsoft.Win32.Registry.GetValue("HKEY_CURRENT_USER\\Software\\LANSATRO\\Alrinor\\File Manager", "terminalWordWrap", 0) ?? 0)) == 1;
             terminalForm.Show();
             // Make sure these forms are in the drawing order correctly.
             AddForm(terminalForm, FormLocation.Below);

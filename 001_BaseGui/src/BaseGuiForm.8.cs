@@ -6,9 +6,8 @@ using System.IO.Ports;
 using System.Windows.Forms;
 using CommsLibrary;
 using DraveLia;
-using SqlCeWrapper;
+using static BaseGui.SqlCeWrapper;
 using TXTextControl;
-using DataReceivedEventHandler = CommsLibrary.DataReceivedEventHandler;
 using DateTime = System.DateTime;
 using File = System.IO.File;
 using TimeGraphControl = DraveLia.TimeGraphControl;
@@ -48,7 +47,7 @@ namespace BaseGui
                     TimeGraphForm tgf = CreateTimeGraphForm();
                     tgf.SelectParam("POWER", Color.Red);
                     if (dataLogger.powerMeterChannel == "RHOPD")
-                        tgf.AddParam("RHO", Color.Green, TimeGraphControl.Axis.primary);
+                        tgf.AddParam("RHO", Color.Green, TimeGraphControl.Axis.Primary);
                     }
             }
 
@@ -452,7 +451,7 @@ namespace BaseGui
         #region Data Entry - based on the last value read from the device
         protected internal bool SetParam(string description, string commandString, NumericUpDown upDownControl)
             {
-            return SetParam(description, commandString, commandString, upDownControl, "d");
+            return SetParam(description, commandString, commandString, upDownControl, "0");
             }
         protected internal bool SetParam(string description, string commandString, NumericUpDown upDownControl, string format)
             {

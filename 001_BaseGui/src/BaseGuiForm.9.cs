@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Data.SqlServerCe;
 
 using DraveLia;
-using Comms;
 using Microsoft.Office.Interop.Excel;
 using TXTextControl;
 

@@ -23,6 +23,7 @@ using Microsoft.WindowsAzure.StorageClient;
 using System.IO.Compression;
 
 using DraveLia;
+using SendReceive;
 
 namespace BaseGui
 {
@@ -105,6 +106,8 @@ namespace BaseGui
 		private DataLogger.ConnectionDelegate connectionHandler;
 		private DataLogger.NewDataDelegate newDataHandler;
 		private DataLogger.AccessLevelChangeDelegate accessLevelChangeHandler;
+		/// <summary>Handler type of the product windows' accessLevelChangeEvent (VerdiGuiForm).</summary>
+		public delegate void AccessLevelChangeDelegate(AccessLevel newAccessLevel);
 		private CloseState closeState;
 		private SelberiaForm selberiaForm;
 		private int upgradeAttempts;
@@ -294,7 +297,7 @@ namespace BaseGui
 				text += "  (" + buildSuffix;
 			versionLabel.Text = text;
 
-			terminalTextBox.WordWrap = ((int) Registry.GetValue(StringLookup.dgf(95449), "wordWrapTerminalForm", 0) == 1);
+			terminalTextBox.WordWrap = ((int) (Registry.GetValue(StringLookup.dgf(95449), "wordWrapTerminalForm", 0) ?? 0) == 1);
 
 			Object regValue = Registry.GetValue(StringLookup.dgf(95449), "comPortNumber", null);
 			if (regValue != null) 

@@ -71,7 +71,7 @@ namespace BaseGui
 
         foreach (LogData p in paramsList)
         {
-          if (p.paramType == LogData.ParamType.Monitor)
+          if (p.paramType == SqlCeWrapper.ParamType.Normal)
           {
             if (p.text != null)
             {
@@ -119,7 +119,7 @@ namespace BaseGui
       header.Append("Timestamp              ,");
       while (node != null)
       {
-        if (node.Value.paramType == LogData.ParamType.Monitor)
+        if (node.Value.paramType == SqlCeWrapper.ParamType.Normal)
         {
           header.Append(node.Value.param);
           header.Append(delimiter);

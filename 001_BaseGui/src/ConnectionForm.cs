@@ -316,12 +316,12 @@ namespace BaseGui
 			searchForPorts = autoSearchCheck.Checked;
 			// The port number is read from the "COMn: description" text: characters from index 3
 			// up to the first space. For "COM12: USB Serial" the space is at 6, giving
-			// Substring(3, 3) = "12:"; a space at index 3 or earlier leaves port at -1.
+			// Substring(3, 3) = "12:", less the colon; a space at index 3 or earlier leaves port at -1.
 			int space = serialPortCombo.Text.IndexOf(' ');
 			int port = -1;
 			if (space > 3)
 			{
-				port = int.Parse(serialPortCombo.Text.Substring(3, space - 3));
+				port = int.Parse(serialPortCombo.Text.Substring(3, space - 3).TrimEnd(':'));
 			}
 
 			if (serialRadio.Checked)

@@ -251,6 +251,37 @@ namespace BaseGui
 			}
 		}
 
+		/// <summary>
+		/// Lists the device's logged data: the files of its old data folder and each parameter's
+		/// daily files under the serial number, laid out as EmbeddedDataLogger reads them.
+		/// </summary>
+		private Queue<FileEntry> BuildDataFileQueue()
+		{
+			Queue<FileEntry> queue = new Queue<FileEntry>();
+			string root = DataLogger.oldDataPath.Trim('/');
+			string serialFolder = root + "/" + parent.dataLogger.serialNumber;
+			string url = parent.dataLogger.iSerial.IPAddress + "/";
+			queue.Enqueue(new FileEntry(root, "OL_TYPEDEF_LEN"));
+			queue.Enqueue(new FileEntry(root, "Strings.txt"));
+			string[] folders;
+			if (Http.GetDirectory(url + serialFolder, out folders, true))
+			{
+				foreach (string folder in folders)
+				{
+					string[] files;
+					if (Http.GetDirectory(url + serialFolder + "/" + folder, out files, true))
+					{
+						foreach (string file in files)
+						{
+							queue.Enqueue(new FileEntry(serialFolder + "/" + folder, file));
+						}
+					}
+				}
+			}
+			fileTotal = queue.Count;
+			return queue;
+		}
+
 		private void GetDataFiles(Queue<FileEntry> queue)
 		{
 			state = DownloadStatus.Preparing;
@@ -355,7 +386,7 @@ namespace BaseGui
 				{
 					// The database file is added and the archive saved while holding this lock, so
 					// the file is read while other code that takes the same lock is held off.
-					lock (parent.dataLogger.sqlCe.et)
+					lock (parent.dataLogger.sqlCe.syncRoot)
 					{
 						zipFile.AddFile(parent.dataLogger.sqlCe.fileName, "");
 						zipFile.Save(tempPath + "/" + zipFilename);

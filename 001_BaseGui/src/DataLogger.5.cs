@@ -201,7 +201,8 @@ namespace BaseGui
                             DebugText(NotificationDetails.Level.Warning, "Connection time out");
                             iSerial.Close();
                             reconnect = true;
-                            connectionHandler(false, iSerial.PortName, iSerial.BaudRate);
+                            if (connectionHandler != null)
+                                connectionHandler(false, iSerial.PortName, iSerial.BaudRate);
                         }
                 }
                 // Closes the power meter once it is no longer wanted, even though it is still

@@ -277,7 +277,7 @@ namespace BaseGui
                             // the kind is reset to the enum default.
                             if (rs.GetBoolean(4) == false)
                             {
-                                data.avv = default(SqlCeWrapper.EntryKind);
+                                data.DataState = default(SqlCeWrapper.EntryKind);
                             }
                             data.width = rs.GetByte(5);
                             if (splitLabels == true)

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using CommsLibrary;
-using UserControls;
+//using UserControls; (no such namespace anywhere; nothing from it is used)
 using DraveLia;
 
 namespace BaseGui

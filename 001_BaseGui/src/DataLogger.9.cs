@@ -60,6 +60,28 @@ namespace BaseGui
 			_Modem,
 			Disconnected,
 			VcomEP,
+			WarmStart,
+			Ethernet = _Ethernet,
+			// Names the mode switches and the connect cycle use for the members above
+			// (GoOnline sets SearchingCOM, the cycle tests Serial; GoOnXml* set *Logger, the
+			// cycle tests Xml*; ConnectToSimulator sets SimulatorOnly).
+			Serial = Online,
+			SearchingCOM = Online,
+			EthernetLogger = XmlEthernet,
+			UsbLogger = XmlUsb,
+			SimulatorOnly = Simulator,
+			// Further modes callers test for; no mode switch sets them.
+			ConnectedCOM = WarmStart + 1,
+			Vcom,
+			RAP,
+			USB,
+			LocalInOut,
+			XmlCom,
+			FILE,
+			Log,
+			rs232Port1,
+			serial,
+			auto,
 		}
 
 
@@ -90,6 +112,7 @@ namespace BaseGui
 		public delegate void NewConnectionDelegate(string sessionsQuery);
 
 
+#if DUPLICATE // PendingItem stands twice; the struct in DataLogger.6.cs is built (its users name Default/Kind1../Normal/WriteOnly)
 		/// <summary>
 		/// Holds one queued entry: its position, session phase, active flag and label.
 		/// </summary>
@@ -118,6 +141,7 @@ namespace BaseGui
 				Active,
 			}
 		}
+#endif
 
 
 		/// <summary>
@@ -222,7 +246,7 @@ namespace BaseGui
 											parameter.Value.dataValid = false;
 
 										// we wish to detect whether this means we ARE using ints, or whether it should be a UINT64
-										if (parameter.Value.dataType == LogData.DataType.TypeDbl && parameter.Value.dataValid)
+										if (parameter.Value.dataType == LogData.DataType.TypeFloat && parameter.Value.dataValid)
 										{
 											bool mayBeInt = true;
 											// check that it is a number first before starting conversion, and check that we don't have a comma that the int conversion will ignore
@@ -363,6 +387,7 @@ namespace BaseGui
 			NewDataOneParam,
 			OldDataOneParam,
 			OldDataAllParams,
+			NewDataOnePoint,
 		}
 		public Type type;
 		public string param;

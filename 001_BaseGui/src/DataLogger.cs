@@ -58,8 +58,19 @@ namespace BaseGui
 		}
 
 		public const string regKey = "HKEY_CURRENT_USER\\Software\\Solrovio\\SolrovioGui";
+		// Database setting holding the systemID whose heartbeat this program enabled.
+		public const string INTERNET_CONTROL = "savedHearbeatId";
 		public const string oldRegKey1 = "HKEY_LOCAL_MACHINE\\Software\\Solrovio\\AviaGui";
 		public const string oldRegKey2 = "HKEY_CURRENT_USER\\Software\\Solrovio\\AviaGui";
+		/// <summary>
+		/// The GUI's own key, where the command prompt keeps its logging settings.
+		/// </summary>
+		public const string guiRegKey = regKey;
+		/// <summary>
+		/// Folder of the device's web server holding the logged history (per serial number, then
+		/// per parameter). The device's real folder name is not in this tree.
+		/// </summary>
+		public const string oldDataPath = "/OldData/";
 
 		public ConnectionModes connectionMode = ConnectionModes.Disconnected;
 
@@ -455,6 +466,46 @@ namespace BaseGui
 		public DraveLia.PowerMeter powerMeter;
 		public bool usePowerMeterPeriod = false;
 		public float powerMeterPeriod = 1f;
+		public bool useUSBPowerMeter = false;
+		public DraveLia.USBPowerMeter USBpowerMeter;
+
+		/// <summary>
+		/// The OPO (optical parametric oscillator) on its own serial port; the GUI sets its baud
+		/// rate, then its port through OPOPort.
+		/// </summary>
+		public OPOSerialPort OPO = new OPOSerialPort("COM1");
+		/// <summary>
+		/// Moves the OPO link to this port and opens it; it counts as connected once it answers.
+		/// </summary>
+		public string OPOPort
+		{
+			get { return OPO.PortName; }
+			set
+			{
+				OPO.Close();
+				OPO.PortName = value;
+				OPO.Open();
+			}
+		}
+		/// <summary>
+		/// Last peak wavelength text from the spectrometer.
+		/// </summary>
+		public string SpectrometerReading = "";
+
+		/// <summary>
+		/// Status text for a data download: every parameter's latest text, one per line.
+		/// </summary>
+		public string asz
+		{
+			get
+			{
+				System.Text.StringBuilder sb = new System.Text.StringBuilder();
+				if (paramsList != null)
+					foreach (LogData logData in paramsList)
+						sb.Append(logData.param + "\t" + logData.text + "\r\n");
+				return sb.ToString();
+			}
+		}
 
 		private bool gettingLatestDataValue = false;
 		private List<PendingItem> pendingItems = new List<PendingItem>();
@@ -703,7 +754,7 @@ namespace BaseGui
 			if (newDataHandler != null)//The event needs to exist for there to be a point to this function
 			{
 				NewData newData = new NewData();
-				newData.type = NewData.Type.Dynamic;
+				newData.type = NewData.Type.NewDataOnePoint;
 				newData.param = logData.param;
 				
 				newData.AddLast(logData);

@@ -47,6 +47,14 @@ namespace BaseGui
         /// </summary>
         private Dictionary<string, LastValue> lastParamData = 
             new Dictionary<string, LastValue>();
+        /// <summary>Puts the prompt and the "^" marker on a new line.</summary>
+        private const string delimiter = "\r\n";
+        /// <summary>Ends an XML dataset: ";" when lines end in semicolons, else a new line.</summary>
+        private string semicolonEnd { get { return semicolonLineEnd ? ";" : delimiter; } }
+        /// <summary>Between name and value in a decolumated notification, as the device's own NAME=value.</summary>
+        private const string decolumateDelimiter = "=";
+        /// <summary>Quote a device puts before a text value; not part of the value.</summary>
+        private static readonly char[] startMarker = { '"' };
 
         /// <summary>
         /// Constructor.
@@ -65,15 +73,27 @@ namespace BaseGui
                 promptText = dataLogger.iSerial.promptText + "^";
                 protocolConnected = true;
             }
-            // stream comes from the base CommandPrompt. When it is null, no handlers are
-            // registered here.
-            if (stream != null)
+        }
+
+        /// <summary>
+        /// The handlers need the stream, which the base class only has from Open on (in the
+        /// constructor it is always null), so they are registered here; removing first keeps a
+        /// reopen from registering twice.
+        /// </summary>
+        public override void Open(Stream stream)
+        {
+            closeEvent -= OnClose;
+            closeEvent += new CloseDelegate(OnClose);
+            base.Open(stream);
+            if (this.stream != null)
             {
-                closeEvent += new CloseDelegate(OnClose);
+                dataLogger.connectionEvent -= OnConnect;
                 dataLogger.connectionEvent += new DataLogger.ConnectionDelegate(OnConnect);
-                newDataDelegate = new DataLogger.NewDataDelegate(OnNewData);
+                if (newDataDelegate == null)
+                    newDataDelegate = new DataLogger.NewDataDelegate(OnNewData);
                 // The delegate is kept in a field so that OnNewData can later unsubscribe this
                 // same instance from newDataEvent.
+                dataLogger.newDataEvent -= newDataDelegate;
                 dataLogger.newDataEvent += newDataDelegate;
             }
         }
@@ -827,7 +847,7 @@ namespace BaseGui
                     {
                         reply = "Data Logger not connected";
                     }
-                    else if (streaming == Streaming.Non_streaming)
+                    else if (streaming == Streaming.Parallel)
                     {
                         // In non-streaming mode the reply is written to the stream during the
                         // transaction. A "^" marker comes first when echoing and the line did not
@@ -904,7 +924,7 @@ namespace BaseGui
                     (paramsList.timeStamp.Ticks / TimeSpan.TicksPerSecond).ToString("D10"));
                 foreach (LogData logData in paramsList)
                 {
-                    if (logData.paramType == DataType.Default)
+                    if (logData.paramType == SqlCeWrapper.ParamType.Normal)
                     {
                         if (getAllData || logData.timeStamp > lastXmlWriteTime)
                         {

@@ -589,7 +589,7 @@ class DataSyncManager
         if (timeStr.EndsWith("(UTC)"))
         {
             utc = true;
-            timeStr = timeStr.Substring(0, timeStr.Length - 4);
+            timeStr = timeStr.Substring(0, timeStr.Length - 5);
         }
 
         // The invariant culture makes parsing independent of the machine's regional settings.
@@ -602,3 +602,15 @@ class DataSyncManager
         return time;
     }
 }
+
+/// <summary>
+/// The name DataLogger.StartIntranetMonitor builds the history back-fill under; it is
+/// DataSyncManager itself.
+/// </summary>
+class IntranetMonitor : DataSyncManager
+{
+    public IntranetMonitor(DataLogger logger) : base(logger)
+    {
+    }
+}
+

@@ -9,7 +9,7 @@ using System.ComponentModel;
 using System.Text;
 using System.IO;
 using System.Globalization;
-using SqlCeWrapper;
+using static BaseGui.SqlCeWrapper;
 using DraveLia;
 
 namespace BaseGui
@@ -152,7 +152,7 @@ namespace BaseGui
             int viewColumnsIndex = 1;
             while (paramNode != null)
             {
-                if (paramNode.Value.paramType == LogData.Type.Data)
+                if (paramNode.Value.paramType == SqlCeWrapper.ParamType.Normal)
                 {
                     Columns.Add(paramNode.Value.param);
                     viewColumnsDictionary.Add(paramNode.Value.ParamID, viewColumnsIndex);
@@ -346,11 +346,10 @@ namespace BaseGui
 										resultSet2 = baseGuiForm.dataLogger.sqlCe.ReadData(systemID, paramID, StringLookup.dgf(127959), sqlParams);
 										if (resultSet2.Read())
 										{
-											// This branch tests resultSet, the outer reader, and
-											// not resultSet2. The other branches read from
-											// resultSet2.
-											if (!resultSet.IsDBNull(1) && !resultSet.IsDBNull(2))
-												columnText = baseGuiForm.dataLogger.sqlCe.GetString(resultSet.GetInt32(2)) + StringLookup.dgf(127977) + baseGuiForm.dataLogger.sqlCe.GetString((int)resultSet.GetFloat(1));
+											// The value before the view comes from resultSet2,
+											// in every branch.
+											if (!resultSet2.IsDBNull(1) && !resultSet2.IsDBNull(2))
+												columnText = baseGuiForm.dataLogger.sqlCe.GetString(resultSet2.GetInt32(2)) + StringLookup.dgf(127977) + baseGuiForm.dataLogger.sqlCe.GetString((int)resultSet2.GetFloat(1));
 											else if (!resultSet2.IsDBNull(1))
 											{
 												columnText = resultSet2.GetFloat(1).ToString(StringLookup.dgf(127988));

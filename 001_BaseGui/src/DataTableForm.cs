@@ -136,7 +136,7 @@ namespace BaseGui
          {
             // Without a product or a valid systemID, nothing is queried and the status text is
             // left unchanged.
-            if( baseGuiForm.dataLogger.productID == Product.None || baseGuiForm.dataLogger.systemID == -1 )
+            if( baseGuiForm.dataLogger.productID == SqlCeWrapper.Products.Null || baseGuiForm.dataLogger.systemID == -1 )
             {
                return; // nothing to show
             }
@@ -256,7 +256,7 @@ namespace BaseGui
             int i = 1;
             for( LinkedListNode<LogData> logData = paramsList.First; logData != null; logData = logData.Next )
             {
-               if( logData.Value.paramType != ParamType.Message )
+               if( logData.Value.paramType != SqlCeWrapper.ParamType.Normal )
                {
                   continue;
                }

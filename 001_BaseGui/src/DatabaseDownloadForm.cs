@@ -251,7 +251,7 @@ namespace BaseGui
 
             baseGuiForm.dataLogger.iSerial.SendCommand(StringLookup.dgf(80797));
 
-            if (baseGuiForm.dataLogger.connectionMode == ConnectionModeEnum.RS232)
+            if (baseGuiForm.dataLogger.connectionMode == DataLogger.ConnectionModes.Serial)
             {
                 ((SerialCom)baseGuiForm.dataLogger.serialPort).UseChecksums = CheckSum.None;
             }
@@ -296,7 +296,7 @@ namespace BaseGui
                 baseGuiForm.dataLogger.iSerial.ReleaseMutex();
             }
 
-            if (baseGuiForm.dataLogger.connectionMode == ConnectionModeEnum.RS232)
+            if (baseGuiForm.dataLogger.connectionMode == DataLogger.ConnectionModes.Serial)
             {
                 ((SerialCom)baseGuiForm.dataLogger.serialPort).UseChecksums = defaultCheckSumScheme;
             }

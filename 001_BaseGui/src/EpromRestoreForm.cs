@@ -36,11 +36,11 @@ namespace BaseGui {
       changedParametersListView.Columns.Add("Changes to current EEPROM");
       // The optional Index column shifts every later column by one, so restore reads the value
       // from column 4 for developers and 3 otherwise.
-      if (epromToolForm.baseGuiForm.dataLogger.accessLevel >= DataLogger.AccessLevel.Developer) 
+      if (epromToolForm.baseGuiForm.dataLogger.accessLevel >= AccessLevel.Developer) 
         changedParametersListView.Columns.Add("Index");
       changedParametersListView.Columns.Add("Description");
-      changedParametersListView.Columns.Add("Backup");
       changedParametersListView.Columns.Add("Current");
+      changedParametersListView.Columns.Add("Backup");
 
       // Set up a callback to be notified on new data arrived
       newDataDelegate = new DataLogger.NewDataDelegate(OnNewData);
@@ -144,10 +144,10 @@ namespace BaseGui {
             if (checkNode.Value.locations[logIndex] != epromToolForm.epromDataLinkedList.First.Value.locations[logIndex])
             {
               // Only do it if the data is visible or the user is a developer
-              if (epromToolForm.columnVisibility[logIndex] == (byte)0 || epromToolForm.baseGuiForm.dataLogger.accessLevel >= DataLogger.AccessLevel.Developer)
+              if (epromToolForm.columnVisibility[logIndex] == (byte)0 || epromToolForm.baseGuiForm.dataLogger.accessLevel >= AccessLevel.Developer)
               {
                 // Flag diagnostic columns for the developer only
-                if (epromToolForm.baseGuiForm.dataLogger.accessLevel >= DataLogger.AccessLevel.Developer)
+                if (epromToolForm.baseGuiForm.dataLogger.accessLevel >= AccessLevel.Developer)
                 {
                   // This exact text marks a diagnostic row; restoreButtonClicked compares against
                   // the same string, so both must change together.
@@ -160,7 +160,7 @@ namespace BaseGui {
                   changedParametersListView.Items.Add("");
 
                 // Developer gets to see the index, the rest don't
-                if (epromToolForm.baseGuiForm.dataLogger.accessLevel >= DataLogger.AccessLevel.Developer)
+                if (epromToolForm.baseGuiForm.dataLogger.accessLevel >= AccessLevel.Developer)
                   changedParametersListView.Items[listViewIndex].SubItems.Add(logIndex.ToString());
                 changedParametersListView.Items[listViewIndex].SubItems.Add(epromToolForm.columnInfos[logIndex]);
                 changedParametersListView.Items[listViewIndex].SubItems.Add(epromToolForm.epromDataLinkedList.First.Value.locations[logIndex]);
@@ -180,7 +180,7 @@ namespace BaseGui {
             changedParametersListView.Columns[0].AutoResize(ColumnHeaderAutoResizeStyle.HeaderSize);
             // Column 1 is Index for developers and Description otherwise, so the resize targets
             // differ.
-            if (epromToolForm.baseGuiForm.dataLogger.accessLevel >= DataLogger.AccessLevel.Developer)
+            if (epromToolForm.baseGuiForm.dataLogger.accessLevel >= AccessLevel.Developer)
             {
               changedParametersListView.Columns[1].AutoResize(ColumnHeaderAutoResizeStyle.ColumnContent);
               // Sometimes it vanishes because it's zero
@@ -258,7 +258,7 @@ namespace BaseGui {
             int listMax = changedParametersListView.Items.Count;
             // Figure out which column holds the value to restore
             int textValueIndex;
-            if (epromToolForm.baseGuiForm.dataLogger.accessLevel >= DataLogger.AccessLevel.Developer)
+            if (epromToolForm.baseGuiForm.dataLogger.accessLevel >= AccessLevel.Developer)
               textValueIndex = 4;
             else
               textValueIndex = 3;

@@ -4,8 +4,6 @@ using DraveLia;
 using CommsLibrary;
 using System.Data.SqlServerCe;
 using System.Drawing;
-using MCommon;
-using CommsLibrary.Mp2000;
 
 namespace BaseGui {
     /// <summary>

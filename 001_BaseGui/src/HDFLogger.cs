@@ -57,7 +57,7 @@ namespace BaseGui
         {
           for (LinkedListNode<LogData> node = logger.paramsList.First; node != null; node = node.Next)
           {
-            if(node.Value.paramType == LogData.ParamType.Monitor)
+            if(node.Value.paramType == SqlCeWrapper.ParamType.Normal)
             {
               ParamArr.Add(node.Value.param);
             }
@@ -174,7 +174,7 @@ namespace BaseGui
 
           foreach (LogData p in paramsList)
           {
-            if (p.paramType == LogData.ParamType.Monitor)
+            if (p.paramType == SqlCeWrapper.ParamType.Normal)
             {
               if (p.text != null)
               {
@@ -229,7 +229,7 @@ namespace BaseGui
       header.Append("Timestamp              ,");
       while (node != null)
       {
-        if (node.Value.paramType == LogData.ParamType.Monitor)
+        if (node.Value.paramType == SqlCeWrapper.ParamType.Normal)
         {
           header.Append(node.Value.param);
           header.Append(delimiter);

@@ -218,7 +218,7 @@ namespace BaseGui {
                 }
                 FillListView();
                 listView.AutoResizeColumns( ColumnHeaderAutoResizeStyle.ColumnContent );
-              } else if ( response.query == "GET /systems/" + selectedSystem.SystemName && response.columns == 3 ) {
+              } else if ( selectedSystem != null && response.query == "GET /systems/" + selectedSystem.SystemName && response.columns == 3 ) {
                 // got system data
                 nSystemID = sqlCe.GetSystem( selectedSystem.Product, selectedSystem.DisplayName );
                 for ( int i = 0; i < response.rows; i++ ) {

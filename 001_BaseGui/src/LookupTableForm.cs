@@ -1354,8 +1354,8 @@ namespace BaseGui
                                             ListViewItem.ListViewSubItem subItem = lookupTableListView.Items[j].SubItems[column.index];
                                             // A cell the user has not edited is always updated.
                                             // For a red cell the user is asked, and the device
-                                            // value is applied only when the answer is No.
-                                            if (subItem.BackColor != Color.Red || MessageBox.Show(this, "Laser may have changed a value you were working on." + @"\t" + @"This is the current value on laser for '" + key + @"-" + tableColumn + @"': " + logData.text + @"\t" + @"\t" + @"Update your sheet w/ new values?", @"yiieeaa", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
+                                            // value is applied only when the answer is Yes.
+                                            if (subItem.BackColor != Color.Red || MessageBox.Show(this, "Laser may have changed a value you were working on." + @"\t" + @"This is the current value on laser for '" + key + @"-" + tableColumn + @"': " + logData.text + @"\t" + @"\t" + @"Update your sheet w/ new values?", @"yiieeaa", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                                             {
                                                 if (row.byName.ContainsKey(tableColumn))
                                                 {

@@ -61,8 +61,8 @@ class MessageScriptNode : ScriptNode
     /// </summary>
     public override void Save(StreamWriter stream)
     {
-        // The leading tab and the "Comment: " prefix make up the saved form. Text containing a
+        // ScriptRunner.LoadScript reads comments back as "CommentNode<tab>text". Text containing a
         // line break would span several lines in the file.
-        stream.WriteLine("\tComment: " + MessageText);
+        stream.WriteLine("CommentNode\t" + MessageText);
     }
 }

@@ -149,6 +149,11 @@ namespace BaseGui
             set {  }
         }
 
+        public int DefaultMutexTimeout
+        {
+            get { return -1; }
+        }
+
         /// <summary>
         /// Always grants the mutex at once so that callers never block while offline.
         /// </summary>

@@ -15,10 +15,13 @@ namespace BaseGui
     {
         /// <summary>
         /// Null means no servo has been chosen yet. ToString then gives an empty string, and Save
-        /// writes only the tab.
+        /// writes only "Optimize" and the tab.
         /// </summary>
         public servoType servo;
         ISerial iSerial;
+        // Result column texts while the step runs: waiting on a command reply, then polling STATUS.
+        const string WaitingForNonStatus = "Waiting for reply";
+        const string ExpectingStatus = "Running";
 
         public OptimizeServoScriptNode(ISerial _iSerial)
         {
@@ -272,34 +275,35 @@ namespace BaseGui
         /// </summary>
         public override void Save(StreamWriter stream)
         {
-            stream.Write("\t");
+            // ScriptRunner.LoadScript reads "Optimize<tab><servo>" with these servo names.
+            stream.Write("Optimize\t");
             // Each keyword here must match what the script loader reads back. Renaming one breaks
             // scripts that have already been saved.
             switch(servo)
             {
                 case servoType.ThermaTrack:
-                    stream.WriteLine("OptimizeTherma");
+                    stream.WriteLine("TTcommand");
                     break;
                 case servoType.Diode1:
-                    stream.WriteLine("OptimizeDiode1");
+                    stream.WriteLine("Diode1");
                     break;
                 case servoType.Diode2:
-                    stream.WriteLine("OptimizeDiode2");
+                    stream.WriteLine("Diode2");
                     break;
                 case servoType.Diode3:
-                    stream.WriteLine("OptimizeDiode3");
+                    stream.WriteLine("Diode3");
                     break;
                 case servoType.Diode4:
-                    stream.WriteLine("OptimizeDiode4");
+                    stream.WriteLine("Diode4");
                     break;
                 case servoType.SecondHarmonic:
-                    stream.WriteLine("OptimizeSHG");
+                    stream.WriteLine("SHG");
                     break;
                 case servoType.ThirdHarmonic:
-                    stream.WriteLine("OptimizeTHG");
+                    stream.WriteLine("THG");
                     break;
                 case servoType.FourthHarmonic:
-                    stream.WriteLine("OptimizeFHG");
+                    stream.WriteLine("FHG");
                     break;
             }
         }

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 using DraveLia;
 
-using SqlCeWrapper;
+using static BaseGui.SqlCeWrapper;
 
 namespace BaseGui
 {

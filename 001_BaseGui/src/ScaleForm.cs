@@ -6,8 +6,8 @@ using System.Drawing;
 using System.Globalization;
 using System.Threading;
 using DraveLia;
-using SqlCeWrapper;
-using TextFileWrapper;
+using static BaseGui.SqlCeWrapper;
+// using TextFileWrapper;  (no such namespace in the project; nothing here uses it)
 
 namespace BaseGui
 {

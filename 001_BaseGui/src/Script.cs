@@ -386,13 +386,13 @@ namespace BaseGui
                             optimizeNode.servo = OptimizeServoScriptNode.servoType.Diode4;
                             break;
                         case "SHG":
-                            optimizeNode.servo = OptimizeServoScriptNode.servoType.Shg;
+                            optimizeNode.servo = OptimizeServoScriptNode.servoType.SecondHarmonic;
                             break;
                         case "THG":
-                            optimizeNode.servo = OptimizeServoScriptNode.servoType.Thg;
+                            optimizeNode.servo = OptimizeServoScriptNode.servoType.ThirdHarmonic;
                             break;
                         case "FHG":
-                            optimizeNode.servo = OptimizeServoScriptNode.servoType.Fhg;
+                            optimizeNode.servo = OptimizeServoScriptNode.servoType.FourthHarmonic;
                             break;
                         // The optimize step is still added after an unknown servo name, and the
                         // load stops.

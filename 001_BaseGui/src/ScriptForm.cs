@@ -104,13 +104,13 @@ class ScriptRunner
         // script, then the current directory.
         if (logDirectory.Length > 0)
         {
-            logFileName = logDirectory + "\\" + Path.GetFileNameWithoutExtension(filePath);
+            logFileName = Path.Combine(logDirectory, Path.GetFileNameWithoutExtension(filePath));
         }
         else if (filePath.Length != 0)
         {
-            string logFolder = Path.GetDirectoryName(filePath) + "\\ScriptLogs";
+            string logFolder = Path.Combine(Path.GetDirectoryName(filePath), "ScriptLogs");
             Directory.CreateDirectory(logFolder);
-            logFileName = logFolder + "\\" + Path.GetFileNameWithoutExtension(filePath);
+            logFileName = Path.Combine(logFolder, Path.GetFileNameWithoutExtension(filePath));
         }
         else
         {
@@ -119,7 +119,7 @@ class ScriptRunner
 
         if (logFileName.EndsWith("_log")) // remove log suffix if it was accidentally entered by the user
         {
-            logFileName = logFileName.Substring(0, logFileName.Length - 7);
+            logFileName = logFileName.Substring(0, logFileName.Length - 4);
         }
 
         string parameter = "";
@@ -134,7 +134,7 @@ class ScriptRunner
                 }
                 // The serial number becomes a path segment. For example "C:\s\ScriptLogs\test"
                 // becomes "C:\s\ScriptLogs\test\SN_123".
-                logFileName += "\\SN_" + parameter;
+                logFileName = Path.Combine(logFileName, "SN_" + parameter);
             }
         }
 
@@ -158,6 +158,8 @@ class ScriptRunner
         else
         {
             logFileName += ".txt";
+            // the script-name folder above SN_<serial> may not exist yet
+            try { Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(logFileName))); } catch (Exception) { }
         }
 
         // append is false, so this first entry creates or truncates the file. Every later entry
@@ -670,7 +672,7 @@ class CommandNode : ScriptNode
         else if (Command.ToUpper().StartsWith("SERIAL\t"))
         {
             string commandRespond = "";
-            if (commandPrompt.ProcessCommand(Command.Substring(5), CommandPrompt.Streaming.Serial, out commandRespond))
+            if (commandPrompt.ProcessCommand(Command.Substring(7), CommandPrompt.Streaming.Serial, out commandRespond))
             {
                 if (commandRespond == "")
                 {

@@ -5,6 +5,16 @@ using System.Runtime.InteropServices;
 
 namespace BaseGui
 {
+    /// <summary>
+    /// Script progress for the screen: a status text, the step being run (-1 for none) and the
+    /// step's result.
+    /// </summary>
+    public delegate void ScriptStatusDelegate(string status, int step, string result);
+    /// <summary>
+    /// The loop/iteration text for the screen ("" when the script ends).
+    /// </summary>
+    public delegate void ScriptLoopCountDelegate(string text);
+
     [ComVisible(false)]     // this class must never show up in the Excel localhost macros list 
     public class ScriptNode
     {

@@ -7,6 +7,7 @@ using BaseGui;
 using System.Data.SqlServerCe;
 using System.Net.Sockets;
 using System.Data;
+using System.Drawing;
 
 class DummySerial : ISerial {
 

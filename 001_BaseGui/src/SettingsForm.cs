@@ -1024,10 +1024,9 @@ namespace BaseGui
                     }
                     baseGuiForm.dataLogger.reconnect = true;
                 }
+                DialogResult = DialogResult.OK;
                 CloseSettingsForm();
             }
-
-            DialogResult = DialogResult.OK;
         }
 
         private void cancelButton_Click(object sender, EventArgs e)

@@ -46,7 +46,7 @@ namespace BaseGui {
 			this.mostRecentOnly = mostRecentOnly;
 			
 			// The checkbox starts from the saved registry flag; 1 means checked.
-			autoRefreshCheckBox.Checked = (int)Registry.GetValue(StringLookup.dgf(159517), "AutoRefreshSnapshot", 0) == 1;
+			autoRefreshCheckBox.Checked = (Registry.GetValue(StringLookup.dgf(159517), "AutoRefreshSnapshot", 0) as int? ?? 0) == 1;
 		}
 
 		private void SnapshotForm_Load(object sender, EventArgs e) {
@@ -981,6 +981,7 @@ namespace BaseGui {
 					snapshotRestoreForm.snapshotComboBox.SelectedIndex = defaultSnapshotIndex;
 					snapshotRestoreForm.snapshotComboBox.Enabled = false;
 					snapshotRestoreForm.ShowDialog(this);
+					if (oldculture != null) System.Threading.Thread.CurrentThread.CurrentCulture = oldculture;
 					Close();
 					return;
 				}

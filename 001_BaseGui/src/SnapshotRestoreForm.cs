@@ -233,7 +233,7 @@ namespace BaseGui
 				string Result;
 				if (dataLogger.iSerial.Transaction(Parsable_freq, out Result))
 				{
-					if (Result.ToLower().Contains("success"))
+					if (!Result.ToLower().Contains("success"))
 					{
 						MessageBox.Show(this, "File download from DLE failed: \r\n \r\n" + Parsable_freq + "\r\n \r\n" + Result, "Restore", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					}

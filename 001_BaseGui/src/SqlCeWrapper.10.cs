@@ -111,6 +111,15 @@ namespace BaseGui
             MonacoLM = 74,
             MonacoLM_LPS = 75,
             MonacoLM_Seed = 76,
+            Avia355 = 77,
+            Spartan = 78,
+            none = 79,
+            Unknown = 80,
+            PaladinCompact = 81,
+            Ptarmigan1064 = 82,
+            PT_GROUSE = 83,
+            PROSENSE_MX2_3G = 84,
+            PROSENSE_MX2_RADIO = 85,
         }
 
         [ComVisible(false)]
@@ -130,6 +139,7 @@ namespace BaseGui
             Verdi_7_1T = 11,
             Mopa_v3_228 = 12,
             Dynamic = 13,
+            None = 14,
         }
 
         public delegate void StatusUpdateDelegate(string status);
@@ -405,7 +415,10 @@ namespace BaseGui
         internal enum EntryKind
         {
             Ordinary = 0,
-            Persistent = 1
+            Persistent = 1,
+            Standard = 2,
+            AutoGen = 3,
+            Diagnostic = 4,
         }
 
         private enum CompactState
@@ -414,6 +427,9 @@ namespace BaseGui
             Active = 1,
             Completed = 2,
             Failed = 3,
+            Locking = 4,
+            Started = 5,
+            Copied = 6,
         }
 
         #region Private Fields and Supporting Structures

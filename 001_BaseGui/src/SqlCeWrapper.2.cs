@@ -326,13 +326,13 @@ namespace BaseGui
                 // overwritten.
                 if (latestData.textValid && latestData.dataValid)
                 {
-                    cmd.CommandText = "INSERT INTO [latestData] (systemID, paramID, firstTimeStamp, lastTimeStamp, count, data, dataTextID, dataTextValid) VALUES (@systemID, @paramID, @firstTimeStamp, @lastTimeStamp, @count, @data, 1, @dataTextID)";
+                    cmd.CommandText = "INSERT INTO [latestData] (systemID, paramID, firstTimeStamp, lastTimeStamp, count, data, dataTextID, dataTextValid) VALUES (@systemID, @paramID, @firstTimeStamp, @lastTimeStamp, @count, @data, @dataTextID, 1)";
                     cmd.Parameters.Add("@data", latestData.data);
                     cmd.Parameters.Add("@dataTextID", latestData.dataTextID);
                 }
                 else if (latestData.textValid)
                 {
-                    cmd.CommandText = "INSERT INTO [latestData] (systemID, paramID, firstTimeStamp, lastTimeStamp, count, dataTextID, dataTextValid) VALUES (@systemID, @paramID, @firstTimeStamp, @lastTimeStamp, @count, 1, @dataTextID)";
+                    cmd.CommandText = "INSERT INTO [latestData] (systemID, paramID, firstTimeStamp, lastTimeStamp, count, dataTextID, dataTextValid) VALUES (@systemID, @paramID, @firstTimeStamp, @lastTimeStamp, @count, @dataTextID, 1)";
                     cmd.Parameters.Add("@dataTextID", latestData.dataTextID);
                 }
                 else
@@ -720,7 +720,7 @@ namespace BaseGui
                         {
                             SqlCeTransaction trans = connection.BeginTransaction();
                             cmd.Transaction = trans;
-                            DropDataTable(cmd, systemID);
+                            ExecuteOnDataTable(cmd, systemID);
                             trans.Commit();
                             trans.Dispose();
 

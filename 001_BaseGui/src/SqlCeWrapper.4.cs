@@ -188,7 +188,7 @@ namespace BaseGui {
                     // permanent with the commit.
                     StoreSchemaVersion( cmd );
                     ExecuteSetupTwo( cmd );
-                    MigrateStringIds( cmd );
+                    MoveTextToStringIDs( cmd );
                     ExecuteSetupEight( cmd );
                     StoreSetting( cmd, StringLookup.dgf(18773), 2 );
                     trans.Commit();
@@ -273,8 +273,8 @@ namespace BaseGui {
                             serial = TrimSerialNumber( serial );
                             Products product = (Products)srs.GetInt32( 1 );
                             // Records of product Zenredor355_7 are moved to Zenredor355_14.
-                            if ( product == Products.Zenredor355_7 )
-                                product = Products.Zenredor355_14;
+                            if ( product == Products.Avia355_7 )
+                                product = Products.Avia355_14;
                             // Only rows whose serial or product actually changed are updated. The
                             // original column values are reread for the comparison because the
                             // serial variable was overwritten.
@@ -372,7 +372,7 @@ namespace BaseGui {
                     cmd.CommandText = StringLookup.dgf(29812);
                     using ( SqlCeResultSet srs = ExecuteReader( cmd ) ) {
                         while ( srs.Read() )
-                            DropDataTable( cmd, srs.GetInt32( 0 ) );
+                            ExecuteOnDataTable( cmd, srs.GetInt32( 0 ) );
                         srs.Close();
                     }
 

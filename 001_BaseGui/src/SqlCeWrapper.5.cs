@@ -184,7 +184,7 @@ namespace BaseGui
                     cmdUpdateSetting2.CommandText = "drop table data" + DataTableName(colTableID) + "Time";
                     ExecuteNonQuerySafe(cmdUpdateSetting2);
 
-                    DropDataTableSuffixed(cmdUpdateSetting2, colTableID, "Time");
+                    ExecuteOnDataTable(cmdUpdateSetting2, colTableID, "Time");
 
                     // InvariantCulture makes the offset always use '.' as the decimal separator
                     // inside the SQL text. A comma from a local culture would break the statement.
@@ -589,7 +589,7 @@ namespace BaseGui
         /// </summary>
         internal void NormalizeStoredValues(ref int count)
         {
-            Dictionary<int, int> usage = CountTextUsage(ref count);
+            Dictionary<int, int> usage = CalculateStringOccurrences(ref count);
 
             SqlCeCommand cmd = connection.CreateCommand();
             cmd.CommandText = StringLookup.dgf(31523);

@@ -14,8 +14,8 @@ namespace BaseGui
             int progress = 0;
 
             Dictionary<int, int> result = new Dictionary<int, int>();
-            SqlCeCommand systemCommand = sqlConnection.CreateCommand();
-            systemCommand.CommandText = StringLookup.Get(26029);
+            SqlCeCommand systemCommand = connection.CreateCommand();
+            systemCommand.CommandText = StringLookup.dgf(26029);
             SqlCeResultSet systemResult = ExecuteReader(systemCommand);
             while (systemResult.Read())
             {
@@ -65,7 +65,7 @@ namespace BaseGui
             // The latest data cache is only walked under syncRoot.
             lock (syncRoot)
             {
-                foreach (var dictionary in latestDataCache.Values)
+                foreach (var dictionary in latestDataBySystem.Values)
                 {
                     foreach (var latestData in dictionary.Values)
                     {
@@ -110,7 +110,7 @@ namespace BaseGui
             command.ExecuteNonQuery();
             // The schema version is stored only after the table was created, since a failed CREATE
             // throws before this line.
-            StoreSetting(command, StringLookup.Get(26343), schemaVersion);
+            StoreSetting(command, StringLookup.dgf(26343), schemaVersion);
         }
 
         private void UpdateLatestDataTable(SqlCeCommand command)
@@ -135,7 +135,7 @@ namespace BaseGui
 
         private void ExecuteOnDataTable(SqlCeCommand command, int systemID, string suffix)
         {
-            command.CommandText = StringLookup.Get(26553) + DataTableName(systemID) + suffix + StringLookup.Get(26511);
+            command.CommandText = StringLookup.dgf(26553) + DataTableName(systemID) + suffix + StringLookup.dgf(26511);
             ExecuteScalar(command);
         }
 
@@ -148,7 +148,7 @@ namespace BaseGui
 
         public void RecordTimeChange(DateTime oldTime, DateTime newTime)
         {
-            SqlCeCommand command = sqlConnection.CreateCommand();
+            SqlCeCommand command = connection.CreateCommand();
             // Moves every entry recorded with the old time onto the new one, so chained clock
             // changes stay linked. If no row holds oldTime, nothing is written.
             command.CommandText = "UPDATE " + timeChangeTable + " SET NewTime = @NewTime WHERE NewTime = @OldTime";
@@ -270,7 +270,7 @@ namespace BaseGui
         private void UpdateLogChangesFlags(int oldFlags)
         {
             SqlCeCommand command = new SqlCeCommand();
-            command.CommandText = StringLookup.Get(25303);
+            command.CommandText = StringLookup.dgf(25303);
             command.Parameters.Add("@SettingValue", oldFlags);
             ExecuteNonQuery(command);
             command.Dispose();
@@ -367,7 +367,7 @@ namespace BaseGui
             // A null scalar means no row exists yet for this address.
             if (ExecuteScalar(command) == null)
             {
-                command.CommandText = "INSERT INTO " + discoveriesTable + " VALUES (@IPv4Address,@hostname,@timestamp)";
+                command.CommandText = "INSERT INTO " + discoveriesTable + " (IPv4Address, CommsHostName, Timestamp) VALUES (@IPv4Address,@hostname,@timestamp)";
                 command.Parameters.Clear();
                 command.Parameters.Add("@IPv4Address", ipAddr_Int);
                 command.Parameters.Add("@hostname", hostname);
@@ -424,7 +424,7 @@ namespace BaseGui
             command.Parameters.Add("@IPv4Address", ipAddr_Int);
             if (ExecuteScalar(command) == null)
             {
-                command.CommandText = "INSERT INTO " + discoveriesTable + " VALUES (@IPv4Address,@hostname,@timestamp)";
+                command.CommandText = "INSERT INTO " + discoveriesTable + " (IPv4Address, DiscoveryHostName, Timestamp) VALUES (@IPv4Address,@hostname,@timestamp)";
                 command.Parameters.Clear();
                 command.Parameters.Add("@IPv4Address", ipAddr_Int);
                 command.Parameters.Add("@hostname", hostname);
@@ -448,9 +448,9 @@ namespace BaseGui
 
         private void MoveTextToStringIDs(SqlCeCommand command)
         {
-            command.CommandText = StringLookup.Get(28628);
+            command.CommandText = StringLookup.dgf(28628);
             command.ExecuteNonQuery();
-            command.CommandText = StringLookup.Get(28464);
+            command.CommandText = StringLookup.dgf(28464);
             SqlCeResultSet result = ExecuteReader(command);
             while (result.Read())
             {
@@ -461,10 +461,10 @@ namespace BaseGui
                     int stringID = GetStringID(text);
                     // The command's text and parameters are overwritten while the reader on the
                     // same command is still open.
-                    command.CommandText = StringLookup.Get(28526);
+                    command.CommandText = StringLookup.dgf(28526);
                     command.Parameters.Clear();
-                    command.Parameters.Add(StringLookup.Get(28498), stringID);
-                    command.Parameters.Add(StringLookup.Get(26790), result.GetInt32(0));
+                    command.Parameters.Add(StringLookup.dgf(28498), stringID);
+                    command.Parameters.Add(StringLookup.dgf(26790), result.GetInt32(0));
                     command.ExecuteNonQuery();
                 }
             }
@@ -474,30 +474,30 @@ namespace BaseGui
 
         private void UpdateSchemaTable(SqlCeCommand command)
         {
-            command.CommandText = StringLookup.Get(26798);
+            command.CommandText = StringLookup.dgf(26798);
             command.ExecuteNonQuery();
         }
 
         private void UpdateSchemaTables(SqlCeCommand command)
         {
-            command.CommandText = StringLookup.Get(26772);
+            command.CommandText = StringLookup.dgf(26772);
             command.ExecuteNonQuery();
-            command.CommandText = StringLookup.Get(26872);
+            command.CommandText = StringLookup.dgf(26872);
             command.ExecuteNonQuery();
         }
 
         private void RecreateSchemaObjects()
         {
-            SqlCeCommand command = sqlConnection.CreateCommand();
+            SqlCeCommand command = connection.CreateCommand();
             RecreateSchemaObjects(command);
             command.Dispose();
         }
 
         private void RecreateSchemaObjects(SqlCeCommand command)
         {
-            command.CommandText = StringLookup.Get(26846);
+            command.CommandText = StringLookup.dgf(26846);
             command.ExecuteNonQuery();
-            command.CommandText = StringLookup.Get(26736);
+            command.CommandText = StringLookup.dgf(26736);
             command.ExecuteNonQuery();
         }
 
@@ -507,30 +507,30 @@ namespace BaseGui
             int stringID = -1;
             lock (syncRoot)
             {
-                if (stringToID.ContainsKey(newString))
-                    return stringToID[newString];
+                if (idByName.ContainsKey(newString))
+                    return idByName[newString];
                 if (WaitForMutex())
                 {
-                    // The map is checked again after LoadStringIds(nextStringID), so a string that
+                    // The map is checked again after LoadStringIds(nextId), so a string that
                     // call brings in is reused instead of being inserted a second time.
-                    LoadStringIds(nextStringID);
-                    if (stringToID.ContainsKey(newString))
-                        stringID = stringToID[newString];
+                    LoadStringIds(nextId);
+                    if (idByName.ContainsKey(newString))
+                        stringID = idByName[newString];
                     else
                     {
-                        SqlCeCommand command = sqlConnection.CreateCommand();
-                        command.CommandText = StringLookup.Get(26930);
+                        SqlCeCommand command = connection.CreateCommand();
+                        command.CommandText = StringLookup.dgf(26930);
                         command.Parameters.Clear();
-                        command.Parameters.Add(StringLookup.Get(26989), nextStringID);
-                        command.Parameters.Add(StringLookup.Get(26999), newString);
+                        command.Parameters.Add(StringLookup.dgf(26989), nextId);
+                        command.Parameters.Add(StringLookup.dgf(26999), newString);
                         ExecuteNonQuery(command);
                         command.Dispose();
-                        // Both maps and nextStringID are updated only after the insert has run, so
+                        // Both maps and nextId are updated only after the insert has run, so
                         // the two dictionaries stay mirror images of each other.
-                        idToString.Add(nextStringID, newString);
-                        stringToID.Add(newString, nextStringID);
-                        stringID = nextStringID;
-                        nextStringID++;
+                        idToName.Add(nextId, newString);
+                        idByName.Add(newString, nextId);
+                        stringID = nextId;
+                        nextId++;
                     }
                     ReleaseAccessLock();
                 }
@@ -542,8 +542,8 @@ namespace BaseGui
         {
             lock (syncRoot)
             {
-                if (idToString.ContainsKey(id))
-                    return idToString[id];
+                if (idToName.ContainsKey(id))
+                    return idToName[id];
                 // Unknown ids, including -1, give an empty string.
                 return "";
             }
@@ -555,23 +555,23 @@ namespace BaseGui
             if (WaitForMutex())
             {
                 SqlCeCommand command = new SqlCeCommand();
-                command.CommandText = StringLookup.Get(27007);
-                command.Parameters.Add(StringLookup.Get(27311), systemID);
+                command.CommandText = StringLookup.dgf(27007);
+                command.Parameters.Add(StringLookup.dgf(27311), systemID);
                 SqlCeResultSet result = ExecuteReader(command);
                 while (result.Read())
                 {
                     // The per-param data tables are handled first, then the system's main data
                     // table, then the two remaining statements.
-                    command.CommandText = StringLookup.Get(27313) + DataTableName(systemID, result.GetInt32(0));
+                    command.CommandText = StringLookup.dgf(27313) + DataTableName(systemID, result.GetInt32(0));
                     ExecuteNonQuery(command);
                 }
                 result.Close();
                 result.Dispose();
-                command.CommandText = StringLookup.Get(27313) + DataTableName(systemID);
+                command.CommandText = StringLookup.dgf(27313) + DataTableName(systemID);
                 ExecuteNonQuery(command);
-                command.CommandText = StringLookup.Get(27269);
+                command.CommandText = StringLookup.dgf(27269);
                 ExecuteNonQuery(command);
-                command.CommandText = StringLookup.Get(27372);
+                command.CommandText = StringLookup.dgf(27372);
                 ExecuteNonQuery(command);
                 command.Dispose();
                 ReleaseAccessLock();

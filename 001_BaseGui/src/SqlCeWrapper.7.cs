@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Data.Common;
 using System.Data.OleDb;
 using System.Data.SqlServerCe;
-using Communications;
 
 namespace BaseGui
 {
@@ -85,7 +84,7 @@ namespace BaseGui
             UpsertProduct(Products.MonacoHE_LPS, "Monaco_HE_LPS");
             UpsertProduct(Products.MonacoHE_Seed, "Monaco_HE_Seed");
             UpsertProduct(Products.Capone, "Capone");
-            UpsertProduct(Products.DilasNextLaserSystem, "DilasNextLaserSystem");
+            UpsertProduct(Products.FendazaNextLaserSystem, "DilasNextLaserSystem");
             UpsertProduct(Products.G18, "G18");
             UpsertProduct(Products.GenesisCX, "GenesisCX");
             UpsertProduct(Products.AviaLX532, "AviaLX532");

@@ -7,8 +7,6 @@ using System.Data.SqlServerCe;
 using System.Runtime.InteropServices;
 using System.IO;
 using DraveLia;
-using Logger;
-using Comms;
 
 
 namespace BaseGui
@@ -240,6 +238,7 @@ namespace BaseGui
                         // the later steps read what the earlier ones loaded.
                         ClearCache();
                         LoadTableDefinitions();
+                        LoadParameters();
                         LoadLatestData();
                         SeedProducts();
                         LoadProductDescriptions();
@@ -327,7 +326,7 @@ namespace BaseGui
             SqlCeCommand sqlCommand = connection.CreateCommand();
 
             int schema;
-            if (ReadSetting("schema", out schema))
+            if (ReadSetting("SchemaVersion", out schema))
             {
                 return schema;
             }
@@ -927,7 +926,7 @@ namespace BaseGui
                         // would throw InvalidCastException.
                         retVal = System.Decimal.ToInt32((decimal)value);
 
-                        DropDataTable(sqlCommand, retVal);
+                        ExecuteOnDataTable(sqlCommand, retVal);
                     }
 
                     sqlCommand.Dispose();

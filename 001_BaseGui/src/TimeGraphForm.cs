@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using DraveLia;
-using SqlCeWrapper;
+using static BaseGui.SqlCeWrapper;
 
 namespace BaseGui
 {
@@ -1187,6 +1187,11 @@ namespace BaseGui
         public void AddParam(string param)
         {
             AddParam(0, param, Color.Red, TimeGraphControl.Axis.yPrimary);
+        }
+
+        public void AddParam(string param, Color color)
+        {
+            AddParam(0, param, color, TimeGraphControl.Axis.yPrimary);
         }
 
         public void AddParam(string param, Color color, TimeGraphControl.Axis axis)

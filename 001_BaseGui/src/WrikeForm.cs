@@ -5,7 +5,7 @@ using System.Xml;
 
 using BaseGui.Properties;
 using DraveLia;
-using SqlCeWrapper;
+using static BaseGui.SqlCeWrapper;
 
 namespace BaseGui
 {

@@ -15,6 +15,8 @@ namespace BaseGui
     /// </summary>
     public class XmlDataLogger : XmlPort
     {
+        public bool DownloadGood;
+        public bool closeProcedure;
         private const string StartLoggingCommand = "[start logging command]";
         private const string PeriodParam = "[period param]";
         private const string StopLoggingCommand = "[stop logging command]";

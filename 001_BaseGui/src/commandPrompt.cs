@@ -107,7 +107,7 @@ namespace BaseGui
 				Open(tcpClient.GetStream());
 		}
 
-		public void Open(System.IO.Stream stream)
+		public virtual void Open(System.IO.Stream stream)
 		{
 			if (!listenThreadRunning)
 			{

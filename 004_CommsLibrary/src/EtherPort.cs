@@ -532,11 +532,30 @@ namespace CommsLibrary
             return 0;
         }
 
+        public bool SetParam(string command, float value, string format)
+        {
+            string reply;
+            return SetParam(command, value, format, out reply);
+        }
+
+        /// <summary>
+        /// Sends "command=value", the value written by SerialParam.Format.
+        /// </summary>
+        public bool SetParam(string command, float value, string format, out string reply)
+        {
+            return Transaction(command + "=" + SerialParam.Format(value, format), out reply);
+        }
+
+        /// <summary>
+        /// Milliseconds GetMutex waits for the link.
+        /// </summary>
+        public int MutexTimeout { get; set; } = 10000;
+        public int DefaultMutexTimeout { get { return 10000; } }
+
         public bool GetMutex()
         {
-            // WaitOne has no timeout, so a caller blocks for as long as another exchange holds the
-            // lock.
-            return mutex.WaitOne();
+            // A caller blocks for up to MutexTimeout while another exchange holds the lock.
+            return mutex.WaitOne(MutexTimeout);
         }
 
         public void ReleaseMutex()

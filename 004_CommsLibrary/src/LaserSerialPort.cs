@@ -10,6 +10,10 @@ namespace CommsLibrary
 	{
 		private bool _connected;
 		public bool attemptConnection = true;
+		/// <summary>
+		/// Open gives up after this many tries (each at the next baud rate).
+		/// </summary>
+		public int maxConnectionAttempts = 0x10;
 		private string _promptText = "";
 		private int originalBaudrate;
 		
@@ -34,11 +38,11 @@ namespace CommsLibrary
 				_connected = false;
 				originalBaudrate = 0;
 				attemptConnection = true;
-				UseChecksums = SerialCom.CheckSum.None;
+				UseChecksums = CheckSum.None;
 	
 				// Stops after 16 attempts, two passes of the eight-rate cycle, or as soon as
 				// attemptConnection is cleared from outside.
-				while(!success && attemptConnection && (iter++ < 0x10))	// try all baudrates
+				while(!success && attemptConnection && (iter++ < maxConnectionAttempts))	// try all baudrates
 				{
 					// originalBaud holds the next rate to try, so each pass reopens the port at
 					// that rate.
@@ -147,7 +151,7 @@ namespace CommsLibrary
 								// If checksums are on, the EP=0 command is sent (taken from the
 								// reply where present) so that later plain commands are accepted,
 								// and then the prompt request is repeated.
-								if(UseChecksums==SerialCom.CheckSum.None && line.IndexOf("Checksums are enabled")>=0)
+								if(UseChecksums==CheckSum.None && line.IndexOf("Checksums are enabled")>=0)
 								{
 									int epIndex = line.IndexOf("EP=0");
 									if(epIndex>0)
@@ -298,7 +302,7 @@ namespace CommsLibrary
 			{
 				try
 				{
-					UseChecksums = SerialCom.CheckSum.None;
+					UseChecksums = CheckSum.None;
 					WriteLine("E=1");
 					ReadLine();
 					WriteLine("PROMPT=1");

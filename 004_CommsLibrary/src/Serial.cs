@@ -6,6 +6,7 @@ namespace CommsLibrary
 {
 	internal delegate void DataSendEventHandler(object sender, DataSendEventArgs args);
 	internal delegate void DataRecievedEventHandler(object sender, DataRecievedEventArgs args);
+	public delegate void DataReceivedEventHandler(object sender, DataRecievedEventArgs args);
 	
 	/// <summary>
 	/// Does basic reading/writing on a serial port
@@ -32,6 +33,17 @@ namespace CommsLibrary
 		bool GetParam(string query, out string param);
 		bool GetParam(string query, out int param);	
 		bool GetParam(string query, out float param);	
+		/// <summary>
+		/// Sets a device parameter: "cmd=value", the value written with format (see SerialParam).
+		/// </summary>
+		bool SetParam(string cmd, float value, string format);
+		bool SetParam(string cmd, float value, string format, out string reply);
+		/// <summary>
+		/// Milliseconds GetMutex waits for the link; raised above DefaultMutexTimeout while a
+		/// caller needs long exclusive use.
+		/// </summary>
+		int MutexTimeout {get; set;}
+		int DefaultMutexTimeout {get;}
 		
 		void Open();
 		void Close();
@@ -46,5 +58,31 @@ namespace CommsLibrary
 		/// </summary>
 		bool GetMutex();
 		void ReleaseMutex();
+	}
+
+	/// <summary>
+	/// Writes a parameter value for a "cmd=value" command.
+	/// </summary>
+	public static class SerialParam
+	{
+		/// <summary>
+		/// Invariant culture. No format gives the shortest exact text; a "d" format rounds to a
+		/// whole number (2.6 with "d" gives "3"); other .NET formats are applied as given, and one
+		/// that yields no digits (a unit name, say) falls back to the plain value.
+		/// </summary>
+		public static string Format(float value, string format)
+		{
+			System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
+			if (string.IsNullOrEmpty(format))
+				return value.ToString(inv);
+			if (format[0] == 'd' || format[0] == 'D')
+				return ((int)System.Math.Round(value)).ToString(format, inv);
+			string text;
+			try { text = value.ToString(format, inv); }
+			catch (System.FormatException) { text = ""; }
+			foreach (char c in text)
+				if (char.IsDigit(c)) return text;
+			return value.ToString(inv);
+		}
 	}
 }

@@ -23,7 +23,11 @@ namespace CommsLibrary
     public class SerialCom : SerialPort
     {
         #region Checksum
-        public enum CheckSum { None, DigitSequence, DigitOrLetterSequence };
+        /// <summary>
+        /// Checksum modes from Version up carry versioned data (per-parameter scan periods are
+        /// not used there).
+        /// </summary>
+        public enum ChecksumTypes { Version = (int)CheckSum.Crc16 }
         private CheckSum _useChecksums = CheckSum.None;
         /// <summary>
         /// The device is told first, and the local mode only changes when it accepts (the
@@ -78,29 +82,8 @@ namespace CommsLibrary
 
         #region Notifications
         /// <summary>
-        /// One notification or telegram collected by TransactionWithChecksums: type 'N' or 'T', and
-        /// the text without its marker. Both timestamps are the creation time in UTC; verbocity
-        /// stays -1 unless a handler sets it.
-        /// </summary>
-        public class NotificationDetails
-        {
-            public char type;
-            public string text;
-            public int verbocity = -1;
-            public DateTime sent = DateTime.UtcNow;
-            public DateTime received = DateTime.UtcNow;
-
-            public NotificationDetails(char type, string text)
-            {
-                this.type = type;
-                this.text = text;
-            }
-        }
-
-        public delegate void NotificationDelegate(NotificationDetails notificationDetails);
-        /// <summary>
-        /// Raised after the transaction has released the port mutex, once per collected item, in
-        /// arrival order.
+        /// Raised after the transaction has released the port mutex, once with every collected
+        /// item, in arrival order.
         /// </summary>
         public event NotificationDelegate notificationEvent;
 
@@ -172,9 +155,16 @@ namespace CommsLibrary
         /// </summary>
         static System.Threading.Mutex mutex = new System.Threading.Mutex();
 
+        /// <summary>
+        /// Milliseconds GetMutex waits for the port; callers needing long exclusive use raise it
+        /// above DefaultMutexTimeout and set it back afterwards.
+        /// </summary>
+        public int MutexTimeout { get; set; } = 10000;
+        public int DefaultMutexTimeout { get { return 10000; } }
+
         public bool GetMutex()
         {
-            return mutex.WaitOne();
+            return mutex.WaitOne(MutexTimeout);
         }
 
         public void ReleaseMutex()
@@ -223,6 +213,15 @@ namespace CommsLibrary
                 }
                 ReleaseMutex();
             }
+        }
+
+        /// <summary>
+        /// What has arrived so far, or "" at once when nothing has: Mono's SerialPort waits for
+        /// the read timeout and throws when nothing is pending.
+        /// </summary>
+        public new string ReadExisting()
+        {
+            return BytesToRead > 0 ? base.ReadExisting() : "";
         }
 
         /// <summary>
@@ -328,6 +327,20 @@ namespace CommsLibrary
         {
             string junk;
             return Transaction(command, out junk);
+        }
+
+        public bool SetParam(string command, float value, string format)
+        {
+            string reply;
+            return SetParam(command, value, format, out reply);
+        }
+
+        /// <summary>
+        /// Sends "command=value", the value written by SerialParam.Format.
+        /// </summary>
+        public bool SetParam(string command, float value, string format, out string reply)
+        {
+            return Transaction(command + "=" + SerialParam.Format(value, format), out reply);
         }
 
         /// <summary>
@@ -494,10 +507,40 @@ namespace CommsLibrary
         /// three attempts: timeouts and range errors retry, access or I/O errors end the loop.
         /// Returns false without writing when the port is closed.
         /// </summary>
+        public delegate void OnErrorDelegate(string text);
+        /// <summary>
+        /// Raised with the port name and the message when an I/O or access error ends a
+        /// transaction.
+        /// </summary>
+        public event OnErrorDelegate onError;
+
+        /// <summary>
+        /// Sequence number the next new-data notification is expected to carry; callers advance
+        /// it as they consume data.
+        /// </summary>
+        public int expectedNewDataSequence;
+
+        private int transactionCount, failedTransactionCount;
+        /// <summary>
+        /// Failed transactions out of all transactions since the port object was made, e.g.
+        /// "2/150 (1.33%)".
+        /// </summary>
+        public string ErrorRate()
+        {
+            double percent = transactionCount == 0 ? 0 : 100.0 * failedTransactionCount / transactionCount;
+            return failedTransactionCount + "/" + transactionCount + " (" + percent.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + "%)";
+        }
+        private bool CountTransaction(bool success)
+        {
+            transactionCount++;
+            if (!success) failedTransactionCount++;
+            return success;
+        }
+
         public virtual bool Transaction(string command, Stream stream, out string reply)
         {
             if (UseChecksums != CheckSum.None)
-                return TransactionWithChecksums(command, out reply);
+                return CountTransaction(TransactionWithChecksums(command, out reply));
 
             int tryN = 0;
             bool success = false;
@@ -612,20 +655,22 @@ namespace CommsLibrary
                             catch (ArgumentOutOfRangeException)
                             {
                             }
-                            catch (UnauthorizedAccessException)
+                            catch (UnauthorizedAccessException ex)
                             {
                                 tryN = 3;       // Bad flow control
+                                if (onError != null) onError(PortName + ": " + ex.Message);
                             }
-                            catch (IOException)
+                            catch (IOException ex)
                             {
                                 tryN = 3;       // No point in retrying
+                                if (onError != null) onError(PortName + ": " + ex.Message);
                             }
                         }
                     }
                     ReleaseMutex();
                 }
             }
-            return success;
+            return CountTransaction(success);
         }
 
         /// <summary>
@@ -881,8 +926,7 @@ namespace CommsLibrary
             // handlers, so a CheckNotifications call from a handler does nothing.
             if (notifications != null && notificationEvent != null)
             {
-                foreach (NotificationDetails nd in notifications)
-                    notificationEvent(nd);
+                notificationEvent(notifications);
             }
             inTransactionWithChecksums--;
             return success;

@@ -19,7 +19,11 @@ namespace DraveLia
 	{
 		private System.ComponentModel.IContainer components;
 		[ComVisible(false)]
-		public enum LineStyle { Lines, Rectangles, LinesAndRectangles };
+		/// <summary>
+		/// Off draws nothing. The other names draw as the first three: Line, Solid and spline as
+		/// straight Lines, Points and Dot as Rectangles.
+		/// </summary>
+		public enum LineStyle { Lines, Rectangles, LinesAndRectangles, Off, Line = Lines, Solid = Lines, spline = Lines, Points = Rectangles, Dot = Rectangles };
 		[ComVisible(false)]
 		public delegate void MouseMoveDelegate(double x, double y);
 		public event MouseMoveDelegate mouseMoveEvent;

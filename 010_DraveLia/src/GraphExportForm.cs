@@ -37,6 +37,13 @@ namespace DraveLia
             }
         }
 
+        public GraphExportForm(Font font)
+            : this()
+        {
+            if (font != null)
+                Font = font;
+        }
+
         private void okButton_Click(object sender, EventArgs e)
         {
             this.DialogResult = DialogResult.OK;

@@ -86,18 +86,23 @@ namespace DraveLia
             AddSubItem(row, column, text, Color.Black);
         }
 
+        public void AddSubItem(int row, int column, string text, Color foreColor)
+        {
+            AddSubItem(row, column, text, foreColor, Color.Empty);
+        }
+
         /// <summary>
         /// Sub-item 0 is the item's own text. Black is treated as "no colour", so only other
-        /// colours switch the row to per-sub-item styling.
+        /// colours switch the row to per-sub-item styling; so does any backColor but Empty.
         /// </summary>
-        public void AddSubItem(int row, int column, string text, Color foreColor)
+        public void AddSubItem(int row, int column, string text, Color foreColor, Color backColor)
         {
             if (this.InvokeRequired)
             {
                 if (!this.IsDisposed)
                 {
                     AddSubItemDelegate del = new AddSubItemDelegate(this.AddSubItem);
-                    this.Invoke(del, new object[] { row, column, text, foreColor });
+                    this.Invoke(del, new object[] { row, column, text, foreColor, backColor });
                 }
             }
             else
@@ -121,7 +126,102 @@ namespace DraveLia
                     this.Items[row].UseItemStyleForSubItems = false;
                     this.Items[row].SubItems[column].ForeColor = foreColor;
                 }
+                if (backColor != Color.Empty)
+                {
+                    this.Items[row].UseItemStyleForSubItems = false;
+                    this.Items[row].SubItems[column].BackColor = backColor;
+                }
             }
+        }
+
+        /// <summary>
+        /// Adds a column headed text, sized to fit its header.
+        /// </summary>
+        public void AddColumn(string text)
+        {
+            if (this.InvokeRequired)
+            {
+                if (!this.IsDisposed)
+                    this.Invoke(new Action<string>(this.AddColumn), new object[] { text });
+            }
+            else
+                this.Columns.Add(text, -2);
+        }
+
+        public void SetColumn(int column, string text)
+        {
+            if (this.InvokeRequired)
+            {
+                if (!this.IsDisposed)
+                    this.Invoke(new Action<int, string>(this.SetColumn), new object[] { column, text });
+            }
+            else if (column < this.Columns.Count)
+                this.Columns[column].Text = text;
+        }
+
+        public void ClearItems()
+        {
+            if (this.InvokeRequired)
+            {
+                if (!this.IsDisposed)
+                    this.Invoke(new Action(this.ClearItems));
+            }
+            else
+                this.Items.Clear();
+        }
+
+        /// <summary>
+        /// Makes row the only selected item and scrolls to it. A row past the end is ignored.
+        /// </summary>
+        public void SelectItem(int row)
+        {
+            if (this.InvokeRequired)
+            {
+                if (!this.IsDisposed)
+                    this.Invoke(new Action<int>(this.SelectItem), new object[] { row });
+            }
+            else if (row >= 0 && row < this.Items.Count)
+            {
+                this.SelectedItems.Clear();
+                this.Items[row].Selected = true;
+                this.Items[row].Focused = true;
+                base.EnsureVisible(row);
+            }
+        }
+
+        /// <summary>
+        /// Widens or narrows each column to the wider of its contents and its header.
+        /// </summary>
+        public void AutoResizeColumns()
+        {
+            if (this.InvokeRequired)
+            {
+                if (!this.IsDisposed)
+                    this.Invoke(new Action(this.AutoResizeColumns));
+                return;
+            }
+            for (int i = 0; i < this.Columns.Count; i++)
+            {
+                this.AutoResizeColumn(i, ColumnHeaderAutoResizeStyle.ColumnContent);
+                int contentWidth = this.Columns[i].Width;
+                this.AutoResizeColumn(i, ColumnHeaderAutoResizeStyle.HeaderSize);
+                if (this.Columns[i].Width < contentWidth)
+                    this.Columns[i].Width = contentWidth;
+            }
+        }
+
+        /// <summary>
+        /// Removes the item at row; a row past the end is ignored.
+        /// </summary>
+        public void RemoveAt(int row)
+        {
+            if (this.InvokeRequired)
+            {
+                if (!this.IsDisposed)
+                    this.Invoke(new Action<int>(this.RemoveAt), new object[] { row });
+            }
+            else if (row >= 0 && row < this.Items.Count)
+                this.Items.RemoveAt(row);
         }
 
         /// <summary>
@@ -233,8 +333,17 @@ namespace DraveLia
                 }
                 sb.Append("\r\n");
             }
+            CopyToClipboard(sb.ToString());
+        }
+
+        /// <summary>
+        /// Puts text on the clipboard (UI thread only). Empty text just clears it.
+        /// </summary>
+        public void CopyToClipboard(string text)
+        {
             Clipboard.Clear();
-            Clipboard.SetText(sb.ToString());
+            if (!string.IsNullOrEmpty(text))
+                Clipboard.SetText(text);
         }
 
         #region delegates
@@ -246,7 +355,7 @@ namespace DraveLia
         private delegate void AddItemsDelegate(Array items);
         private delegate void AddItemDelegate(int row, string text);
         private delegate void AddListViewItemDelegate(ListViewItem item);
-        private delegate void AddSubItemDelegate(int row, int column, string text, Color foreColor);
+        private delegate void AddSubItemDelegate(int row, int column, string text, Color foreColor, Color backColor);
         private delegate ListViewItem GetItemDelegate(int row);
         private delegate string GetSubItemDelegate(int row, int column);
         private delegate void EnsureVisibleDelegate(int index);

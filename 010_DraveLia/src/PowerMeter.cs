@@ -14,7 +14,7 @@ namespace DraveLia
     public class PowerMeter : SerialCom
     {
         [ComVisible(false)]
-        public enum types { LabMaster, FieldMaster, ThorLabs, LabMax, PowerMax }
+        public enum types { LabMaster, FieldMaster, ThorLabs, LabMax, PowerMax, Other, M204, Integra, VirtualIntegra, Newport1830C, Newport2936C }
         /// <summary>
         /// True only after Open got replies to both the identity and head queries; every Read
         /// method returns false with its default value while this is false.
@@ -23,7 +23,11 @@ namespace DraveLia
         public string id = "";
         public string head = "";
         public types type = types.FieldMaster; // default to a FieldMaster
-        public char channel = 'a';
+        public string channel = "a";
+        /// <summary>
+        /// Subtracted from every power reading; Zero sets it to the reading at that moment.
+        /// </summary>
+        public float powerOffset;
         public DateTime openTime = new DateTime(0);
         /// <summary>
         /// FieldMaster query defaults; Open reassigns them per type, and branches that skip
@@ -32,6 +36,10 @@ namespace DraveLia
         string powerQuery = "pw?";
         string positionQuery = "po?";
         string wavelengthQuery = "wv?";
+        /// <summary>
+        /// Set commands with {0} for the value; "" where the type has none. Chosen in Open.
+        /// </summary>
+        string wavelengthCommand = "", gainCompensationCommand = "", gainCompensationQuery = "", gainFactorCommand = "", gainFactorQuery = "";
         float positionX, positionY;
         /// <summary>
         /// Starts at tick zero so the PowerMax position cache in ReadPosition counts as expired
@@ -51,6 +59,7 @@ namespace DraveLia
         {
             openTime = DateTime.Now;
             string idn, headQuery;
+            wavelengthCommand = gainCompensationCommand = gainCompensationQuery = gainFactorCommand = gainFactorQuery = "";
             if (type == types.FieldMaster)
             {
                 idn = "*ind?";
@@ -75,6 +84,7 @@ namespace DraveLia
                 // LabMax returns power and position together in one fetch, so both queries are the
                 // same string.
                 positionQuery = "fetc:next?";
+                SetScpiCommands();
             }
             else if (type == types.PowerMax)
             {
@@ -83,8 +93,29 @@ namespace DraveLia
                 powerQuery = "read?";
                 positionQuery = "pos";
                 wavelengthQuery = "wv?";
+                SetScpiCommands();
             }
-            else // (type==types.ThorLabs)
+            else if (type == types.Newport2936C)
+            {
+                idn = "*IDN?";
+                headQuery = "PM:DETSN?";
+                powerQuery = "PM:P?";
+                positionQuery = "";
+                wavelengthQuery = "PM:Lambda?";
+                wavelengthCommand = "PM:Lambda {0:0}";
+            }
+            else if (type == types.Integra || type == types.VirtualIntegra)
+            {
+                // Gentec-EO: version for identity, current value for power, wavelength as five
+                // digits.
+                idn = "*VER";
+                headQuery = "*VER";
+                powerQuery = "*CVU";
+                positionQuery = "";
+                wavelengthQuery = "*GWL";
+                wavelengthCommand = "*PWC{0:00000}";
+            }
+            else if (type == types.ThorLabs)
             {
                 idn = "*idn?";
                 headQuery = ":HEAD:INFO?";
@@ -93,6 +124,12 @@ namespace DraveLia
                 // ThorLabs sets no position query, so ReadPosition sends an empty query for this
                 // type.
                 RtsEnable = true;  // hack to power up ThorLab power meter
+            }
+            else
+            {
+                // Other and M204: no command set known, so the meter is not opened.
+                connected = false;
+                return;
             }
 
             connected = false;
@@ -123,6 +160,114 @@ namespace DraveLia
             connected = false;
             base.Close();
         } // Close
+
+        /// <summary>
+        /// Coherent SCPI configuration commands (LabMax, PowerMax).
+        /// </summary>
+        private void SetScpiCommands()
+        {
+            wavelengthCommand = "conf:wav:wav {0:0}";
+            gainCompensationCommand = "conf:gain:comp {0}";
+            gainCompensationQuery = "conf:gain:comp?";
+            gainFactorCommand = "conf:gain:fact {0}";
+            gainFactorQuery = "conf:gain:fact?";
+        }
+
+        /// <summary>
+        /// Power from the given channel: "a" or "b" (any case) on two-channel meters, anything
+        /// else for the channel set before Open.
+        /// </summary>
+        public bool ReadPower(string chan, out float power)
+        {
+            SelectChannel(chan);
+            return ReadPower(out power);
+        }
+
+        public bool ReadPosition(string chan, out float x, out float y)
+        {
+            SelectChannel(chan);
+            return ReadPosition(out x, out y);
+        }
+
+        private void SelectChannel(string chan)
+        {
+            chan = chan.ToLower();
+            if (chan != "a" && chan != "b")
+                return;
+            if (type == types.LabMaster)
+            {
+                powerQuery = "pw? " + chan;
+                positionQuery = "po? " + chan;
+            }
+            else if (type == types.Newport2936C && connected)
+                SendCommand("PM:CHAN " + (chan == "a" ? "1" : "2"));
+        }
+
+        /// <summary>
+        /// Software zero: the present reading becomes powerOffset. text is the new offset, or why
+        /// it failed.
+        /// </summary>
+        public bool Zero(out string text)
+        {
+            float power;
+            text = "";
+            if (!connected)
+                text = "not connected";
+            else if (!ReadPower(out power))
+                text = "no power reading";
+            else
+            {
+                powerOffset += power;
+                text = powerOffset.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                return true;
+            }
+            return false;
+        }
+
+        public bool SetWavelength(float nm)
+        {
+            return SetValue(wavelengthCommand, nm);
+        }
+
+        public bool SetGainCompensation(bool on)
+        {
+            return SetValue(gainCompensationCommand, on ? "ON" : "OFF");
+        }
+
+        /// <summary>
+        /// The meter answers ON/OFF or 1/0.
+        /// </summary>
+        public bool ReadGainCompensation(out bool on)
+        {
+            string reply;
+            on = false;
+            if (!connected || gainCompensationQuery == "" || !GetParam(gainCompensationQuery, out reply))
+                return false;
+            reply = reply.Trim().ToUpper();
+            on = reply == "ON" || reply == "1";
+            return on || reply == "OFF" || reply == "0";
+        }
+
+        public bool SetGainFactor(float factor)
+        {
+            return SetValue(gainFactorCommand, factor);
+        }
+
+        public bool ReadGainFactor(out float factor)
+        {
+            factor = 1;
+            return connected && gainFactorQuery != "" && GetParam(gainFactorQuery, out factor);
+        }
+
+        /// <summary>
+        /// False when not connected or the type has no such command.
+        /// </summary>
+        private bool SetValue(string command, object value)
+        {
+            if (!connected || command == "")
+                return false;
+            return SendCommand(string.Format(System.Globalization.CultureInfo.InvariantCulture, command, value));
+        }
 
         public bool ReadPower(out float power)
         {
@@ -173,6 +318,8 @@ namespace DraveLia
                     valid = GetParam(powerQuery, out power);
                 }
             }
+            if (valid)
+                power -= powerOffset;
             return valid;
         } // ReadPower
 
@@ -224,5 +371,29 @@ namespace DraveLia
             Nm = -1;
             return false;
         } // ReadWavelength
+    }
+
+    public static class PowerMeterExtensions
+    {
+        /// <summary>
+        /// Reads the power into power; on failure power keeps its value.
+        /// </summary>
+        public static bool ReadPower(this PowerMeter meter, ref float power)
+        {
+            float reading;
+            if (!meter.ReadPower(out reading))
+                return false;
+            power = reading;
+            return true;
+        }
+
+        public static bool ReadPower(this USBPowerMeter meter, ref float power)
+        {
+            float reading;
+            if (!meter.ReadPower(out reading))
+                return false;
+            power = reading;
+            return true;
+        }
     }
 }

@@ -16,6 +16,11 @@ namespace DraveLia
 
         public ISerial iSerial;
         public int readTimeout;
+        /// <summary>
+        /// When positive, the link's MutexTimeout while a typed command runs, so other users of
+        /// the link wait that long for it.
+        /// </summary>
+        public int mutexTimeout;
         private LinkedList<string> previousCommands;
         private LinkedList<string> replies;
         public bool useUpperCase;
@@ -71,6 +76,9 @@ namespace DraveLia
                     int oldReadTimeout = iSerial.ReadTimeout;
                     if (readTimeout > 0)
                         iSerial.ReadTimeout = readTimeout;
+                    int oldMutexTimeout = iSerial.MutexTimeout;
+                    if (mutexTimeout > 0)
+                        iSerial.MutexTimeout = mutexTimeout;
                     if (useUpperCase)
                         nextCommand = nextCommand.ToUpper();
                     if (iSerial.Transaction(nextCommand, out reply))
@@ -97,6 +105,8 @@ namespace DraveLia
                         replies.AddLast("\r");
                     if (readTimeout > 0)
                         iSerial.ReadTimeout = oldReadTimeout;
+                    if (mutexTimeout > 0)
+                        iSerial.MutexTimeout = oldMutexTimeout;
                     iSerial.ReleaseMutex();
                 }
                 else

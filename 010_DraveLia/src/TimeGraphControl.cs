@@ -24,6 +24,38 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 	public bool displayCursor;
 	public DateTime timeCursor;
 	public bool enableZooming;
+	/// <summary>
+	/// True while this graph reports a cursor the user set on it (during mouseCursorEvent).
+	/// </summary>
+	public bool settingCursor;
+	/// <summary>
+	/// Series the user last set the cursor on; -1 when the cursor came from elsewhere.
+	/// </summary>
+	public int displayCursorSeries = -1;
+	/// <summary>
+	/// A point drawn circled: data point highlightDataPoint of series highlightSeries (-1: none).
+	/// </summary>
+	public int highlightSeries = -1;
+	public int highlightDataPoint = -1;
+	/// <summary>
+	/// Draws a highlight frame round the whole control.
+	/// </summary>
+	public bool highlightOutline;
+	/// <summary>
+	/// Held while painting; callers changing seriesList or series data from other threads lock
+	/// it too.
+	/// </summary>
+	public object mutex = new object();
+
+	// layout
+	/// <summary>
+	/// Extra pixels left of the primary y axis band, to line up the axes of stacked graphs.
+	/// </summary>
+	public int leftMargin;
+	/// <summary>
+	/// Height of the band below the plot taken by x tick labels at the last paint.
+	/// </summary>
+	public int xPrimaryHeight;
 
 	// Tick marks
 	public int minTicks = 2;
@@ -45,11 +77,11 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
     public DateTime xMin = DateTime.Now.AddHours(-1);
 	public DateTime xMax = DateTime.Now;
 
-	public double yPrimaryMin;
-    public double yPrimaryMax = 10;
+	public float yPrimaryMin;
+    public float yPrimaryMax = 10;
 	public bool yPrimaryAutoScale = true;
-	public double ySecondaryMin;
-	public double ySecondaryMax = 10;
+	public float ySecondaryMin;
+	public float ySecondaryMax = 10;
 	public bool ySecondaryAutoScale = true;
 
 	public bool showGrid = true;
@@ -95,15 +127,28 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 	private bool zooming;
 	private bool blackBackground;
 
+	/// <summary>
+	/// One point: time x, value y.
+	/// </summary>
+	public class Data
+	{
+		public DateTime x;
+		public float y;
+
+		public Data(DateTime x, float y)
+		{
+			this.x = x;
+			this.y = y;
+		}
+	}
+
 	public class Series
 	{
 		/// <summary>
-		/// x and y are parallel, so y[i] belongs to x[i]. Drawing and export read y at every index
-		/// of x, so y needs at least as many items as x. Lines join points in list order, and
-		/// cursor lookups assume x is ascending.
+		/// Lines join points in list order, and cursor lookups assume x is ascending. Callers
+		/// changing it from another thread lock the graph's mutex.
 		/// </summary>
-		public List<DateTime> x;
-		public List<double> y;
+		public List<Data> data;
 		public Color color = Color.Red;
 		public Pen pen;
 		public SolidBrush brush;
@@ -117,18 +162,21 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 		public Series(Color _color)
 		{
 			color = _color;
-			x = new List<DateTime>();
-			y = new List<double>();
+			data = new List<Data>();
 			pen = new Pen(color);
 			brush = new SolidBrush(color);
 		}
 
 		public Series()
 		{
-			x = new List<DateTime>();
-			y = new List<double>();
+			data = new List<Data>();
 			pen = new Pen(color);
 			brush = new SolidBrush(color);
+		}
+
+		public void Add(DateTime x, float y)
+		{
+			data.Add(new Data(x, y));
 		}
 	}
 
@@ -136,26 +184,79 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 	public enum Axis
 	{
 		Primary,
-		Secondary
+		Secondary,
+		yPrimary = Primary, left = Primary, primary = Primary,
+		ySecondary = Secondary, right = Secondary
 	}
 
+	/// <summary>
+	/// Off draws nothing; Dashed and Dotted draw lines with that pen. Solid, Line and invisible
+	/// (no markers) are plain Lines; Block is lines with block markers.
+	/// </summary>
 	[global::System.Runtime.InteropServices.ComVisible(false)]
-	public enum LineStyle { Lines, Rectangles, LinesAndRectangles, NumberedMarkers, xDataLabels }
+	public enum LineStyle { Lines, Rectangles, LinesAndRectangles, NumberedMarkers, xDataLabels, Off, Dashed, Dotted,
+		Solid = Lines, solid = Lines, Line = Lines, invisible = Lines, Block = LinesAndRectangles }
 
 	[global::System.Runtime.InteropServices.ComVisible(false)]
-	public delegate void MouseMoveDelegate(DateTime x, double y);
+	public delegate void MouseMoveDelegate(Series series, DateTime x, float y, TimeGraphControl graph);
 	/// <summary>
 	/// Reports the nearest data point of the first series, not the raw mouse position.
 	/// </summary>
 	public event MouseMoveDelegate mouseMoveEvent;
 
 	[global::System.Runtime.InteropServices.ComVisible(false)]
-	public delegate void MouseCursorDelegate(bool cursorOn, DateTime x, double y);
+	public delegate void MouseCursorDelegate(bool cursorOn, DateTime x, float y, TimeGraphControl graph);
 	public event MouseCursorDelegate mouseCursorEvent;
 
 	[global::System.Runtime.InteropServices.ComVisible(false)]
-	public delegate void ZoomDelegate(DateTime xMin, DateTime xMax, double yMin, double yMax);
+	public delegate void ZoomDelegate(DateTime xMin, DateTime xMax, float yMin, float yMax, TimeGraphControl graph);
 	public event ZoomDelegate zoomEvent;
+
+	/// <summary>
+	/// Raised when the x labels change between time, date and time-and-date, which changes
+	/// xPrimaryHeight.
+	/// </summary>
+	public delegate void OnXLabelFormatChangeDelegate();
+	public event OnXLabelFormatChangeDelegate OnXLabelFormatChange;
+
+	/// <summary>
+	/// Width of the band left of the plot taken by the primary y tick labels and label.
+	/// </summary>
+	public int yPrimaryWidth
+	{
+		get
+		{
+			int width = 0;
+			if (yPrimary)
+				width += (int)((tickSize + tickLabelSpacing) * 10);
+			if (yLabel != "")
+				width += (int)(axisLabelSpacing * 12);
+			return width;
+		}
+	}
+
+	/// <summary>
+	/// Decimals of the y tick labels: 2 for spans to 0.2 (below 100), 1 for spans to 1 or ticks
+	/// under 1 apart, else 0.
+	/// </summary>
+	public int yPrimaryDecimalPlaces
+	{
+		get { return DecimalPlaces(yPrimaryMin, yPrimaryMax, yPrimarySpacing); }
+	}
+
+	public int ySecondaryDecimalPlaces
+	{
+		get { return DecimalPlaces(ySecondaryMin, ySecondaryMax, ySecondarySpacing); }
+	}
+
+	private static int DecimalPlaces(double min, double max, double spacing)
+	{
+		if ((max - min <= 0.2) && (min < 100))
+			return 2;
+		if ((max - min <= 1) || (spacing < 1))
+			return 1;
+		return 0;
+	}
 
 	[System.ComponentModel.Description("Switches the background colour of the graph to black. Text will be displayed in white.")]
 	public bool BlackBackground
@@ -217,8 +318,8 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 	{
 		xMin = _xMin;
 		xMax = _xMax;
-		yPrimaryMin = _yMin;
-		yPrimaryMax = _yMax;
+		yPrimaryMin = (float)_yMin;
+		yPrimaryMax = (float)_yMax;
 		RoundScaleX();
 		RoundScalePrimaryY();
 		RoundScaleSecondaryY();
@@ -250,9 +351,9 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 	{
 		if (seriesList.Count > 0)
 		{
-			if (seriesList[0].x.Count > 0)
+			if (seriesList[0].data.Count > 0)
 			{
-				xMin = seriesList[0].x[0];
+				xMin = seriesList[0].data[0].x;
 			}
 			else
 			{
@@ -261,16 +362,16 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 			xMax = xMin;
 			foreach (Series s in seriesList)
 			{
-				int count = s.x.Count;
+				int count = s.data.Count;
 				for (int i = 0; i < count; i++)
 				{
-					if (s.x[i] < xMin)
+					if (s.data[i].x < xMin)
 					{
-						xMin = s.x[i];
+						xMin = s.data[i].x;
 					}
-					if (s.x[i] > xMax)
+					if (s.data[i].x > xMax)
 					{
-						xMax = s.x[i];
+						xMax = s.data[i].x;
 					}
 				}
 			}
@@ -325,25 +426,34 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 	{
 		if (seriesList.Count > 0)
 		{
-			yPrimaryMin = double.MaxValue;
-			yPrimaryMax = double.MinValue;
+			yPrimaryMin = float.MaxValue;
+			yPrimaryMax = float.MinValue;
 			foreach (Series s in seriesList)
 			{
-				int count = s.y.Count;
+				int count = s.data.Count;
 				if (s.axis == Axis.Primary)
 				{
 					for (int i = 0; i < count; i++)
 					{
-						if (s.y[i] < yPrimaryMin)
+						if (s.data[i].y < yPrimaryMin)
 						{
-							yPrimaryMin = s.y[i];
+							yPrimaryMin = s.data[i].y;
 						}
-						if (s.y[i] > yPrimaryMax)
+						if (s.data[i].y > yPrimaryMax)
 						{
-							yPrimaryMax = s.y[i];
+							yPrimaryMax = s.data[i].y;
 						}
 					}
 				}
+			}
+			// Like the secondary axis: with no primary series the limits fall back to 0..1.
+			if (yPrimaryMin == float.MaxValue)
+			{
+				yPrimaryMin = 0;
+			}
+			if (yPrimaryMax == float.MinValue)
+			{
+				yPrimaryMax = 1;
 			}
 		}
 		RoundScalePrimaryY();
@@ -353,33 +463,33 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 	{
 		if (seriesList.Count > 0)
 		{
-			ySecondaryMin = double.MaxValue;
-			ySecondaryMax = double.MinValue;
+			ySecondaryMin = float.MaxValue;
+			ySecondaryMax = float.MinValue;
 			foreach (Series s in seriesList)
 			{
-				int count = s.y.Count;
+				int count = s.data.Count;
 				if (s.axis == Axis.Secondary)
 				{
 					for (int i = 0; i < count; i++)
 					{
-						if (s.y[i] < ySecondaryMin)
+						if (s.data[i].y < ySecondaryMin)
 						{
-							ySecondaryMin = s.y[i];
+							ySecondaryMin = s.data[i].y;
 						}
-						if (s.y[i] > ySecondaryMax)
+						if (s.data[i].y > ySecondaryMax)
 						{
-							ySecondaryMax = s.y[i];
+							ySecondaryMax = s.data[i].y;
 						}
 					}
 				}
 			}
 			// With no secondary series the limits fall back to 0..1 instead of keeping the
 			// MaxValue/MinValue seeds.
-			if (ySecondaryMin == double.MaxValue)
+			if (ySecondaryMin == float.MaxValue)
 			{
 				ySecondaryMin = 0;
 			}
-			if (ySecondaryMax == double.MinValue)
+			if (ySecondaryMax == float.MinValue)
 			{
 				ySecondaryMax = 1;
 			}
@@ -392,6 +502,16 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 	/// For example, 2.03..2.07 becomes 20.3..20.7, then 20..21, then 2.0..2.1. Does nothing while
 	/// yPrimary is false.
 	/// </summary>
+	/// <summary>
+	/// Rounds the primary limits as below, then repaints when invalidate is true.
+	/// </summary>
+	public void RoundScalePrimaryY(bool invalidate)
+	{
+		RoundScalePrimaryY();
+		if (invalidate)
+			Invalidate();
+	}
+
 	private void RoundScalePrimaryY()
 	{
 		if (yPrimary)
@@ -400,15 +520,15 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 			{
 				yPrimaryMin *= 10;
 				yPrimaryMax *= 10;
-				yPrimaryMin = Math.Floor(yPrimaryMin);
-				yPrimaryMax = Math.Ceiling(yPrimaryMax);
-				yPrimaryMin *= 0.1;
-				yPrimaryMax *= 0.1;
+				yPrimaryMin = (float)Math.Floor(yPrimaryMin);
+				yPrimaryMax = (float)Math.Ceiling(yPrimaryMax);
+				yPrimaryMin *= 0.1f;
+				yPrimaryMax *= 0.1f;
 			}
 			else
 			{
-				yPrimaryMin = Math.Floor(yPrimaryMin);
-				yPrimaryMax = Math.Ceiling(yPrimaryMax);
+				yPrimaryMin = (float)Math.Floor(yPrimaryMin);
+				yPrimaryMax = (float)Math.Ceiling(yPrimaryMax);
 			}
 			// Equal limits are widened by one on each side so the scale and tick spacing have a
 			// non-zero span; 5..5 becomes 4..6.
@@ -428,15 +548,15 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 			{
 				ySecondaryMin *= 10;
 				ySecondaryMax *= 10;
-				ySecondaryMin = Math.Floor(ySecondaryMin);
-				ySecondaryMax = Math.Ceiling(ySecondaryMax);
-				ySecondaryMin *= 0.1;
-				ySecondaryMax *= 0.1;
+				ySecondaryMin = (float)Math.Floor(ySecondaryMin);
+				ySecondaryMax = (float)Math.Ceiling(ySecondaryMax);
+				ySecondaryMin *= 0.1f;
+				ySecondaryMax *= 0.1f;
 			}
 			else
 			{
-				ySecondaryMin = Math.Floor(ySecondaryMin);
-				ySecondaryMax = Math.Ceiling(ySecondaryMax);
+				ySecondaryMin = (float)Math.Floor(ySecondaryMin);
+				ySecondaryMax = (float)Math.Ceiling(ySecondaryMax);
 			}
 			if (ySecondaryMin == ySecondaryMax)
 			{
@@ -448,7 +568,7 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 	#endregion
 
 	#region Data management
-	public void SetPoints(List<DateTime> x, List<double> y, TimeGraphControl.LineStyle lineStyle, Color color, string description)
+	public void SetPoints(List<DateTime> x, List<float> y, TimeGraphControl.LineStyle lineStyle, Color color, string description)
 	{
 		// Replaces every series. ClearPoints disposes their pens and brushes, so removed Series
 		// objects should not be drawn again.
@@ -456,13 +576,13 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 		AddPoints(x, y, lineStyle, color, description);
 	}
 
-	public void SetPoints(DateTime[] x, double[] y, TimeGraphControl.LineStyle lineStyle, Color color, string description)
+	public void SetPoints(DateTime[] x, float[] y, TimeGraphControl.LineStyle lineStyle, Color color, string description)
 	{
 		ClearPoints();
 		AddPoints(x, y, lineStyle, color, description);
 	}
 
-	public void AddPoints(List<DateTime> x, List<double> y, TimeGraphControl.LineStyle lineStyle, Color color, string description)
+	public void AddPoints(List<DateTime> x, List<float> y, TimeGraphControl.LineStyle lineStyle, Color color, string description)
 	{
 		Series s = new Series(color);
 
@@ -470,32 +590,15 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 		s.pen = new Pen(color);
 		s.description = description;
 		s.lineStyle = lineStyle;
-		// The series keeps the caller's lists, so later changes to them show on the next paint.
-		// The array overload copies instead.
-		s.x = x;
-		s.y = y;
+		// The points are copied: point i pairs x[i] with y[i], as far as both lists go.
+		for (int i = 0; i < x.Count && i < y.Count; i++)
+			s.Add(x[i], y[i]);
 		seriesList.Add(s);
 	}
 
-	public void AddPoints(DateTime[] x, double[] y, TimeGraphControl.LineStyle lineStyle, Color color, string description)
+	public void AddPoints(DateTime[] x, float[] y, TimeGraphControl.LineStyle lineStyle, Color color, string description)
 	{
-		Series s = new Series(color);
-
-		s.color = color;
-		s.pen = new Pen(color);
-		s.description = description;
-		s.lineStyle = lineStyle;
-		s.x = new List<DateTime>(x.Length);
-		s.y = new List<double>(y.Length);
-		for (int i = 0; i <= x.GetUpperBound(0); i++)
-		{
-			s.x.Add(x[i]);
-		}
-		for (int i = 0; i <= y.GetUpperBound(0); i++)
-		{
-			s.y.Add(y[i]);
-		}
-		seriesList.Add(s);
+		AddPoints(new List<DateTime>(x), new List<float>(y), lineStyle, color, description);
 	}
 
 	public void ClearPoints()
@@ -586,6 +689,14 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 	/// </summary>
 	public string ToString()
 	{
+		return ToString(System.Globalization.DateTimeFormatInfo.CurrentInfo);
+	}
+
+	/// <summary>
+	/// As ToString, with the times written by dateTimeFormatInfo.
+	/// </summary>
+	public string ToString(System.Globalization.DateTimeFormatInfo dateTimeFormatInfo)
+	{
 		string data = title + "\r\n\r\n";
 		int i;
 		int iCount = seriesList.Count;
@@ -594,7 +705,7 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 		for (i = 0; i < iCount; i++)
 		{
 			data += xLabel + "\t" + seriesList[i].description + "\t\t";
-			if (seriesList[i].x.Count > colMax) { colMax = seriesList[i].x.Count; }
+			if (seriesList[i].data.Count > colMax) { colMax = seriesList[i].data.Count; }
 		}
 		data += "\r\n";
 		// data
@@ -602,9 +713,9 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 		{
 			for (i = 0; i < iCount; i++)
 			{
-				if (seriesList[i].x.Count > j)
+				if (seriesList[i].data.Count > j)
 				{
-					data += seriesList[i].x[j] + "\t" + seriesList[i].y[j] + "\t\t";
+					data += seriesList[i].data[j].x.ToString(dateTimeFormatInfo) + "\t" + seriesList[i].data[j].y + "\t\t";
 				}
 				else
 				{
@@ -620,6 +731,12 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 	{
 		Clipboard.Clear();
 		Clipboard.SetText(this.ToString());
+	}
+
+	public void CopyDataToClipboard(System.Globalization.DateTimeFormatInfo dateTimeFormatInfo)
+	{
+		Clipboard.Clear();
+		Clipboard.SetText(this.ToString(dateTimeFormatInfo));
 	}
 
 	public void SaveDataToFile()
@@ -650,7 +767,7 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 			for (i = 0; i < iCount; i++)
 			{
 				data += xLabel + "\t" + seriesList[i].description + "\t\t\t\t";
-				if (seriesList[i].x.Count > colMax) { colMax = seriesList[i].x.Count; }
+				if (seriesList[i].data.Count > colMax) { colMax = seriesList[i].data.Count; }
 			}
 			data += "\r\n";
 			try
@@ -668,9 +785,9 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 			{
 				for (i = 0; i < iCount; i++)
 				{
-					if (seriesList[i].x.Count > j)
+					if (seriesList[i].data.Count > j)
 					{
-						data += seriesList[i].x[j] + "\t" + seriesList[i].y[j] + "\t\t";
+						data += seriesList[i].data[j].x + "\t" + seriesList[i].data[j].y + "\t\t";
 					}
 					else
 					{
@@ -703,24 +820,33 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 
 	public void ExportDataToExcel(Microsoft.Office.Interop.Excel.Workbook workbook, Microsoft.Office.Interop.Excel.Worksheet worksheet)
 	{
+		ExportDataToExcel(workbook, worksheet, 0);
+	}
+
+	/// <summary>
+	/// As above, with the chart placed extraColumns further right, leaving those columns free
+	/// for the caller.
+	/// </summary>
+	public void ExportDataToExcel(Microsoft.Office.Interop.Excel.Workbook workbook, Microsoft.Office.Interop.Excel.Worksheet worksheet, int extraColumns)
+	{
 		int rows = 0;
 		DateTime firstDate = DateTime.MaxValue;
 		DateTime lastDate = DateTime.MinValue;
 		foreach (Series s in seriesList)
 		{
-			if (s.x.Count > rows)
+			if (s.data.Count > rows)
 			{
-				rows = s.x.Count;
+				rows = s.data.Count;
 			}
-			if (s.x.Count > 0)
+			if (s.data.Count > 0)
 			{
-				if (s.x[0] < firstDate)
+				if (s.data[0].x < firstDate)
 				{
-					firstDate = s.x[0];
+					firstDate = s.data[0].x;
 				}
-				if (s.x[s.x.Count - 1] > lastDate)
+				if (s.data[s.data.Count - 1].x > lastDate)
 				{
-					lastDate = s.x[s.x.Count - 1];
+					lastDate = s.data[s.data.Count - 1].x;
 				}
 			}
 		}
@@ -769,8 +895,8 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 				{
 					newSeries = seriesCollection.NewSeries();
 				}
-				newSeries.XValues = worksheet.get_Range(worksheet.Cells[row0, 1 + i * 3], worksheet.Cells[row0 + seriesList[i].x.Count - 1, 1 + i * 3]);
-				newSeries.Values = worksheet.get_Range(worksheet.Cells[row0, 2 + i * 3], worksheet.Cells[row0 + seriesList[i].y.Count - 1, 2 + i * 3]);
+				newSeries.XValues = worksheet.get_Range(worksheet.Cells[row0, 1 + i * 3], worksheet.Cells[row0 + seriesList[i].data.Count - 1, 1 + i * 3]);
+				newSeries.Values = worksheet.get_Range(worksheet.Cells[row0, 2 + i * 3], worksheet.Cells[row0 + seriesList[i].data.Count - 1, 2 + i * 3]);
 				newSeries.Name = seriesList[i].description;
 				newSeries.MarkerStyle = Microsoft.Office.Interop.Excel.XlMarkerStyle.xlMarkerStyleNone;
 
@@ -814,7 +940,7 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 			string title = chart.Name;
 			// The chart is placed to the right of the pasted columns, level with the first data
 			// row. After Location, the chart is the last shape on the sheet.
-			Microsoft.Office.Interop.Excel.Range range = worksheet.get_Range(worksheet.Cells[row0, 1], worksheet.Cells[row0, 3 * (seriesList.Count + 1)]);
+			Microsoft.Office.Interop.Excel.Range range = worksheet.get_Range(worksheet.Cells[row0, 1], worksheet.Cells[row0, 3 * (seriesList.Count + 1) + extraColumns]);
 			double top = range.Top;
 			double left = range.Left + range.Width;
 			chart.Location(Microsoft.Office.Interop.Excel.XlChartLocation.xlLocationAsObject, worksheet.Name);
@@ -842,7 +968,7 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 		// band holds one or two label rows.
 		CalculateTicks();
 		// Left, Right, Top and Bottom sides
-		insideAxes.X = graphRect.X;
+		insideAxes.X = graphRect.X + leftMargin;
 		insideAxes.Y = graphRect.Y;
 		if (yPrimary)
 		{
@@ -904,6 +1030,7 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 		{
 			insideAxes.Height -= (int)(axisLabelSpacing * unitsOfPixels);
 		}
+		xPrimaryHeight = graphRect.Bottom - insideAxes.Bottom;
 
 		TimeSpan range = xMax - xMin;
 		// This is pixels per second; 600 px across one hour gives about 0.167.
@@ -1159,11 +1286,11 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 				xIndex = FindClosestDataPoint(timeCursor);
 				if (xIndex >= 0)
 				{
-					range = seriesList[0].x[xIndex] - xMin;
+					range = seriesList[0].data[xIndex].x - xMin;
 					int cursorX = insideAxes.X + (int)(range.TotalSeconds * xScale);
 					// This equals Bottom minus the scaled value, since insideAxes.Y plus its
 					// height is Bottom.
-					int cursorY = insideAxes.Y + (int)(insideAxes.Bottom - insideAxes.Top - (seriesList[0].y[xIndex] - yPrimaryMin) * yPrimaryScale);
+					int cursorY = insideAxes.Y + (int)(insideAxes.Bottom - insideAxes.Top - (seriesList[0].data[xIndex].y - yPrimaryMin) * yPrimaryScale);
 					if ((cursorX >= insideAxes.Left) && (cursorX <= insideAxes.Right) && (cursorY >= insideAxes.Top) && (cursorY <= insideAxes.Bottom))
 					{
 						graphics.DrawLine(bluePen, cursorX, insideAxes.Bottom, cursorX, insideAxes.Top);
@@ -1172,7 +1299,7 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 						// MouseMove reports only when no cursor is shown.
 						if(mouseMoveEvent != null)
 						{
-							mouseMoveEvent(seriesList[0].x[xIndex], seriesList[0].y[xIndex]);
+							mouseMoveEvent(seriesList[0], seriesList[0].data[xIndex].x, seriesList[0].data[xIndex].y, this);
 						}
 					}
 				}
@@ -1180,8 +1307,12 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 		}
 	}
 
-	private void CalculateTicks()
+	/// <summary>
+	/// Works out the tick spacing of all axes and the x label format for the present limits.
+	/// </summary>
+	public void CalculateTicks()
 	{
+		ShowDateTime oldShowDateTime = showDateTime;
 		double x;
 		TimeSpan range = xMax - xMin;
 		if (range.TotalMinutes < 1.5)
@@ -1238,6 +1369,8 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 		{
 			showDateTime = ShowDateTime.TimeAndDate;
 		}
+		if (showDateTime != oldShowDateTime && OnXLabelFormatChange != null)
+			OnXLabelFormatChange();
 	}
 
 	/// <summary>
@@ -1326,28 +1459,28 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 		}
 
 		// plot first point
-		if (series.x.Count > 0)
+		if (series.data.Count > 0)
 		{
 			// The first point seeds lastdx and lastdy even if it lies before xMin. Points earlier
 			// than xMin are skipped and never become a line start.
-			range = series.x[0] - xMin;
+			range = series.data[0].x - xMin;
 			lastdx = insideAxes.X + (int)(range.TotalSeconds * xScale);
-			lastdy = insideAxes.Y + (int)(insideAxes.Bottom - insideAxes.Top - (series.y[0] - min) * scale);
+			lastdy = insideAxes.Y + (int)(insideAxes.Bottom - insideAxes.Top - (series.data[0].y - min) * scale);
 			if (series.lineStyle == TimeGraphControl.LineStyle.LinesAndRectangles
 				|| series.lineStyle == TimeGraphControl.LineStyle.Rectangles)
 			{
 				DrawRectangle(graphics, series.pen, lastdx, lastdy);
 			}
 
-			for (i = 0; i < series.x.Count; i++)
+			for (i = 0; i < series.data.Count; i++)
 			{
 				// only show points inside the graph
-				if (series.x[i] >= xMin)
+				if (series.data[i].x >= xMin)
 				{
 					// locate point
-					range = series.x[i] - xMin;
+					range = series.data[i].x - xMin;
 					dx = insideAxes.X + (int)(range.TotalSeconds * xScale);
-					dy = insideAxes.Y + (int)(insideAxes.Bottom - insideAxes.Top - (series.y[i] - min) * scale);
+					dy = insideAxes.Y + (int)(insideAxes.Bottom - insideAxes.Top - (series.data[i].y - min) * scale);
 
 					// Draws the point if:
 					// its in the axes (in x and y directions),
@@ -1370,6 +1503,16 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 							|| series.lineStyle == TimeGraphControl.LineStyle.Lines)
 						{
 							graphics.DrawLine(series.pen, lastdx, lastdy, dx, dy);
+						}
+						else if (series.lineStyle == TimeGraphControl.LineStyle.Dashed
+							|| series.lineStyle == TimeGraphControl.LineStyle.Dotted)
+						{
+							using (Pen pen = new Pen(series.color))
+							{
+								pen.DashStyle = series.lineStyle == TimeGraphControl.LineStyle.Dashed
+									? System.Drawing.Drawing2D.DashStyle.Dash : System.Drawing.Drawing2D.DashStyle.Dot;
+								graphics.DrawLine(pen, lastdx, lastdy, dx, dy);
+							}
 						}
 					}
 					lastdx = dx;
@@ -1405,14 +1548,41 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 		{
 			e.Graphics.FillRectangle(whiteBrush, graphRect);
 		}
-		DrawAxes(e.Graphics);
-		DrawPoints(e.Graphics);
+		lock (mutex)
+		{
+			DrawAxes(e.Graphics);
+			DrawPoints(e.Graphics);
+			DrawHighlights(e.Graphics);
+		}
 		// The zoom rectangle is drawn last, inside the clip set by DrawPoints. MouseMove clamps
 		// its moving corner to insideAxes.
 		if (this.zooming)
 		{
 			this.Update();
 			DrawZoomRectangle(e.Graphics);
+		}
+	}
+
+	/// <summary>
+	/// Circles the highlighted point and frames the control when highlightOutline is set.
+	/// </summary>
+	private void DrawHighlights(Graphics graphics)
+	{
+		if (highlightSeries >= 0 && highlightSeries < seriesList.Count && highlightDataPoint >= 0 && highlightDataPoint < seriesList[highlightSeries].data.Count)
+		{
+			Series series = seriesList[highlightSeries];
+			Data point = series.data[highlightDataPoint];
+			double min = series.axis == Axis.Primary ? yPrimaryMin : ySecondaryMin;
+			double scale = series.axis == Axis.Primary ? yPrimaryScale : ySecondaryScale;
+			int dx = insideAxes.X + (int)((point.x - xMin).TotalSeconds * xScale);
+			int dy = insideAxes.Y + (int)(insideAxes.Bottom - insideAxes.Top - (point.y - min) * scale);
+			graphics.DrawEllipse(series.pen, dx - 4, dy - 4, 8, 8);
+		}
+		if (highlightOutline)
+		{
+			graphics.ResetClip();
+			using (Pen pen = new Pen(SystemColors.Highlight, 3))
+				graphics.DrawRectangle(pen, 1, 1, graphRect.Width - 3, graphRect.Height - 3);
 		}
 	}
 
@@ -1435,16 +1605,16 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 		if ((seriesList.Count > 0) && (insideAxes.Width > 0))
 		{
 			Series s = seriesList[0];
-			int max = s.x.Count;
+			int max = s.data.Count;
 			if (max > 0)
 			{
 				TimeSpan range = xMax - xMin;
 				DateTime cursorX = xMin.AddSeconds(range.TotalSeconds * (xPixel - insideAxes.X) / insideAxes.Width);
-				if (cursorX <= s.x[0])
+				if (cursorX <= s.data[0].x)
 				{
 					closest = 0;
 				}
-				else if (cursorX >= s.x[max - 1])
+				else if (cursorX >= s.data[max - 1].x)
 				{
 					closest = max - 1;
 				}
@@ -1452,10 +1622,10 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 				{
 					// A linear scan finds the first point not earlier than the target. A target
 					// exactly midway goes to the later point.
-					for (closest = 0; (closest < max) && (s.x[closest] < cursorX); closest++) ;
+					for (closest = 0; (closest < max) && (s.data[closest].x < cursorX); closest++) ;
 					if (closest != 0)
 					{
-						if (cursorX - s.x[closest - 1] < s.x[closest] - cursorX)
+						if (cursorX - s.data[closest - 1].x < s.data[closest].x - cursorX)
 						{
 							closest--;
 						}
@@ -1466,29 +1636,46 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 		return closest;
 	}
 
+	/// <summary>
+	/// index is the point of seriesList[series] nearest in time to x; false (index -1) when that
+	/// series does not exist or is empty.
+	/// </summary>
+	public bool FindClosestDataPoint(DateTime x, int series, out int index)
+	{
+		index = -1;
+		if (series < 0 || series >= seriesList.Count || seriesList[series].data.Count == 0)
+			return false;
+		List<Data> data = seriesList[series].data;
+		index = 0;
+		for (int i = 1; i < data.Count; i++)
+			if (Math.Abs((data[i].x - x).Ticks) < Math.Abs((data[index].x - x).Ticks))
+				index = i;
+		return true;
+	}
+
 	private int FindClosestDataPoint(DateTime x)
 	{
 		int closest = -1;
 		if (seriesList.Count > 0)
 		{
 			Series s = seriesList[0];
-			int max = s.x.Count;
+			int max = s.data.Count;
 			if (max > 0)
 			{
-				if (x <= s.x[0])
+				if (x <= s.data[0].x)
 				{
 					closest = 0;
 				}
-				else if (x >= s.x[max - 1])
+				else if (x >= s.data[max - 1].x)
 				{
 					closest = max - 1;
 				}
 				else
 				{
-					for (closest = 0; (closest < max) && (s.x[closest] < x); closest++) ;
+					for (closest = 0; (closest < max) && (s.data[closest].x < x); closest++) ;
 					if (closest != 0)
 					{
-						if (x - s.x[closest - 1] < s.x[closest] - x)
+						if (x - s.data[closest - 1].x < s.data[closest].x - x)
 						{
 							closest--;
 						}
@@ -1508,9 +1695,9 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 				int closest = FindClosestDataPoint(e.X);
 				if (closest >= 0)
 				{
-					DateTime x = seriesList[0].x[closest];
-					double y = seriesList[0].y[closest];
-					mouseMoveEvent(x, y);
+					DateTime x = seriesList[0].data[closest].x;
+					float y = seriesList[0].data[closest].y;
+					mouseMoveEvent(seriesList[0], x, y, this);
 				}
 			}
 		}
@@ -1693,7 +1880,7 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 				// zoom in on points
 				if(zoomEvent != null)
 				{
-					zoomEvent(newxMin, newxMax, newyPrimaryMin, newyPrimaryMax);
+					zoomEvent(newxMin, newxMax, (float)newyPrimaryMin, (float)newyPrimaryMax, this);
 				}
 				else
 				{
@@ -1719,11 +1906,14 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 			int closest = FindClosestDataPoint(e.X);
 			if (closest >= 0)
 			{
-				timeCursor = seriesList[0].x[closest];
+				timeCursor = seriesList[0].data[closest].x;
 				displayCursor = true;
+				displayCursorSeries = 0;
 				if (mouseCursorEvent != null)
 				{
-					mouseCursorEvent(true, timeCursor, seriesList[0].y[closest]);
+					settingCursor = true;
+					mouseCursorEvent(true, timeCursor, seriesList[0].data[closest].y, this);
+					settingCursor = false;
 				}
 			}
 			else
@@ -1741,7 +1931,9 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 		{
 			if (tempDisplayCursor && (!displayCursor))
 			{
-				mouseCursorEvent(false, timeCursor, 0);
+				settingCursor = true;
+				mouseCursorEvent(false, timeCursor, 0, this);
+				settingCursor = false;
 			}
 		}
 

@@ -457,6 +457,26 @@ namespace DraveLia
         {
         }
 
+        public bool SetParam(string command, float value, string format)
+        {
+            string reply;
+            return SetParam(command, value, format, out reply);
+        }
+
+        /// <summary>
+        /// The meter takes no text commands, so this is as much a no-op as Transaction.
+        /// </summary>
+        public bool SetParam(string command, float value, string format, out string reply)
+        {
+            return Transaction(command, out reply);
+        }
+
+        /// <summary>
+        /// GetMutex never waits, so the timeout is only kept.
+        /// </summary>
+        public int MutexTimeout { get; set; } = -1;
+        public int DefaultMutexTimeout { get { return -1; } }
+
         public bool GetMutex()
         {
             return true;
