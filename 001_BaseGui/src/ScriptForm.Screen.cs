@@ -87,8 +87,8 @@ namespace BaseGui
 			stepListView.FullRowSelect = true;
 			stepListView.HideSelection = false;
 			stepListView.MultiSelect = false;
-			stepListView.Columns.Add("Step", 300);
-			stepListView.Columns.Add("Result", 220);
+			stepListView.Columns.Add("Step", 260);
+			stepListView.Columns.Add("Result", 170);
 			stepListView.Dock = DockStyle.Fill;
 			stepListView.DoubleClick += delegate { EditStep(); };
 
@@ -169,7 +169,7 @@ namespace BaseGui
 
 		private void UpdateTitle()
 		{
-			Text = "Script" + (runner.fileName != "" ? " - " + runner.fileName : "") + (runner.isDirty ? " *" : "");
+			Text = "Script" + (runner.filePath != "" ? " - " + Path.GetFileName(runner.filePath) : "") + (runner.isDirty ? " *" : "");
 		}
 
 		private void AddStep(ScriptNode node)

@@ -502,11 +502,6 @@ namespace CommsLibrary
             return Transaction(command, null, out reply);
         }
 
-        /// <summary>
-        /// In checksum mode this hands off at once and stream is not used. Otherwise it makes up to
-        /// three attempts: timeouts and range errors retry, access or I/O errors end the loop.
-        /// Returns false without writing when the port is closed.
-        /// </summary>
         public delegate void OnErrorDelegate(string text);
         /// <summary>
         /// Raised with the port name and the message when an I/O or access error ends a
@@ -537,6 +532,11 @@ namespace CommsLibrary
             return success;
         }
 
+        /// <summary>
+        /// In checksum mode this hands off at once and stream is not used. Otherwise it makes up to
+        /// three attempts: timeouts and range errors retry, access or I/O errors end the loop.
+        /// Returns false without writing when the port is closed.
+        /// </summary>
         public virtual bool Transaction(string command, Stream stream, out string reply)
         {
             if (UseChecksums != CheckSum.None)

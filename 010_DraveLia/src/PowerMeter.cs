@@ -39,7 +39,7 @@ namespace DraveLia
         /// <summary>
         /// Set commands with {0} for the value; "" where the type has none. Chosen in Open.
         /// </summary>
-        string wavelengthCommand = "", gainCompensationCommand = "", gainCompensationQuery = "", gainFactorCommand = "", gainFactorQuery = "";
+        string wavelengthCommand = "", zeroCommand = "", gainCompensationCommand = "", gainCompensationQuery = "", gainFactorCommand = "", gainFactorQuery = "";
         float positionX, positionY;
         /// <summary>
         /// Starts at tick zero so the PowerMax position cache in ReadPosition counts as expired
@@ -59,7 +59,7 @@ namespace DraveLia
         {
             openTime = DateTime.Now;
             string idn, headQuery;
-            wavelengthCommand = gainCompensationCommand = gainCompensationQuery = gainFactorCommand = gainFactorQuery = "";
+            wavelengthCommand = zeroCommand = gainCompensationCommand = gainCompensationQuery = gainFactorCommand = gainFactorQuery = "";
             if (type == types.FieldMaster)
             {
                 idn = "*ind?";
@@ -103,6 +103,7 @@ namespace DraveLia
                 positionQuery = "";
                 wavelengthQuery = "PM:Lambda?";
                 wavelengthCommand = "PM:Lambda {0:0}";
+                zeroCommand = "PM:ZEROSTOre";
             }
             else if (type == types.Integra || type == types.VirtualIntegra)
             {
@@ -114,6 +115,20 @@ namespace DraveLia
                 positionQuery = "";
                 wavelengthQuery = "*GWL";
                 wavelengthCommand = "*PWC{0:00000}";
+                zeroCommand = "*SOU";
+            }
+            else if (type == types.Newport1830C)
+            {
+                // No identity query: the link is checked with a power reading instead.
+                idn = "";
+                headQuery = "";
+                id = type.ToString();
+                head = "";
+                powerQuery = "D?";
+                positionQuery = "";
+                wavelengthQuery = "W?";
+                wavelengthCommand = "W{0:0}";
+                zeroCommand = "Z1";
             }
             else if (type == types.ThorLabs)
             {
@@ -138,7 +153,8 @@ namespace DraveLia
             {
                 // Both replies must succeed; if either fails the port is closed again so a
                 // half-identified meter is never left open.
-                if (GetParam(idn, out id) && GetParam(headQuery, out head))
+                string reading;
+                if ((idn == "" ? GetParam(powerQuery, out reading) : GetParam(idn, out id)) && (headQuery == "" || GetParam(headQuery, out head)))
                 {
                     if (type == types.LabMax)
                     {
@@ -204,8 +220,9 @@ namespace DraveLia
         }
 
         /// <summary>
-        /// Software zero: the present reading becomes powerOffset. text is the new offset, or why
-        /// it failed.
+        /// Meters with a zero command are told to zero themselves (powerOffset becomes 0); for the
+        /// others the present reading becomes powerOffset. text is the new offset, or why it
+        /// failed.
         /// </summary>
         public bool Zero(out string text)
         {
@@ -213,6 +230,16 @@ namespace DraveLia
             text = "";
             if (!connected)
                 text = "not connected";
+            else if (zeroCommand != "")
+            {
+                if (SendCommand(zeroCommand))
+                {
+                    powerOffset = 0;
+                    text = "0";
+                    return true;
+                }
+                text = "no reply to " + zeroCommand;
+            }
             else if (!ReadPower(out power))
                 text = "no power reading";
             else

@@ -1,0 +1,13 @@
+using System;
+
+namespace WelcomeGui
+{
+	static class Program
+	{
+		[STAThread]
+		static void Main()
+		{
+			BaseGui.GuiStart.Run(() => new BaseGui.WelcomeForm());
+		}
+	}
+}
