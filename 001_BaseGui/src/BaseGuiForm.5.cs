@@ -431,7 +431,10 @@ namespace BaseGui
 							i = 0;
 						// Assumes names of the form "COMn"; the digits after the first three
 						// characters become the new port number.
-						portNumber = Int32.Parse(sorted[i].Substring(3));
+						// Names not of that form (e.g. /dev/ttyS0 on Linux) leave the port number as it is.
+						int n;
+						if (Int32.TryParse(sorted[i].Substring(3), out n))
+							portNumber = n;
 						sorted.Clear();
 					}
 				}

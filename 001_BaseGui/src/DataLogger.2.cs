@@ -21,7 +21,7 @@ namespace BaseGui
             while (connectionMode == ConnectionModes.ConnectedCOM && activeSource == null)
             {
                 if (!connectedToIntranet) break;
-                activeSource = new DataSyncManager(this); // IntranetMonitor is DataSyncManager under another name
+                activeSource = new DataSyncManager(this);
             }
         }
 

@@ -603,14 +603,3 @@ class DataSyncManager
     }
 }
 
-/// <summary>
-/// The name DataLogger.StartIntranetMonitor builds the history back-fill under; it is
-/// DataSyncManager itself.
-/// </summary>
-class IntranetMonitor : DataSyncManager
-{
-    public IntranetMonitor(DataLogger logger) : base(logger)
-    {
-    }
-}
-

@@ -130,6 +130,11 @@ namespace BaseGui
             {
                 result = null;
             }
+            catch (UriFormatException)
+            {
+                // Mono reports a path without the LDAP:// prefix this way (Windows: COMException).
+                result = null;
+            }
             return (result != null);
         }
 

@@ -49,7 +49,7 @@ namespace BaseGui
         private void ExecuteSetupTwo(SqlCeCommand cmd)
         {
             ExecuteStatements(cmd,
-                "CREATE TABLE Systems (SystemID int IDENTITY(1,1) PRIMARY KEY, ProdID int NOT NULL, SerialNumber nvarchar(40) NOT NULL, LocationType int NOT NULL, helpCache ntext, LogDate datetime, ProductID AS (ProdID), Serial AS (SerialNumber))",
+                "CREATE TABLE Systems (SystemID int IDENTITY(1,1) PRIMARY KEY, ProdID int NOT NULL, SerialNumber nvarchar(40) NOT NULL, LocationType int NOT NULL, helpCache ntext, LogDate datetime, ProductID AS (ProdID), Serial AS (SerialNumber), WRapID AS (ProdID), SernoId AS (SystemID))",
                 "CREATE TABLE readerInfo (systemID int NOT NULL PRIMARY KEY, productID int, serialNumber nvarchar(40), cpuSerial int, macAddress nvarchar(40), startSerial nvarchar(40), props ntext)",
                 "CREATE TABLE Strings (StringID int NOT NULL PRIMARY KEY, DataString ntext NOT NULL)");
         }

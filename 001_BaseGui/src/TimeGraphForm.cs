@@ -1254,9 +1254,9 @@ namespace BaseGui
             if (paramSelectedIndexChangedLevel == 0 && paramComboBox.SelectedIndex >= 0)
             {
                 string param = paramComboBox.Text;
-                // The display text is "param" + separator + description. This takes the text up to
-                // the character before the first '-'.
-                int j = param.IndexOf('-') - 1;
+                // The display text is "param" + separator + description (FillParamComboBox). This
+                // takes the text before the separator, so names holding '-' stay whole.
+                int j = param.IndexOf(StringLookup.dgf(134844));
                 if (j > 0)
                     param = param.Substring(0, j);
                 SelectParam(param);

@@ -151,7 +151,7 @@ namespace lbafwscor
 
         public void Dispose()
         {
-            this.Finalize();
+            this.Unadvise();
             System.GC.SuppressFinalize(this);
         }
     }

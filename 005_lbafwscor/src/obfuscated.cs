@@ -138,5 +138,12 @@ namespace lbafwscor
 		[DispId(12)]
 		[MethodImplAttribute(MethodImplOptions.InternalCall)]
 		public virtual extern int OpenIndex([In] int index);
+
+		// The members of the coclass interface LbafwscorActiveX beyond ILbafwscorActiveX.
+		public virtual extern double QuantPeakLocX { [MethodImplAttribute(MethodImplOptions.InternalCall)] get; }
+		public virtual extern double QuantPeakLocY { [MethodImplAttribute(MethodImplOptions.InternalCall)] get; }
+		public virtual extern object Bitmap { [MethodImplAttribute(MethodImplOptions.InternalCall)] get; }
+		public virtual extern event ILbafwscorActiveXEvents_OnNewFrameEventHandler OnNewFrame;
+		public virtual extern event ILbafwscorActiveXEvents_OnOperationCompleteEventHandler OnOperationComplete;
 	}
 }

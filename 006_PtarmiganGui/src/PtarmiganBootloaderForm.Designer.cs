@@ -29,7 +29,7 @@ namespace PtarmiganGui
             {
                 try
                 {
-                    dataLogger.iSerial.WriteByte((byte)sendChar);
+                    dataLogger.iSerial.WriteByte(sendChar);
                     dataLogger.iSerial.WriteLine("PROMPT=1");
                     reply = dataLogger.iSerial.ReadLine();
                 }

@@ -7,7 +7,7 @@ using System.Drawing;
 
 namespace IxdeTor
 {
-    public class CalibratorRow : BaseGui.BaseRow
+    public class CalibratorRow : BaseRow
     {
         #region Designer generated code
 

@@ -7,7 +7,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using System.ComponentModel;
 using System.Threading;
-using CommsLayer;
 
 namespace IxdeTor
 {

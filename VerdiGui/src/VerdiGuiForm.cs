@@ -228,6 +228,14 @@ namespace VerdiGui
 
 		#endregion
 
+		/// <summary>
+		/// Gets the laser's integer value for a query; Ptarmigan passes its variable by ref.
+		/// </summary>
+		protected bool GetParam(string query, ref int param)
+		{
+			return GetParam(query, out param);
+		}
+
 		#region Button handlers (the product forms override them)
 
 		protected virtual void bootloaderButton_Click(object sender, EventArgs e)

@@ -78,6 +78,8 @@ namespace Microsoft.Office.Interop.Excel
         public Sheets Worksheets { get; }
         public Charts Charts { get; }
         public Worksheet ActiveSheet { get; internal set; }
+        // The workbook's VBA project (stand-in: stubs/VbeInterop keeps the code added to it).
+        public Microsoft.Vbe.Interop.VBProject VBProject { get; } = new Microsoft.Vbe.Interop.VBProject();
 
         // The file the workbook was last saved to or opened from; null until then.
         internal string FullName;
