@@ -28,9 +28,9 @@ namespace BaseGui
         public bool ReadLaserAccess(out AccessLevel laserAccessLevel)
         {
             string accessString;
-            // A reply containing "ACCESS" in any case is taken as not usable here, so the older
-            // HP-AF and SS-LOCK flags are tried next; only other replies go to ParseAccessLevel.
-            if (iSerial.GetParam("ACSTR?", out accessString) && !accessString.ToUpper().Contains("ACCESS"))
+            // Only a reply containing "ACCESS" (any case) goes to ParseAccessLevel; any other
+            // reply (a laser without ACSTR) falls back to the older HP-AF and SS-LOCK flags.
+            if (iSerial.GetParam("ACSTR?", out accessString) && accessString.ToUpper().Contains("ACCESS"))
             {
                 laserAccessLevel = ParseAccessLevel(accessString);
                 return true;

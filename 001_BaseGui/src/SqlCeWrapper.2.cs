@@ -224,7 +224,7 @@ namespace BaseGui
         {
             // The column layout here must match the CREATE in CompactDataTable, because rows are
             // copied between the two by position.
-            cmd.CommandText = "CREATE TABLE [" + DataTableName(systemID, paramID) + tableNameSuffix + "] (millisecondsSinceEpoch BIGINT NOT NULL PRIMARY KEY, data REAL, textData INTEGER)";
+            cmd.CommandText = "CREATE TABLE [" + DataTableName(systemID, paramID) + tableNameSuffix + "] ([timeStamp] DATETIME NOT NULL PRIMARY KEY, data REAL, textID INTEGER)";
             ExecuteScalar(cmd);
 
             // Only the main table (empty suffix) is seeded and registered in the in-memory maps;
@@ -241,7 +241,7 @@ namespace BaseGui
                 ExecuteScalar(cmd);
                 // The main table always gets a placeholder row at millisecondsSinceEpoch 0, so a
                 // real sample can never use timestamp 0 without a primary key clash.
-                cmd.CommandText = "INSERT INTO [" + DataTableName(systemID, paramID) + "] (millisecondsSinceEpoch) VALUES (0)";
+                cmd.CommandText = "INSERT INTO [" + DataTableName(systemID, paramID) + "] ([timeStamp]) VALUES (0)";
                 cmd.Parameters.Clear();
                 object nextDataTextIDObject = ExecuteScalar(cmd);
                 string dtName = DataTableName(systemID, paramID);
@@ -518,11 +518,11 @@ namespace BaseGui
                         catch (SqlCeException) { }
                         try
                         {
-                            cmd.CommandText = "CREATE TABLE [" + tableNameCopy + "] (millisecondsSinceEpoch BIGINT NOT NULL PRIMARY KEY, data REAL, textData INTEGER)";
+                            cmd.CommandText = "CREATE TABLE [" + tableNameCopy + "] ([timeStamp] DATETIME NOT NULL PRIMARY KEY, data REAL, textID INTEGER)";
                             cmd.ExecuteScalar();
                             // Rows are copied in key order into a fresh table so the rebuilt table
                             // no longer holds the space left by deleted rows.
-                            cmd.CommandText = "INSERT INTO [" + tableNameCopy + "] SELECT millisecondsSinceEpoch, data, textData FROM " + tableName + " ORDER BY millisecondsSinceEpoch";
+                            cmd.CommandText = "INSERT INTO [" + tableNameCopy + "] SELECT [timeStamp], data, textID FROM " + tableName + " ORDER BY [timeStamp]";
                             cmd.ExecuteScalar();
                             cmd.CommandText = "DROP TABLE " + tableName;
                             cmd.ExecuteScalar();
@@ -607,7 +607,7 @@ namespace BaseGui
                 else
                 {
                     tableName = DataTableName(systemID);
-                    cmd.CommandText = "SELECT * FROM [" + tableName + "] WHERE dataType=@dataType";
+                    cmd.CommandText = "SELECT * FROM [" + tableName + "] WHERE parameterID=@dataType";
                     cmd.Parameters.Add("@dataType", paramID);
                     // A caller's clause "WHERE x > @a" becomes "... WHERE dataType=@dataType AND
                     // x > @a": Substring(5) drops "WHERE" but keeps the following space, so the
@@ -638,7 +638,7 @@ namespace BaseGui
                     {
                         // Recovery is attempted only when the key column or the table check fails;
                         // any other query error is rethrown unchanged.
-                        if (!RowExists(tableName, "millisecondsSinceEpoch") || !TableExists(tableName))
+                        if (!RowExists(tableName, "timeStamp") || !TableExists(tableName))
                         {
                             // Add the needed index or fields to the table
                             cmd.Parameters.Clear();
@@ -668,7 +668,7 @@ namespace BaseGui
                                         ExecuteNonQuery(cmd);
                                     }
 
-                                    cmd.CommandText = "ALTER TABLE [" + tableName + "] ADD PRIMARY KEY (millisecondsSinceEpoch)";
+                                    cmd.CommandText = "ALTER TABLE [" + tableName + "] ADD PRIMARY KEY ([timeStamp])";
                                     cmd.Parameters.Clear();
                                     cmd.Parameters.Add("@systemID", systemID);
                                     cmd.Parameters.Add("@dataType", paramID);
@@ -780,7 +780,7 @@ namespace BaseGui
                 else
                 {
                     tableName = DataTableName(systemID);
-                    cmd.CommandText = "SELECT COUNT(*) FROM [" + tableName + "] WHERE dataType=@dataType";
+                    cmd.CommandText = "SELECT COUNT(*) FROM [" + tableName + "] WHERE parameterID=@dataType";
                     cmd.Parameters.Add("@dataType", paramID);
                     if (sqlOptions.StartsWith("WHERE "))
                     {

@@ -733,6 +733,7 @@ namespace HarmonicsGui
             Name = "HarmonicsGuiForm";
             Text = "Harmonics";
             Load += new EventHandler(HarmonicsGuiForm_Load);
+            FormClosing += new FormClosingEventHandler(HarmonicsGuiForm_FormClosing);
             Controls.SetChildIndex(panelLaserStatus, 0);
             Controls.SetChildIndex(settingsButton, 0);
             Controls.SetChildIndex(scriptButton, 0);

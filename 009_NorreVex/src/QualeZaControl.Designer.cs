@@ -265,6 +265,8 @@ namespace NorreVex
             this.LightLoop_Setpoint_numericUpDown.Name = "LightLoop_Setpoint_numericUpDown";
             this.LightLoop_Setpoint_numericUpDown.Size = new System.Drawing.Size(70, 20);
             this.LightLoop_Setpoint_numericUpDown.TabIndex = 0;
+            this.LightLoop_Setpoint_numericUpDown.ValueChanged += new System.EventHandler(this.LightLoop_Setpoint_numericUpDown_ValueChanged);
+            this.LightLoop_Setpoint_numericUpDown.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.LightLoop_Setpoint_numericUpDown_KeyPress);
             // 
             // Temptab
             // 

@@ -37,6 +37,7 @@ namespace NorreVex
 			QualeZaLightLoop_PIDControl.logger = this.logger;
 			QualeZaTemp_PIDControl.logger = this.logger;
 			QualeZaCurrent_PIDControl.logger = this.logger;
+			QualeZaLightLoop_PIDControl.currentModule = QualeZaTemp_PIDControl.currentModule = QualeZaCurrent_PIDControl.currentModule = currentModule;
 		}
 
 		public void OnConnection(bool connected, string portName, int baudRate)
@@ -184,6 +185,7 @@ namespace NorreVex
                 if (currentModule != value)
                 {
                     currentModule = value;
+                    QualeZaLightLoop_PIDControl.currentModule = QualeZaTemp_PIDControl.currentModule = QualeZaCurrent_PIDControl.currentModule = value;
                     // Hide selectors
                     SBRSelector_pictureBox.Visible = false;
                     PreAmp1Selector_pictureBox.Visible = false;

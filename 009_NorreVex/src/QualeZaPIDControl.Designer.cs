@@ -70,6 +70,8 @@ namespace NorreVex
             this.Derivative_numericUpDown.Name = "Derivative_numericUpDown";
             this.Derivative_numericUpDown.Size = new System.Drawing.Size(70, 20);
             this.Derivative_numericUpDown.TabIndex = 1;
+            this.Derivative_numericUpDown.ValueChanged += new System.EventHandler(this.Derivative_numericUpDown_ValueChanged);
+            this.Derivative_numericUpDown.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.Derivative_numericUpDown_KeyPress);
             // 
             // Integral_groupBox
             // 
@@ -98,6 +100,8 @@ namespace NorreVex
             this.Integral_numericUpDown.Name = "Integral_numericUpDown";
             this.Integral_numericUpDown.Size = new System.Drawing.Size(70, 20);
             this.Integral_numericUpDown.TabIndex = 1;
+            this.Integral_numericUpDown.ValueChanged += new System.EventHandler(this.Integral_numericUpDown_ValueChanged);
+            this.Integral_numericUpDown.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.Integral_numericUpDown_KeyPress);
             // 
             // Proportional_groupBox
             // 
@@ -126,6 +130,8 @@ namespace NorreVex
             this.Proportional_numericUpDown.Name = "Proportional_numericUpDown";
             this.Proportional_numericUpDown.Size = new System.Drawing.Size(70, 20);
             this.Proportional_numericUpDown.TabIndex = 1;
+            this.Proportional_numericUpDown.ValueChanged += new System.EventHandler(this.Proportional_numericUpDown_ValueChanged);
+            this.Proportional_numericUpDown.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.Proportional_numericUpDown_KeyPress);
             // 
             // QualeZaPIDControl
             // 

@@ -1,0 +1,76 @@
+using System;
+using System.Data.SqlServerCe;
+using System.IO;
+using System.Reflection;
+using BaseGui;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// SqlCeWrapper on a new database file. Open(file, parent, createNew) makes the file with
+    /// CreateAndOpenDatabase and then stops: its schema check reads the version through a
+    /// StringLookup placeholder and shows the upgrade dialog. The tests take the file as far as
+    /// Open gets it (the same private step) and go on from there.
+    /// </summary>
+    public class DatabaseTests : IDisposable
+    {
+        readonly string file = Path.Combine(Path.GetTempPath(), "db" + Guid.NewGuid().ToString("N") + ".sdf");
+        readonly SqlCeWrapper db = new SqlCeWrapper();
+
+        public DatabaseTests()
+        {
+            db.fileName = file;
+            typeof(SqlCeWrapper).GetMethod("CreateAndOpenDatabase", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(db, new object[] { file });
+            Assert.True(db.IsOpen);
+        }
+
+        public void Dispose()
+        {
+            db.Close();
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void LatestDataSummaryCountsARunOfEqualReadings()
+        {
+            DateTime t = new DateTime(2024, 1, 1, 12, 0, 0, DateTimeKind.Utc);
+            db.UpdateLatestData(7, 3, t, 1.5f, true, -1, false);
+            db.UpdateLatestData(7, 3, t.AddSeconds(1), 1.5f, true, -1, false);
+            db.UpdateLatestData(7, 3, t.AddSeconds(2), 1.5f, true, -1, false);
+            SqlCeWrapper.LatestData latest = db.GetLatestData(7, 3);
+            Assert.Equal(3, latest.count);
+            Assert.Equal(t, latest.firstTimeStamp);
+            Assert.Equal(t.AddSeconds(2), latest.lastTimeStamp);
+
+            db.UpdateLatestData(7, 3, t.AddSeconds(1), 9f, true, -1, false);   // older: ignored
+            Assert.Equal(1.5f, latest.data);
+            db.UpdateLatestData(7, 3, t.AddSeconds(3), 2f, true, -1, false);   // new value: new run
+            Assert.Equal(1, latest.count);
+            Assert.Equal(t.AddSeconds(3), latest.firstTimeStamp);
+            Assert.Equal(2f, latest.data);
+        }
+
+        [Fact]
+        public void LatestDataRowsGetTheirIdentityAndSurviveCompaction()
+        {
+            // SetLatestData inserts and reads SELECT SCOPE_IDENTITY() back as a decimal.
+            DateTime t = new DateTime(2024, 1, 1, 12, 0, 0, DateTimeKind.Utc);
+            db.UpdateLatestData(1, 1, t, 4f, true, -1, false);
+            db.UpdateLatestData(1, 2, t, 5f, true, -1, false);
+            int first = db.GetLatestData(1, 1).latestDataID, second = db.GetLatestData(1, 2).latestDataID;
+            Assert.True(first > 0);
+            Assert.Equal(first + 1, second);
+
+            Assert.True(db.Compact());
+            Assert.True(db.IsOpen);
+            SqlCeCommand cmd = new SqlCeCommand("SELECT data FROM latestData WHERE latestDataID=@id");
+            cmd.Parameters.Add("@id", second);
+            SqlCeResultSet rs = db.ExecuteReader(cmd);
+            Assert.True(rs.Read());
+            Assert.Equal(5f, rs.GetFloat(0));
+            rs.Close();
+        }
+    }
+}
