@@ -321,7 +321,9 @@ namespace BaseGui
 			int port = -1;
 			if (space > 3)
 			{
-				port = int.Parse(serialPortCombo.Text.Substring(3, space - 3).TrimEnd(':'));
+				// Names not of that form (e.g. /dev/ttyUSB0 on Linux) leave port at -1.
+				if (!int.TryParse(serialPortCombo.Text.Substring(3, space - 3).TrimEnd(':'), out port))
+					port = -1;
 			}
 
 			if (serialRadio.Checked)

@@ -1389,7 +1389,7 @@ namespace PtarmiganGui
 
         private void FixedLL_radioButton_CheckedChanged(object sender, EventArgs e)
         {
-            if (!updating)
+            if (!updating && FixedLL_radioButton.Checked)
             {
                 logger.iSerial.SendCommand(devicePrefix + "MODE=2");
             }
@@ -1397,7 +1397,7 @@ namespace PtarmiganGui
 
         private void FixedCL_radioButton_CheckedChanged(object sender, EventArgs e)
         {
-            if (!updating)
+            if (!updating && FixedCL_radioButton.Checked)
             {
                 logger.iSerial.SendCommand(devicePrefix + "MODE=3");
             }

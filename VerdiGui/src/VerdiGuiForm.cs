@@ -236,7 +236,27 @@ namespace VerdiGui
 			return GetParam(query, out param);
 		}
 
-		#region Button handlers (the product forms override them)
+		#region Button handlers
+
+		// Graphs the parameter selected on the Details tab, or opens an empty graph.
+		private void graphButton_Click(object sender, EventArgs e)
+		{
+			if (tabControl.SelectedTab == tabPage4 && detailsListView.SelectedItems.Count > 0)
+				CreateTimeGraphForm(detailsListView.SelectedItems[0].SubItems[0].Text);
+			else
+				CreateTimeGraphForm();
+		}
+
+		private void dataTableButton_Click(object sender, EventArgs e)
+		{
+			DataTableForm dataTableForm = new DataTableForm(this);
+			dataTableForm.MdiParent = MdiParent;
+			dataTableForm.Icon = Icon;
+			dataTableForm.Show();
+			AddForm(dataTableForm, FormLocation.Below);
+		}
+
+		// The product forms override these.
 
 		protected virtual void bootloaderButton_Click(object sender, EventArgs e)
 		{
@@ -322,11 +342,11 @@ namespace VerdiGui
 			this.groupBox3 = NewGroupBox("groupBox3", "Shutter", 212, 56);
 			this.groupBox15 = NewGroupBox("groupBox15", "Servos", 274, 56);
 			this.groupBox17 = NewGroupBox("groupBox17", "Power", 336, 62);
-			Place(connectionLed, 6, 16, 30, 30);
-			Place(connectionText1, 42, 14, 150, 13);
-			Place(connectionText2, 42, 31, 150, 13);
+			Place(connectionLed, 6, 19, 30, 30);
+			Place(connectionText1, 42, 19, 180, 13);
+			Place(connectionText2, 42, 36, 180, 13);
 			Place(heartBeatPictureBox, 230, 16, 32, 32);
-			Place(connectionButton, 273, 14, 75, 36);
+			Place(connectionButton, 272, 14, 75, 36);
 			this.groupBox1.Controls.Add(connectionLed);
 			this.groupBox1.Controls.Add(connectionText1);
 			this.groupBox1.Controls.Add(connectionText2);
@@ -419,9 +439,10 @@ namespace VerdiGui
 			this.ProductionTool_button.Click += new EventHandler(this.ProductionTool_button_Click);
 
 			// About tab title, author and manual button
-			this.label2 = NewLabel("label2", "Verdi GUI", 149, 19);
+			this.label2 = NewLabel("label2", "Verdi GUI", 149, 48);
 			this.label2.Font = new Font("Microsoft Sans Serif", 14.25F, FontStyle.Bold);
 			this.label27 = NewLabel("label27", "", 149, 88);
+			this.label27.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Bold);
 			this.guiManualButton = NewButton("guiManualButton", "GUI Manual", 4, 318, 180, 50);
 
 			// Bottom button bar
@@ -432,6 +453,8 @@ namespace VerdiGui
 			excelExportButton.Location = new Point(120, 587);
 			scriptButton.Location = new Point(224, 587);
 			settingsButton.Location = new Point(276, 587);
+			graphButton.Click += new EventHandler(this.graphButton_Click);
+			this.dataTableButton.Click += new EventHandler(this.dataTableButton_Click);
 			this.toolTip.SetToolTip(this.dataTableButton, "View table of data");
 			this.toolTip.SetToolTip(this.lockFrontPanelButton, "Lock or unlock front panel");
 
