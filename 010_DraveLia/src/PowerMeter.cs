@@ -178,7 +178,7 @@ namespace DraveLia
         } // Close
 
         /// <summary>
-        /// Coherent SCPI configuration commands (LabMax, PowerMax).
+        /// SCPI configuration commands (LabMax, PowerMax).
         /// </summary>
         private void SetScpiCommands()
         {

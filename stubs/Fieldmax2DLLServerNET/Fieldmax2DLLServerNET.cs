@@ -1,4 +1,4 @@
-// Stand-in for Fieldmax2DLLServerNET, the COM driver of the Coherent FieldMax II USB power meter.
+// Stand-in for Fieldmax2DLLServerNET, the COM driver of the FieldMax II USB power meter.
 // It is a device driver with no device here: every object can be created and its timers started
 // and stopped, but no meter is ever found, so no callback is ever made and the device list stays
 // empty. Only the members DraveLia's USBPowerMeter uses are here.
