@@ -3,6 +3,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("Serial ports")]
     public class CommsLibraryTests
     {
         [Fact]

@@ -11,6 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>The logger's jobs against a laser on a serial link (one stand-in for the class).</summary>
+    [Collection("Serial ports")]
     public class DataLoggerTests : IClassFixture<LaserLink>
     {
         readonly DataLogger logger;

@@ -55,6 +55,7 @@ namespace Tests
             standIn.StandardInput.Close();
             if (!standIn.WaitForExit(5000))
                 standIn.Kill();
+            File.Delete(Logger.serialPort.PortName);
         }
     }
 }

@@ -13,10 +13,11 @@ namespace Tests
     {
         readonly Process socat;
         public readonly string Host, Device;
+        readonly string dir;
 
         public PtyPair()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "pty" + Guid.NewGuid().ToString("N"));
+            dir = Path.Combine(Path.GetTempPath(), "pty" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Host = Path.Combine(dir, "host");
             Device = Path.Combine(dir, "device");
@@ -33,7 +34,9 @@ namespace Tests
             {
                 try
                 {
-                    using (FileStream s = new FileStream(Device, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1))
+                    // Apart: Mono's FileStream would send the bytes it read ahead of a short reply.
+                    using (FileStream s = new FileStream(Device, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
+                    using (FileStream w = new FileStream(Device, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
                     {
                         string line = "";
                         int b;
@@ -42,8 +45,8 @@ namespace Tests
                             if (b == '\n') continue;
                             if (b != '\r') { line += (char)b; continue; }
                             byte[] reply = System.Text.Encoding.ASCII.GetBytes(answer(line));
-                            s.Write(reply, 0, reply.Length);
-                            s.Flush();
+                            w.Write(reply, 0, reply.Length);
+                            w.Flush();
                             line = "";
                         }
                     }
@@ -56,7 +59,8 @@ namespace Tests
 
         public void Dispose()
         {
-            try { socat.Kill(); } catch (InvalidOperationException) { }
+            try { socat.Kill(); socat.WaitForExit(5000); } catch (InvalidOperationException) { }
+            try { Directory.Delete(dir, true); } catch (IOException) { }
         }
     }
 }

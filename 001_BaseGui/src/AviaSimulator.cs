@@ -174,15 +174,9 @@ namespace BaseGui
 			return GetParam(query, out s) && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out param);
 		}
 
-		public bool SetParam(string cmd, float param, string format)
-		{
-			string reply;
-			return SetParam(cmd, param, format, out reply);
-		}
-
 		public bool SetParam(string cmd, float param, string format, out string reply)
 		{
-			return Transaction(cmd + "=" + param.ToString(format, CultureInfo.InvariantCulture), out reply) && reply == "";
+			return Transaction(cmd + "=" + SerialParam.Format(param, format), out reply) && reply == "";
 		}
 
 		public void WriteLine(string text) { string reply; Transaction(text, out reply); }

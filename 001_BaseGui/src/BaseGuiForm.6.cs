@@ -525,7 +525,7 @@ namespace BaseGui
 			AddForm(exportForm, BaseGuiForm.FormLocation.Below);
 		}
 
-		private void DataTableButton_Click(object sender, EventArgs e)
+		protected void DataTableButton_Click(object sender, EventArgs e)
 		{
 			UseWaitCursor = true;
 			DataTableForm dataTableForm = new DataTableForm(this);

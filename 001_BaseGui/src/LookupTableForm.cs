@@ -163,10 +163,10 @@ namespace BaseGui
             public bool FromString(string text)
             {
                 bool ok = true;
-                // A row containing "KEY:" is treated as tab-delimited with decimal floats; any
+                // A row containing "KEY:" or a tab (as ToString writes) is treated as tab-delimited with decimal floats; any
                 // other row is comma-delimited with floats in the hex form read by
                 // CommsLibrary.MyFloat.FromHex.
-                bool isTabDelimited = text.Contains(@"KEY:");
+                bool isTabDelimited = text.Contains(@"KEY:") || text.Contains("\t");
                 string[] splits;
                 // Only leading and trailing commas are trimmed, so an empty field in the middle
                 // still keeps its position.
@@ -852,7 +852,7 @@ namespace BaseGui
                     columnsString = reader.ReadLine();
                 // The column line must start with INDEX, TABLE_INDEX or the first column name now
                 // shown.
-                if (!description.StartsWith(@"Description=") || !header.StartsWith(@"File name=") || (!columnsString.StartsWith(@"INDEX")
+                if (!description.StartsWith(@"Description=") || (!header.StartsWith(@"File name=") && !header.StartsWith(@"Serial number=")) || (!columnsString.StartsWith(@"INDEX")
                     && !columnsString.StartsWith(@"TABLE_INDEX") && !columnsString.StartsWith(lookupTableListView.Columns[0].Text)))
                 {
                     MessageBox.Show(this, @"First three lines of file should be 'Description', 'File name', and 'Columns'", @"Invalid File", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -868,7 +868,7 @@ namespace BaseGui
                         break;
 
                     Row row = new Row(columns);
-                    // FromString reads these rows as tab-delimited only if they contain "KEY:";
+                    // FromString reads these rows as tab-delimited only if they contain "KEY:" or a tab;
                     // otherwise it splits on commas.
                     if (row.FromString(rowString))
                     {
@@ -1187,7 +1187,7 @@ namespace BaseGui
 
         /// <summary>
         /// Builds the text used by clipboard export and file save: header fields, column names,
-        /// then each row, all ending in tabs.
+        /// then each row, each cell ending in a tab.
         /// </summary>
         public override string ToString()               // From table to table file
         {
@@ -1195,16 +1195,16 @@ namespace BaseGui
             string productDescription = logger.productDescription;
             string serialNumber = logger.serialNumber;
 
-            // The verbatim string gives a literal backslash and "t" here, not a tab character.
-            sb.Append(@"Description=" + productDescription + @"\t");
-            sb.Append(@"Serial number=" + serialNumber + @"\t");
+            // One line per header field, the column line and each row, as ImportFromCSV reads them.
+            sb.AppendLine(@"Description=" + productDescription);
+            sb.AppendLine(@"Serial number=" + serialNumber);
 
             foreach (ColumnHeader column in lookupTableListView.Columns)
             {
                 sb.Append(column.Text);
                 sb.Append('\t');
             }
-            sb.Append(@"\t");
+            sb.AppendLine();
             int e = lookupTableListView.Items.Count;
             for (int i = 0; i < e; i++)
             {
@@ -1217,7 +1217,7 @@ namespace BaseGui
                     sb.Append(lookupTableListView.Items[i].SubItems[j].Text);
                     sb.Append('\t');
                 }
-                sb.Append(@"\t");
+                sb.AppendLine();
             }
             return sb.ToString();
         }
@@ -1355,7 +1355,7 @@ namespace BaseGui
                                             // A cell the user has not edited is always updated.
                                             // For a red cell the user is asked, and the device
                                             // value is applied only when the answer is Yes.
-                                            if (subItem.BackColor != Color.Red || MessageBox.Show(this, "Laser may have changed a value you were working on." + @"\t" + @"This is the current value on laser for '" + key + @"-" + tableColumn + @"': " + logData.text + @"\t" + @"\t" + @"Update your sheet w/ new values?", @"yiieeaa", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                                            if (subItem.BackColor != Color.Red || MessageBox.Show(this, "Laser may have changed a value you were working on." + "\n" + @"This is the current value on laser for '" + key + @"-" + tableColumn + @"': " + logData.text + "\n" + "\n" + @"Update your sheet w/ new values?", @"yiieeaa", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                                             {
                                                 if (row.byName.ContainsKey(tableColumn))
                                                 {

@@ -532,23 +532,11 @@ namespace CommsLibrary
             return 0;
         }
 
-        public bool SetParam(string command, float value, string format)
-        {
-            string reply;
-            return SetParam(command, value, format, out reply);
-        }
-
-        /// <summary>
-        /// Sends "command=value", the value written by SerialParam.Format.
-        /// </summary>
         public bool SetParam(string command, float value, string format, out string reply)
         {
             return Transaction(command + "=" + SerialParam.Format(value, format), out reply);
         }
 
-        /// <summary>
-        /// Milliseconds GetMutex waits for the link.
-        /// </summary>
         public int MutexTimeout { get; set; } = 10000;
         public int DefaultMutexTimeout { get { return 10000; } }
 

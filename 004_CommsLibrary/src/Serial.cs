@@ -6,7 +6,6 @@ namespace CommsLibrary
 {
 	internal delegate void DataSendEventHandler(object sender, DataSendEventArgs args);
 	internal delegate void DataRecievedEventHandler(object sender, DataRecievedEventArgs args);
-	public delegate void DataReceivedEventHandler(object sender, DataRecievedEventArgs args);
 	
 	/// <summary>
 	/// Does basic reading/writing on a serial port
@@ -36,7 +35,6 @@ namespace CommsLibrary
 		/// <summary>
 		/// Sets a device parameter: "cmd=value", the value written with format (see SerialParam).
 		/// </summary>
-		bool SetParam(string cmd, float value, string format);
 		bool SetParam(string cmd, float value, string format, out string reply);
 		/// <summary>
 		/// Milliseconds GetMutex waits for the link; raised above DefaultMutexTimeout while a
@@ -65,6 +63,15 @@ namespace CommsLibrary
 	/// </summary>
 	public static class SerialParam
 	{
+		/// <summary>
+		/// SetParam without the reply.
+		/// </summary>
+		public static bool SetParam(this ISerial port, string cmd, float value, string format)
+		{
+			string reply;
+			return port.SetParam(cmd, value, format, out reply);
+		}
+
 		/// <summary>
 		/// Invariant culture. No format gives the shortest exact text; a "d" format rounds to a
 		/// whole number (2.6 with "d" gives "3"); other .NET formats are applied as given, and one

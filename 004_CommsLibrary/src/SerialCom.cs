@@ -329,12 +329,6 @@ namespace CommsLibrary
             return Transaction(command, out junk);
         }
 
-        public bool SetParam(string command, float value, string format)
-        {
-            string reply;
-            return SetParam(command, value, format, out reply);
-        }
-
         /// <summary>
         /// Sends "command=value", the value written by SerialParam.Format.
         /// </summary>

@@ -676,30 +676,18 @@ namespace CommsLibrary
         private static Mutex mutex = new Mutex();
         private static Object locker = new Object();
         
-        /// <summary>
-        /// Static, so all USBCom instances share this one lock. A thread that already owns it can
-        /// enter again.
-        /// </summary>
-        public bool SetParam(string command, float value, string format)
-        {
-            string reply;
-            return SetParam(command, value, format, out reply);
-        }
-
-        /// <summary>
-        /// Sends "command=value", the value written by SerialParam.Format.
-        /// </summary>
         public bool SetParam(string command, float value, string format, out string reply)
         {
             return Transaction(command + "=" + SerialParam.Format(value, format), out reply);
         }
 
-        /// <summary>
-        /// Milliseconds GetMutex waits for the link.
-        /// </summary>
         public int MutexTimeout { get; set; } = 10000;
         public int DefaultMutexTimeout { get { return 10000; } }
 
+        /// <summary>
+        /// Static, so all USBCom instances share this one lock. A thread that already owns it can
+        /// enter again.
+        /// </summary>
         public bool GetMutex()
         {
             return mutex.WaitOne(MutexTimeout);

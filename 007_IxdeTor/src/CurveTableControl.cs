@@ -62,8 +62,8 @@ namespace IxdeTor
         private int tMax, tMin;
         private Font headingsFont;
         /// <summary>
-        /// Rows still to report in the current ForceHardwareRetrieve; -1 while ForceHardwareUpdate
-        /// writes them.
+        /// Row reports still due from ForceHardwareRetrieve (overlapping calls add up, so DataReady
+        /// waits for the last read); -1 while ForceHardwareUpdate writes them.
         /// </summary>
         private int pending;
 
@@ -255,7 +255,7 @@ namespace IxdeTor
                 return;
             }
             BaseRow.ErrorFlag = false;
-            pending = row.Length;
+            pending = Math.Max(pending, 0) + row.Length;
             foreach (BaseRow r in row)
                 r.HardwareRetrieve();
         }

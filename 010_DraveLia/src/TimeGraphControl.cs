@@ -185,7 +185,7 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 	{
 		Primary,
 		Secondary,
-		yPrimary = Primary, left = Primary, primary = Primary,
+		yPrimary = Primary, left = Primary,
 		ySecondary = Secondary, right = Secondary
 	}
 
@@ -498,11 +498,6 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 	}
 
 	/// <summary>
-	/// Rounds the primary limits outward to whole numbers, or to tenths when the span is under 0.1.
-	/// For example, 2.03..2.07 becomes 20.3..20.7, then 20..21, then 2.0..2.1. Does nothing while
-	/// yPrimary is false.
-	/// </summary>
-	/// <summary>
 	/// Rounds the primary limits as below, then repaints when invalidate is true.
 	/// </summary>
 	public void RoundScalePrimaryY(bool invalidate)
@@ -512,6 +507,11 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 			Invalidate();
 	}
 
+	/// <summary>
+	/// Rounds the primary limits outward to whole numbers, or to tenths when the span is under 0.1.
+	/// For example, 2.03..2.07 becomes 20.3..20.7, then 20..21, then 2.0..2.1. Does nothing while
+	/// yPrimary is false.
+	/// </summary>
 	private void RoundScalePrimaryY()
 	{
 		if (yPrimary)

@@ -457,12 +457,6 @@ namespace DraveLia
         {
         }
 
-        public bool SetParam(string command, float value, string format)
-        {
-            string reply;
-            return SetParam(command, value, format, out reply);
-        }
-
         /// <summary>
         /// The meter takes no text commands, so this is as much a no-op as Transaction.
         /// </summary>

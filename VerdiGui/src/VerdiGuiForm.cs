@@ -247,15 +247,6 @@ namespace VerdiGui
 				CreateTimeGraphForm();
 		}
 
-		private void dataTableButton_Click(object sender, EventArgs e)
-		{
-			DataTableForm dataTableForm = new DataTableForm(this);
-			dataTableForm.MdiParent = MdiParent;
-			dataTableForm.Icon = Icon;
-			dataTableForm.Show();
-			AddForm(dataTableForm, FormLocation.Below);
-		}
-
 		// The product forms override these.
 
 		protected virtual void bootloaderButton_Click(object sender, EventArgs e)
@@ -454,7 +445,7 @@ namespace VerdiGui
 			scriptButton.Location = new Point(224, 587);
 			settingsButton.Location = new Point(276, 587);
 			graphButton.Click += new EventHandler(this.graphButton_Click);
-			this.dataTableButton.Click += new EventHandler(this.dataTableButton_Click);
+			this.dataTableButton.Click += new EventHandler(this.DataTableButton_Click);
 			this.toolTip.SetToolTip(this.dataTableButton, "View table of data");
 			this.toolTip.SetToolTip(this.lockFrontPanelButton, "Lock or unlock front panel");
 

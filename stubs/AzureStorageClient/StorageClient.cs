@@ -1,19 +1,16 @@
 // Stand-in for the Windows Azure SDK 1.x storage client (Microsoft.WindowsAzure.StorageClient.dll,
 // namespaces Microsoft.WindowsAzure and Microsoft.WindowsAzure.StorageClient). That assembly is no
 // longer served, and the newer storage packages no longer have these types. Only the members this
-// project calls are here, plus the reading side (GetMessage/DeleteMessage, ListBlobs, Download*)
-// so that what the project writes can be checked.
+// project calls are here.
 //
 // Nothing goes over the network: each account is a local folder
 //   <root>/<account name>/queues/<queue>/<one file per message>
 //   <root>/<account name>/blobs/<container>/<blob name>
 // where <root> is the environment variable AZURE_STORAGE_STANDIN_ROOT if set, else
-// %LOCALAPPDATA%/AzureStorageStandIn. Messages are read back oldest first; a message stays in the
-// queue until DeleteMessage. Queue and container names are checked as Azure checks them
+// %LOCALAPPDATA%/AzureStorageStandIn. Queue and container names are checked as Azure checks them
 // (3-63 characters: lower-case letters, digits, single hyphens); a bad name gives
 // StorageClientException, as the service's "400 bad request" does.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -23,24 +20,20 @@ namespace Microsoft.WindowsAzure
 {
     public class StorageCredentialsAccountAndKey
     {
-        public string AccountName { get; private set; }
-        public string Key { get; private set; }
+        internal string AccountName;
 
         public StorageCredentialsAccountAndKey(string accountName, string key)
         {
             AccountName = accountName;
-            Key = key;
         }
     }
 
     public class CloudStorageAccount
     {
-        public StorageCredentialsAccountAndKey Credentials { get; private set; }
         internal string Folder;
 
         public CloudStorageAccount(StorageCredentialsAccountAndKey credentials, bool useHttps)
         {
-            Credentials = credentials;
             string root = Environment.GetEnvironmentVariable("AZURE_STORAGE_STANDIN_ROOT");
             if (string.IsNullOrEmpty(root))
                 root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "AzureStorageStandIn");
@@ -61,17 +54,12 @@ namespace Microsoft.WindowsAzure
 
 namespace Microsoft.WindowsAzure.StorageClient
 {
-    public class StorageException : Exception
-    {
-        public StorageException(string message) : base(message) { }
-    }
-
-    public class StorageClientException : StorageException
+    public class StorageClientException : Exception
     {
         public StorageClientException(string message) : base(message) { }
     }
 
-    public class StorageServerException : StorageException
+    public class StorageServerException : Exception
     {
         public StorageServerException(string message) : base(message) { }
     }
@@ -100,15 +88,14 @@ namespace Microsoft.WindowsAzure.StorageClient
 
     public class CloudQueueMessage
     {
-        public string Id { get; internal set; }
-        public string AsString { get; private set; }
+        internal string AsString;
 
         public CloudQueueMessage(string content) { AsString = content; }
     }
 
     public class CloudQueue
     {
-        public string Name { get; private set; }
+        readonly string Name;
         readonly string folder;
         static long counter;
 
@@ -125,37 +112,12 @@ namespace Microsoft.WindowsAzure.StorageClient
             // Names sort in the order the messages were added.
             string id = DateTime.UtcNow.Ticks.ToString("D19") + "-" + System.Threading.Interlocked.Increment(ref counter).ToString("D10");
             File.WriteAllText(Path.Combine(folder, id + ".msg"), message.AsString, new UTF8Encoding(false));
-            message.Id = id;
-        }
-
-        /// <summary>The oldest message, or null when the queue is empty.</summary>
-        public CloudQueueMessage GetMessage()
-        {
-            if (!Directory.Exists(folder))
-                return null;
-            string[] files = Directory.GetFiles(folder, "*.msg");
-            if (files.Length == 0)
-                return null;
-            Array.Sort(files, StringComparer.Ordinal);
-            CloudQueueMessage message = new CloudQueueMessage(File.ReadAllText(files[0], Encoding.UTF8));
-            message.Id = Path.GetFileNameWithoutExtension(files[0]);
-            return message;
-        }
-
-        public void DeleteMessage(CloudQueueMessage message)
-        {
-            File.Delete(Path.Combine(folder, message.Id + ".msg"));
         }
     }
 
     public class BlobRequestOptions
     {
         public TimeSpan Timeout { get; set; }
-    }
-
-    public interface IListBlobItem
-    {
-        Uri Uri { get; }
     }
 
     public class CloudBlobClient
@@ -171,7 +133,7 @@ namespace Microsoft.WindowsAzure.StorageClient
 
     public class CloudBlobContainer
     {
-        public string Name { get; private set; }
+        readonly string Name;
         readonly string folder;
 
         internal CloudBlobContainer(string name, string folder)
@@ -190,37 +152,22 @@ namespace Microsoft.WindowsAzure.StorageClient
             return true;
         }
 
-        public CloudBlockBlob GetBlockBlobReference(string blobAddressUri)
+        public CloudBlob GetBlockBlobReference(string blobAddressUri)
         {
-            return new CloudBlockBlob(blobAddressUri, folder);
-        }
-
-        public IEnumerable<IListBlobItem> ListBlobs()
-        {
-            List<IListBlobItem> blobs = new List<IListBlobItem>();
-            if (Directory.Exists(folder))
-            {
-                foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
-                    blobs.Add(new CloudBlockBlob(file.Substring(folder.Length + 1).Replace(Path.DirectorySeparatorChar, '/'), folder));
-            }
-            return blobs;
+            return new CloudBlob(blobAddressUri, folder);
         }
     }
 
-    public class CloudBlob : IListBlobItem
+    public class CloudBlob
     {
-        public string Name { get; private set; }
         readonly string containerFolder;
         readonly string file;
 
         internal CloudBlob(string name, string containerFolder)
         {
-            Name = name;
             this.containerFolder = containerFolder;
             file = Path.Combine(containerFolder, name.Replace('\\', '/').Replace('/', Path.DirectorySeparatorChar));
         }
-
-        public Uri Uri { get { return new Uri(Path.GetFullPath(file)); } }
 
         public void UploadFile(string fileName, BlobRequestOptions options)
         {
@@ -229,27 +176,5 @@ namespace Microsoft.WindowsAzure.StorageClient
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             File.Copy(fileName, file, true);
         }
-
-        public string DownloadText()
-        {
-            return File.ReadAllText(BlobFile(), Encoding.UTF8);
-        }
-
-        public void DownloadToFile(string fileName)
-        {
-            File.Copy(BlobFile(), fileName, true);
-        }
-
-        string BlobFile()
-        {
-            if (!File.Exists(file))
-                throw new StorageClientException("The specified blob does not exist.");
-            return file;
-        }
-    }
-
-    public class CloudBlockBlob : CloudBlob
-    {
-        internal CloudBlockBlob(string name, string containerFolder) : base(name, containerFolder) { }
     }
 }

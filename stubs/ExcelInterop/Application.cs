@@ -142,7 +142,7 @@ namespace Microsoft.Office.Interop.Excel
 
         internal Sheets(Workbook workbook) { this.workbook = workbook; }
 
-        public int Count => sheets.Count;
+        internal int Count => sheets.Count;
 
         public Worksheet this[object Index] => sheets[Convert.ToInt32(Index) - 1];
 

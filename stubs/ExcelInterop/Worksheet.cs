@@ -171,7 +171,6 @@ namespace Microsoft.Office.Interop.Excel
         public double Top => (Row1 - 1) * RowHeight;
         public double Left => (Column1 - 1) * ColumnWidth;
         public double Width => (Column2 - Column1 + 1) * ColumnWidth;
-        public double Height => (Row2 - Row1 + 1) * RowHeight;
 
         private Font font;
         public Font Font => font ?? (font = new Font());

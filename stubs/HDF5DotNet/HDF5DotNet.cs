@@ -32,7 +32,7 @@ namespace HDF5DotNet
 
     public static class H5F
     {
-        public enum CreateMode { ACC_TRUNC, ACC_EXCL }
+        public enum CreateMode { ACC_TRUNC }
         public static H5FileId create(string filename, CreateMode mode)
         {
             throw new NotSupportedException("The HDF5 library is not available.");

@@ -11,7 +11,7 @@ namespace Microsoft.Office.Interop.Outlook
 {
     public enum OlItemType { olMailItem = 0 }
 
-    public enum OlAttachmentType { olByValue = 1, olByReference = 4, olEmbeddeditem = 5, olOLE = 6 }
+    public enum OlAttachmentType { olByValue = 1 }
 
     public interface Application
     {

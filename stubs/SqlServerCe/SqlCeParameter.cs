@@ -84,7 +84,7 @@ namespace System.Data.SqlServerCe
             get { return list[index]; }
         }
 
-        public int Count
+        internal int Count
         {
             get { return list.Count; }
         }

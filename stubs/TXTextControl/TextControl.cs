@@ -17,11 +17,11 @@ using System.Windows.Forms;
 
 namespace TXTextControl
 {
-    public enum ViewMode { Normal, PageView, SimpleControl, FloatingText }
+    public enum ViewMode { Normal }
 
-    public enum StreamType { RichTextFormat, PlainText }
+    public enum StreamType { RichTextFormat }
 
-    public enum ImageSaveMode { SaveAsData, SaveAsFileReference }
+    public enum ImageSaveMode { SaveAsFileReference }
 
     public class SaveSettings
     {
@@ -48,7 +48,7 @@ namespace TXTextControl
 
         public void Save(string path, StreamType streamType, SaveSettings saveSettings)
         {
-            SaveFile(path, streamType == StreamType.RichTextFormat ? RichTextBoxStreamType.RichText : RichTextBoxStreamType.PlainText);
+            SaveFile(path, RichTextBoxStreamType.RichText);
         }
     }
 
