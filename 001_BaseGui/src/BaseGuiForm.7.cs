@@ -24,7 +24,6 @@ using Ionic.Zip;
 
 using CommsLibrary;
 using System.Data.SqlServerCe;
-using ZenredorSimulator = BaseGui.AviaSimulator;
 
 namespace BaseGui
 {
@@ -571,7 +570,7 @@ namespace BaseGui
                     else
                     {
                         dataLogger.ConnectToSimulator();
-                        dataLogger.simulator.SimulatorProductChange += new ZenredorSimulator.SimulatorProductChangeDelegate(dataLogger.ConnectToSimulator);
+                        dataLogger.simulator.SimulatorProductChange += new AviaSimulator.SimulatorProductChangeDelegate(dataLogger.ConnectToSimulator);
                     }
 
                     ClearForm();

@@ -849,7 +849,7 @@ namespace BaseGui
                     }
                     else if (streaming == Streaming.Parallel)
                     {
-                        // In non-streaming mode the reply is written to the stream during the
+                        // In Parallel mode the reply is written to the stream during the
                         // transaction. A "^" marker comes first when echoing and the line did not
                         // end in a semicolon.
                         if (echo && !semicolonLineEnd)

@@ -239,7 +239,7 @@ namespace BaseGui
                 cmd.Parameters.Add("@paramID", paramID);
                 cmd.Parameters.Add("@productID", productID);
                 ExecuteScalar(cmd);
-                // The main table always gets a placeholder row at millisecondsSinceEpoch 0, so a
+                // The main table always gets a placeholder row at timeStamp 0, so a
                 // real sample can never use timestamp 0 without a primary key clash.
                 cmd.CommandText = "INSERT INTO [" + DataTableName(systemID, paramID) + "] ([timeStamp]) VALUES (0)";
                 cmd.Parameters.Clear();
@@ -609,7 +609,7 @@ namespace BaseGui
                     tableName = DataTableName(systemID);
                     cmd.CommandText = "SELECT * FROM [" + tableName + "] WHERE parameterID=@dataType";
                     cmd.Parameters.Add("@dataType", paramID);
-                    // A caller's clause "WHERE x > @a" becomes "... WHERE dataType=@dataType AND
+                    // A caller's clause "WHERE x > @a" becomes "... WHERE parameterID=@dataType AND
                     // x > @a": Substring(5) drops "WHERE" but keeps the following space, so the
                     // two conditions are joined rather than a second WHERE being added.
                     if (sqlOptions.StartsWith("WHERE "))

@@ -32,10 +32,6 @@ namespace DraveLia
         /// True runs ShowDialog's transfer with the window kept off screen.
         /// </summary>
         public bool hide;
-        /// <summary>
-        /// Why the last transfer failed; "" after success.
-        /// </summary>
-        public string error = "";
 
         private Label statusLabel = new Label();
         private ProgressBar progressBar = new ProgressBar();
@@ -132,12 +128,10 @@ namespace DraveLia
                 try
                 {
                     action();
-                    error = "";
                     return DialogResult.OK;
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    error = ex.Message;
                 }
             }
             return DialogResult.Abort;

@@ -31,13 +31,18 @@ namespace DraveLia
             return request;
         }
 
-        static bool TryGet(string url, bool local, ICredentials credentials, out byte[] data, out int httpStatus)
+        /// <summary>With head, only asks whether the resource is there (see Exists).</summary>
+        static bool TryGet(string url, bool local, ICredentials credentials, out byte[] data, out int httpStatus, bool head = false)
         {
             data = null;
             httpStatus = 0;
             try
             {
                 WebRequest request = Create(url, local, credentials);
+                if (head && request is HttpWebRequest)
+                    request.Method = "HEAD";
+                else if (head && request is FtpWebRequest)
+                    request.Method = WebRequestMethods.Ftp.GetFileSize;
                 using (WebResponse response = request.GetResponse())
                 using (Stream stream = response.GetResponseStream())
                 using (MemoryStream ms = new MemoryStream())
@@ -134,25 +139,9 @@ namespace DraveLia
         /// <summary>True if the server has the resource (HTTP HEAD, or the file's size for FTP).</summary>
         public static bool Exists(string url, bool local)
         {
-            try
-            {
-                WebRequest request = Create(url, local);
-                if (request is HttpWebRequest)
-                    request.Method = "HEAD";
-                else if (request is FtpWebRequest)
-                    request.Method = WebRequestMethods.Ftp.GetFileSize;
-                using (request.GetResponse())
-                    return true;
-            }
-            catch (WebException ex)
-            {
-                if (ex.Response != null)
-                    ex.Response.Close();
-            }
-            catch (IOException) { }
-            catch (UriFormatException) { }
-            catch (NotSupportedException) { }
-            return false;
+            byte[] data;
+            int httpStatus;
+            return TryGet(url, local, null, out data, out httpStatus, true);
         }
 
         /// <summary>

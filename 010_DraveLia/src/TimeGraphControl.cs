@@ -1642,23 +1642,16 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 	/// </summary>
 	public bool FindClosestDataPoint(DateTime x, int series, out int index)
 	{
-		index = -1;
-		if (series < 0 || series >= seriesList.Count || seriesList[series].data.Count == 0)
-			return false;
-		List<Data> data = seriesList[series].data;
-		index = 0;
-		for (int i = 1; i < data.Count; i++)
-			if (Math.Abs((data[i].x - x).Ticks) < Math.Abs((data[index].x - x).Ticks))
-				index = i;
-		return true;
+		index = FindClosestDataPoint(x, series);
+		return index >= 0;
 	}
 
-	private int FindClosestDataPoint(DateTime x)
+	private int FindClosestDataPoint(DateTime x, int series = 0)
 	{
 		int closest = -1;
-		if (seriesList.Count > 0)
+		if (seriesList.Count > series)
 		{
-			Series s = seriesList[0];
+			Series s = seriesList[series];
 			int max = s.data.Count;
 			if (max > 0)
 			{
