@@ -479,6 +479,7 @@ namespace HarmonicsGui
         {
             int Stepper1XPos;
 
+            updating = true;    // a reading, not a move
             logger.iSerial.GetParam(devicePrefix + "?XPOS", out Stepper1XPos);
             Stepper1_XPos_numericUpDown.Value = Stepper1XPos;
 
@@ -486,6 +487,7 @@ namespace HarmonicsGui
 
             logger.iSerial.GetParam(devicePrefix + "?YPOS", out Stepper1YPos);
             Stepper1_YPos_numericUpDown.Value = Stepper1YPos;
+            updating = false;
         }
 
         private void Stepper1_YPos_numericUpDown_ValueChanged(object sender, EventArgs e)

@@ -1,0 +1,271 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BaseGui;
+using HarmonicsGui;
+using NorreVex;
+using PtarmiganGui;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// A laser on a pty pair: it echoes each line, answers a query from its table ("?NAME value",
+    /// "0" for any other), answers an empty line with its prompt while PROMPT=1, and keeps every line.
+    /// </summary>
+    public class LineLaser : IDisposable
+    {
+        readonly PtyPair pty = new PtyPair();
+        readonly ConcurrentQueue<string> received = new ConcurrentQueue<string>();
+        public readonly DataLogger Logger = new DataLogger();
+
+        protected LineLaser(string prompt, params string[] answers)
+        {
+            Dictionary<string, string> table = answers.ToDictionary(a => a.Split(' ')[0], a => a.Split(' ')[1]);
+            bool promptOn = false;
+            pty.Serve(line =>
+            {
+                received.Enqueue(line);
+                if (line.StartsWith("PROMPT=")) promptOn = line == "PROMPT=1";
+                if (line == "") return (promptOn ? prompt : "") + "\r\n";
+                string value;
+                if (!table.TryGetValue(line, out value) && line.StartsWith("?")) value = "0";
+                return line + (value == null ? "" : " " + value) + "\r\n";
+            });
+            Logger.serialPort.PortName = pty.Host;
+            Logger.serialPort.BaudRate = 19200;
+            Logger.serialPort.Open();
+        }
+
+        /// <summary>Asserts the laser got one line since the last Take: command then a number equal to value.</summary>
+        public void AssertSent(string command, decimal value)
+        {
+            string sent = Assert.Single(Take());
+            Assert.StartsWith(command, sent);
+            Assert.Equal(value, decimal.Parse(sent.Substring(command.Length)));     // formatted in the current culture
+        }
+
+        /// <summary>The lines the laser got since the last call.</summary>
+        public string[] Take()
+        {
+            List<string> lines = new List<string>();
+            string line;
+            while (received.TryDequeue(out line)) lines.Add(line);
+            return lines.ToArray();
+        }
+
+        public void Dispose()
+        {
+            Logger.serialPort.Close();
+            pty.Dispose();
+        }
+    }
+
+    public sealed class PtarmiganLaser : LineLaser { public PtarmiganLaser() : base("", "?SV 4.10,1.00") { } }
+    public sealed class TaliskerHarmonicsLaser : LineLaser { public TaliskerHarmonicsLaser() : base("TALISKER>", "?XPOS 120", "?YPOS 340") { } }
+    public sealed class GrouseLaser : LineLaser { public GrouseLaser() : base("GROUSE>") { } }
+
+    static class Bench
+    {
+        /// <summary>Shows the control in a plain form, as its tab in the program's main window.</summary>
+        public static Form Host(Control control)
+        {
+            Form form = new Form();
+            form.Controls.Add(control);
+            form.Show();
+            return form;
+        }
+
+        public static T Find<T>(Control control, string name) where T : Control
+        {
+            return (T)control.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>Raises the event a user's click or combo choice raises (On&lt;name&gt;).</summary>
+        public static void Raise(Control control, string onEvent)
+        {
+            control.GetType().GetMethod(onEvent, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
+        }
+    }
+
+    /// <summary>PtarmiganGui's Settings tab (PtarmiganControl), logger set as PtarmiganGuiForm_Load sets it.</summary>
+    [Collection("Serial ports")]
+    public class PtarmiganControlTests : IClassFixture<PtarmiganLaser>
+    {
+        readonly PtarmiganLaser laser;
+        public PtarmiganControlTests(PtarmiganLaser laser) { this.laser = laser; }
+
+        [Fact]
+        public void TemperatureTargetEditGoesOutInHundredthsAndReadingsAreNotSentBack()
+        {
+            PtarmiganControl control = new PtarmiganControl { logger = laser.Logger };
+            using (Bench.Host(control))
+            {
+                laser.Take();
+                control.LBO1Target = 25.5m;     // the laser's reading, as the main window shows it
+                Assert.Empty(laser.Take());
+                Bench.Find<NumericUpDown>(control, "LD1_Temp_Target_numericUpDown").Value = 30.25m;
+                laser.AssertSent("DL1T=", 3025m);
+            }
+        }
+
+        [Fact]
+        public void LightLoopSetPointGoesAsTypedToSeedFirmwareFromVersion4()
+        {
+            PtarmiganControl control = new PtarmiganControl { logger = laser.Logger };
+            using (Bench.Host(control))     // Load reads ?SV: 4.10 (before 4 it would send a count, x21845)
+            {
+                laser.Take();
+                Bench.Find<NumericUpDown>(control, "LL_SP_numericUpDown").Value = 1.5m;
+                laser.AssertSent("LLSP=", 1.5m);
+            }
+        }
+
+        [Fact]
+        public void SwitchingFromLightLoopToCurrentLoopSendsOneMode()
+        {
+            PtarmiganControl control = new PtarmiganControl { logger = laser.Logger };
+            using (Bench.Host(control))
+            {
+                control.ToggleControls(true);
+                control.OperatingMode = 2;      // the laser reports fixed light loop
+                laser.Take();
+                Bench.Find<RadioButton>(control, "FixedCL_radioButton").Checked = true;
+                Assert.Equal(new[] { "MODE=3" }, laser.Take());
+            }
+        }
+    }
+
+    /// <summary>HarmonicsGui's Settings tab (HarmonicsControl), joined as HarmonicsGuiForm joins it.</summary>
+    [Collection("Serial ports")]
+    public class HarmonicsControlTests : IClassFixture<TaliskerHarmonicsLaser>
+    {
+        readonly TaliskerHarmonicsLaser laser;
+        public HarmonicsControlTests(TaliskerHarmonicsLaser laser) { this.laser = laser; }
+
+        [Fact]
+        public void ConnectingThroughATaliskerClosesBothServosAndPrefixesEdits()
+        {
+            HarmonicsControl control = new HarmonicsControl { logger = laser.Logger };
+            using (Bench.Host(control))
+            {
+                laser.Take();
+                control.OnConnection(true, laser.Logger.serialPort.PortName, 19200);   // the logger's connectionEvent
+                Assert.Equal(new[] { "HARM:SERVO2=1", "HARM:SERVO1=1" }, laser.Take());
+                Bench.Find<NumericUpDown>(control, "LBO1_Target_numericUpDown").Value = 45m;
+                laser.AssertSent("HARM:LBO1T=", 45m);
+            }
+        }
+
+        [Fact]
+        public void OpenLoopOpensTheServoAndSendsTheDrive()
+        {
+            HarmonicsControl control = new HarmonicsControl { logger = laser.Logger };
+            using (Bench.Host(control))
+            {
+                CheckBox openLoop = Bench.Find<CheckBox>(control, "Enable_OpenLoop_01_checkBox");
+                NumericUpDown drive = Bench.Find<NumericUpDown>(control, "LBO1_DAC_numericUpDown");
+                laser.Take();
+                openLoop.Checked = true;        // the laser answers ?COOL 0: not cooling
+                Assert.Equal(new[] { "?COOL", "SERVO1=0", "DRIVE1=0" }, laser.Take());
+                Assert.True(drive.Enabled);
+                drive.Value = 1200;
+                Assert.Equal(new[] { "DRIVE1=1200" }, laser.Take());
+                openLoop.Checked = false;
+                Assert.Equal(new[] { "?COOL", "SERVO1=1" }, laser.Take());
+                Assert.False(drive.Enabled);
+            }
+        }
+
+        [Fact]
+        public void StepperBoxReadsThePositionOnEntryAndMovesOnlyOnEdit()
+        {
+            HarmonicsControl control = new HarmonicsControl { logger = laser.Logger };
+            using (Bench.Host(control))
+            {
+                NumericUpDown x = Bench.Find<NumericUpDown>(control, "Stepper1_XPos_numericUpDown");
+                laser.Take();
+                Bench.Raise(x, "OnEnter");      // the user clicks into the X box
+                Assert.Equal(new[] { "?XPOS", "?YPOS" }, laser.Take());
+                Assert.Equal(120, x.Value);
+                x.Value = 150;
+                Assert.Equal(new[] { "MOVEX=150" }, laser.Take());
+            }
+        }
+
+        [Fact]
+        public void CooldownEndClosesTheServosAndTickingItLocksOpenLoop()
+        {
+            HarmonicsControl control = new HarmonicsControl { logger = laser.Logger };
+            using (Bench.Host(control))
+            {
+                GroupBox openLoop = Bench.Find<GroupBox>(control, "Openloop_01_groupBox");
+                laser.Take();
+                control.Cooldown = false;       // the laser's COOL 0 (the box starts ticked)
+                Assert.Equal(new[] { "SERVO1=1", "SERVO2=1" }, laser.Take());
+                Bench.Raise(Bench.Find<CheckBox>(control, "Cooldown_checkBox"), "OnClick");
+                Assert.Equal(new[] { "COOL=1" }, laser.Take());
+                Assert.False(openLoop.Enabled);
+            }
+        }
+    }
+
+    /// <summary>NorreVex's Pump Source tab (QualeZaControl and its PID panels), logger set as NorreVexForm's Load sets it.</summary>
+    [Collection("Serial ports")]
+    public class QualeZaControlTests : IClassFixture<GrouseLaser>
+    {
+        readonly GrouseLaser laser;
+        public QualeZaControlTests(GrouseLaser laser) { this.laser = laser; }
+
+        [Fact]
+        public void LightLoopSetPointGoesToTheSelectedModule()
+        {
+            QualeZaControl control = new QualeZaControl { logger = laser.Logger };
+            int switches = 0;
+            control.moduleSwitchEvent += list => switches++;    // NorreVexForm replays the readings here
+            using (Bench.Host(control))
+            {
+                Bench.Find<Button>(control, "PreAmp2_button").PerformClick();
+                Assert.Equal(1, switches);
+                laser.Take();
+                control.LightLoopSetpoint = 2m;
+                Assert.Empty(laser.Take());
+                Bench.Find<NumericUpDown>(control, "LightLoop_Setpoint_numericUpDown").Value = 1.25m;
+                laser.AssertSent("LLSP:3=", 1.25m);
+            }
+        }
+
+        [Fact]
+        public void PidEditOnTheLightLoopPanelGoesToTheSelectedModule()
+        {
+            QualeZaControl control = new QualeZaControl { logger = laser.Logger };
+            using (Bench.Host(control))
+            {
+                Bench.Find<Button>(control, "PowerAmp_button").PerformClick();
+                laser.Take();
+                control.LightLoopProportional = 1m;
+                Assert.Empty(laser.Take());
+                Control panel = Bench.Find<QualeZaPIDControl>(control, "QualeZaLightLoop_PIDControl");
+                Bench.Find<NumericUpDown>(panel, "Proportional_numericUpDown").Value = 2.5m;
+                laser.AssertSent("LLP:4=", 2.5m);
+            }
+        }
+
+        [Fact]
+        public void ModeChoiceSendsTheModulesLoop()
+        {
+            QualeZaControl control = new QualeZaControl { logger = laser.Logger };
+            using (Bench.Host(control))
+            {
+                ComboBox mode = Bench.Find<ComboBox>(control, "Mode_comboBox");
+                laser.Take();
+                mode.SelectedIndex = 1;         // LightLoop (index 0, CurrentLoop, goes as 1)
+                Bench.Raise(mode, "OnSelectionChangeCommitted");
+                Assert.Equal(new[] { "MODE:1=2" }, laser.Take());
+            }
+        }
+    }
+}
