@@ -72,9 +72,10 @@ class AzureSyncService
 				// keepRunning is checked before each row so an abort takes effect between rows.
 				while (keepRunning && rs.Read())
 				{
-					int serverId = rs.GetInt32(0);
-					SqlCeWrapper.Products product = (SqlCeWrapper.Products)rs.GetInt32(1);
-					string serial = rs.GetString(2);
+					int serverId = rs.GetInt32(1);
+					SqlCeWrapper.Products product;
+					string serial;
+					db.GetProductAndSerial(serverId, out product, out serial);
 
 					// These serial values are never synced.
 					if (serial != "Delete" && serial.IndexOf("|1|") < 0 && serial != "LogMessage" && serial != "battery" && serial != "used")
@@ -326,7 +327,7 @@ class AzureSyncService
 				xw.Close();
 				CloudQueueMessage message = new CloudQueueMessage(buffer.ToString());
 				queue.AddMessage(message);
-				db.SetAzureSyncTime(serverId, channel, rowTime, data, textId);
+				db.SetAzureSyncTime(serverId, channel, lastTime, lastData, lastTextId);
 			}
 			// When nothing changed, the latest stored reading is still sent if it is newer than
 			// the sync point and equal to the last sent value. This lets the receiver see that the
@@ -356,7 +357,7 @@ class AzureSyncService
 							CloudQueueMessage message = new CloudQueueMessage(buffer.ToString());
 							queue.AddMessage(message);
 
-							db.SetAzureSyncTime(serverId, channel, values.lastTimeStamp, values.data, values.dataTextID);
+							db.SetAzureSyncTime(serverId, channel, values.lastTimeStamp, value, values.dataTextID);
 						}
 					}
 				}
@@ -446,9 +447,9 @@ class AzureSyncService
 					string serial;
 					db.GetProductAndSerial(serverId, out product, out serial);
 					DateTime timeStamp = rs.GetDateTime(1);
-					string eventCode = rs.GetString(3);
+					string eventCode = rs.GetString(2);
 					string latitude = rs.GetString(4);
-					string longitude = rs.GetInt32(5).ToString();
+					string longitude = rs.GetString(5);
 					string text = rs.GetString(6);
 					string folder = rs.GetString(7);
 					PublishRecord(queue, product, serial, timeStamp, eventCode, latitude, longitude, text, folder);
