@@ -170,7 +170,7 @@ namespace BaseGui
 								this.lockoutButton.Checked = false;
 								this.toolTip.SetToolTip(this.lockoutButton, lockout + " - Click for more information");
 								string sessionsString; List<Session> sessions; int thisSession; string message;
-								if (lockout == BaseGuiForm.lRemoteLocked && ParseSessionsQuery(out sessionsString, out sessions, out thisSession, out message))
+								if (this.guiLockedOutLaser && ParseSessionsQuery(out sessionsString, out sessions, out thisSession, out message))
 								{
 									string currentSource = "", controllingSource = "";
 									foreach (Session session in sessions)
