@@ -312,7 +312,7 @@ namespace BaseGui
                         downloadedFile = (string)REG;
                         ok = downloadedFile.ToLower().EndsWith("client.exe");
                         if (ok)
-                            downloadedFile = downloadedFile.Substring(1, downloadedFile.Length - 7);
+                            downloadedFile = downloadedFile.Trim('"');
                     }
                 }
             }
