@@ -98,12 +98,13 @@ namespace BaseGui
                 c.BringToFront();
                 }
 
-            foreach (GuiChildForm c in aboveForms)
+            GuiChildForm[] formsAbove = aboveForms.ToArray();
+            aboveForms.Clear();
+            foreach (GuiChildForm c in formsAbove)
                 {
                 PlaceFormLeft(c, true);
                 c.BringToFront();
                 }
-            aboveForms.Clear();
 
             foreach (GuiChildForm c in childFormsClosing)
                 {
@@ -111,12 +112,13 @@ namespace BaseGui
                 c.BringToFront();
                 }
 
-            foreach (GuiChildForm c in belowForms)
+            GuiChildForm[] formsBelow = belowForms.ToArray();
+            belowForms.Clear();
+            foreach (GuiChildForm c in formsBelow)
                 {
                 PlaceFormRight(c, true);
                 c.BringToFront();
                 }
-            belowForms.Clear();
             }
 
         /// <summary>
