@@ -192,6 +192,7 @@ namespace BaseGui
 				// user unplugs the datalogger during the download process,
 				// in which we should just cancel the download process.
 				downloadRunning = false;
+				fileDownloadCount = 0;
 			}
 
 			// The results and buttons are shown only if the user did not cancel; cleanup still
@@ -398,6 +399,7 @@ namespace BaseGui
 				}
 
 				zipFile.Dispose();
+				if (!downloadRunning) return;
 
 				// wrap the zip file into a password protected one
 				File.Delete(tempPath + "/" + "bbb.hcf");
