@@ -361,6 +361,7 @@ namespace BaseGui
             while (doImport && !end)
             {
                 ImportEntry pe = null;
+                bool completed = exportCompleted;
                 lock (paramEntries)
                 {
                     foreach (ImportEntry pe2 in paramEntries.Values)
@@ -373,7 +374,7 @@ namespace BaseGui
                     }
                 }
 
-                if (pe == null && exportCompleted)
+                if (pe == null && completed)
                 {
                     end = true;
                 }
@@ -1246,6 +1247,7 @@ namespace BaseGui
                         {
                             str = sr.ReadLine();
                             str = str.TrimStart(new char[] { });
+                            if (str.StartsWith("LOG = ")) str = str.Substring("LOG = ".Length);
 
                             int i = 0;
                             while (str != "[/IMPORTS]" && !sr.EndOfStream &&
@@ -1259,6 +1261,7 @@ namespace BaseGui
 
                                 str = sr.ReadLine();
                                 str = str.TrimStart(new char[] { });
+                                if (str.StartsWith("LOG = ")) str = str.Substring("LOG = ".Length);
                             }
 
                             button_removeParam_Click(null, null);
