@@ -107,6 +107,8 @@ namespace BaseGui {
 						tmpIserial.ReleaseMutex();
 						newIserial.ReleaseMutex();
 					}
+					else
+						tmpIserial.ReleaseMutex();
 				}
 				else
 					tmpIserial.ReleaseMutex();
@@ -226,6 +228,8 @@ namespace BaseGui {
 							tmpIserial.ReleaseMutex();
 							newIserial.ReleaseMutex();
 						}
+						else
+							tmpIserial.ReleaseMutex();
 					}
 					else
 						tmpIserial.ReleaseMutex();
