@@ -257,7 +257,7 @@ namespace BaseGui
 
                             // This override runs after the switch. On firmware 7.573 or later,
                             // code 11 means Avia355_14 rather than Avia355_X.
-                            if (num2 == 11 && softwareVersion >= 7.573)
+                            if (num2 == 11 && softwareVersion >= 7.573f)
                             {
                                 productID = SqlCeWrapper.Products.Avia355_14;
                             }
@@ -599,6 +599,7 @@ namespace BaseGui
                 // chosen.
                 if (!iSerial.GetParam(StringLookup.dgf(114748), out nPower))
                 {
+                    nPower = 100;
                     // This uses productDescription before f is checked. If the description query
                     // failed, the value here is whatever the query left behind.
                     string[] temp_split = productDescription.Split(new char[] { '-' });
