@@ -252,7 +252,8 @@ namespace BaseGui
                         // consuming it.
                         while (mapIndex != rs.GetInt32(2) && rsParam.Read())
                         {
-                            mapIndex = int.Parse(rsParam.GetString(1).Substring(3));
+                            suffix = rsParam.GetString(1).Substring(3);
+                            mapIndex = suffix == "end" ? 0 : int.Parse(suffix);
                         }
                         // Only map entries that found a parameter with the same index are added,
                         // so the loop above may run out of parameter rows before reaching this
@@ -310,7 +311,7 @@ namespace BaseGui
             {
                 SqlCeCommand seedCmd;
                 seedCmd = new SqlCeCommand();
-                seedCmd.CommandText = "select ParamID from dParam where ParamName like 'D%' order by ParamName";
+                seedCmd.CommandText = "select ParamID, ParamName from dParam where ParamName like 'D%' order by ParamName";
                 seedCmd.Parameters.Clear();
                 seedCmd.Parameters.Add(StringLookup.dgf(118603), SqlCeWrapper.Products.Null);
                 SqlCeResultSet seedRs;
@@ -498,7 +499,7 @@ namespace BaseGui
                             item.Label = parts[2];
                             if (item.Label.StartsWith("Dev:"))
                             {
-                                item.Label = item.Label.Substring(3);
+                                item.Label = item.Label.Substring(4);
                             }
                             if (item.Label.StartsWith("Test:"))
                             {
@@ -506,7 +507,7 @@ namespace BaseGui
                             }
                             if (item.Label.StartsWith("Eng:"))
                             {
-                                item.Label = item.Label.Substring(6);
+                                item.Label = item.Label.Substring(4);
                             }
                             if (item.Label.EndsWith(StringLookup.dgf(116766)))
                             {
