@@ -355,7 +355,7 @@ namespace BaseGui
                     || (param.Value.param == "RQST:Power_em1"))
                 {
                     param.Value.text = "Not Used";
-                    param.Value.timeStamp = DateTime.Now;
+                    param.Value.timeStamp = DateTime.UtcNow;
                     param.Value.dataValid = false;
                     return rtn;
                 }
@@ -397,11 +397,11 @@ namespace BaseGui
                 else
                 {  // no power readings
                     param.Value.text = "NoPwr";
-                    param.Value.timeStamp = DateTime.Now;
+                    param.Value.timeStamp = DateTime.UtcNow;
                     param.Value.dataValid = false;
                 }
             }
-            else if (param.Value.param == "RQST:PositionA" || (param.Value.param == "RQST:PositionB"))
+            else if (param.Value.param == "RQST:PositionA")
             {
                 rtn = true;
                 bool gotPos = false;
