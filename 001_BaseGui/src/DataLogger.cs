@@ -571,13 +571,8 @@ namespace BaseGui
                 if (regVal != null)
                     Microsoft.Win32.Registry.SetValue(regKey, "PowerMeterPeriod", regVal);
             }
-			// A stored period of 0 is raised to 1, so the non-EP polling period is never zero.
-			if (regVal != null)
-			{
-				this.periodNonEP = (int)regVal;
-				if (this.periodNonEP == 0)
-					this.periodNonEP = 1;
-			}
+			// "PowerMeterPeriod" is the power meter period's on/off flag, which the main window
+			// loads into usePowerMeterPeriod; it is only moved to the new key here.
 			regVal = Microsoft.Win32.Registry.GetValue(regKey, "QueryTime", null);
 			if (regVal != null)
 			{
