@@ -825,7 +825,8 @@ namespace BaseGui
                 // An empty remainder counts as done with no transaction.
                 if (command.ToUpper().StartsWith("PRINTXMLLOG") || command.ToUpper().StartsWith("PRINTDECOLUMNATED"))
                 {
-                    unSemicolonedCommand = command.Remove(command.ToUpper().IndexOf('L'), 6);
+                    int lIndex = command.ToUpper().IndexOf('L');
+                    unSemicolonedCommand = lIndex + 6 <= command.Length ? command.Remove(lIndex, 6) : "";
                     if (unSemicolonedCommand == "")
                     {
                         done = true;
@@ -954,9 +955,9 @@ namespace BaseGui
                 xmlWriter.WriteEndElement();
                 xmlWriter.WriteEndDocument();
                 xmlWriter.Close();
-                // This uses the local wall-clock time. Parameters stamped before it are skipped in
+                // This uses UTC, like the parameter timestamps. Parameters stamped before it are skipped in
                 // the next incremental snapshot.
-                lastXmlWriteTime = DateTime.Now;
+                lastXmlWriteTime = DateTime.UtcNow;
                 sb.Append(semicolonEnd);
                 Output(sb.ToString());
             }
@@ -1215,7 +1216,7 @@ namespace BaseGui
 
         /// <summary>
         /// Replies with "value;local timestamp" for one parameter. Parameter names are matched
-        /// after upper-casing the token, and an unknown name gives "&lt;unknown parameter&gt;".
+        /// without regard to case, and an unknown name gives "&lt;unknown parameter&gt;".
         /// </summary>
         private void TimedDataCommand(string command, string[] tokens, out string reply)
         {
@@ -1228,7 +1229,7 @@ namespace BaseGui
                 {
                     LinkedListNode<LogData> currentParam = null;
                     for (currentParam = dataLogger.paramsList.First; 
-                        currentParam != null && currentParam.Value.param != param; 
+                        currentParam != null && string.Compare(currentParam.Value.param, param, true) != 0; 
                         currentParam = currentParam.Next)
                     {
                     }
@@ -1300,8 +1301,9 @@ namespace BaseGui
                     dataLogger.logThreadTime = listenThreadTime;
                     try
                     {
-                        char c = (char)stream.ReadByte();  // Send out what's coming in over the network link
-                        if (c == (char)0x3)        // On a 0x3, turn around and leave, sending a "Test" command to DataLogge
+                        int b = stream.ReadByte();  // Send out what's coming in over the network link
+                        char c = (char)b;
+                        if (b == -1 || c == (char)0x3)        // On a 0x3, turn around and leave, sending a "Test" command to DataLogge
                         {
                             turnAround = true;
                         }
@@ -1356,6 +1358,10 @@ namespace BaseGui
                     // Until we get a ThreadAbortException, keep reading
                 }
                 catch (ThreadAbortException)
+                {
+                    exit = true;
+                }
+                catch (IOException)
                 {
                     exit = true;
                 }
