@@ -263,7 +263,15 @@ namespace BaseGui
             if (baseGuiForm.dataLogger.iSerial.GetMutex())
             {
                 baseGuiForm.dataLogger.iSerial.WriteLine(StringLookup.dgf(80871));
-                string reply = baseGuiForm.dataLogger.iSerial.ReadLine();
+                string reply;
+                try
+                {
+                    reply = baseGuiForm.dataLogger.iSerial.ReadLine();
+                }
+                catch (Exception)
+                {
+                    reply = "";
+                }
                 // The device may echo the request before the size. In that case the first 8
                 // characters are dropped and the rest is parsed as a byte count.
                 if (reply.StartsWith(StringLookup.dgf(80871)))
@@ -442,7 +450,7 @@ namespace BaseGui
                     baseGuiForm.dataLogger.iSerial.WriteByte('\u0003');
                 }
             }
-            catch (IOException)
+            catch (Exception)
             {
                 success = false;
             }
