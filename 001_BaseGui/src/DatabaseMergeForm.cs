@@ -178,7 +178,7 @@ namespace BaseGui
 
       SqlCeCommand cmd = new SqlCeCommand();
 
-      string productSql = "select PRODUCT, SERIAL from tblSystem where SYSTEM = @I";
+      string productSql = "select SYSTEM, SERIAL from tblSystem where PRODUCT = @Product and SERIAL = @I";
 
       cmd.CommandText = productSql;
       cmd.Parameters.Clear();
