@@ -82,6 +82,7 @@ namespace BaseGui
                 {
                     break;
                 }
+                Application.DoEvents();
                 System.Threading.Thread.Sleep(100);
             }
             this.ReadSettingsTask();
