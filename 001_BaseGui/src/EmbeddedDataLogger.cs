@@ -132,7 +132,7 @@ namespace BaseGui
 								// Only the end that overlaps is cut. A range that fully contains a
 								// queued one stays whole, so some rows may be read again; the
 								// import skips duplicates.
-								if (from < odd.StartTime && to >= odd.StartTime)
+								if (from < odd.StartTime && to >= odd.StartTime && to <= odd.EndTime)
 								{
 									to = odd.StartTime;
 								}
@@ -157,7 +157,7 @@ namespace BaseGui
 								}
 								else
 								{
-									if (from < odd.StartTime && to >= odd.StartTime)
+									if (from < odd.StartTime && to >= odd.StartTime && to <= odd.EndTime)
 									{
 										to = odd.StartTime;
 									}
@@ -417,7 +417,7 @@ namespace BaseGui
 								{
 									cmdparams.Add(new SqlCeParameter("@FILTER_TIME", dt.AddMinutes(-1)));
 								}
-								rdrEntRdBk = dataLogger.sqlCe.ReadData(dataLogger.systemID, paramID, "SELECT [PARAM_TIME] FROM [FUTUREGAP_DATA] WHERE [PARAM_TIME]<@FILTER_TIME ORDER BY [PARAM_TIME] DESC", cmdparams);
+								rdrEntRdBk = dataLogger.sqlCe.ReadData(dataLogger.systemID, paramID, "SELECT [PARAM_TIME] FROM [FUTUREGAP_DATA] WHERE [PARAM_TIME]>=@FILTER_TIME ORDER BY [PARAM_TIME] ASC", cmdparams);
 								cmdparams.Clear();
 							}
 
@@ -718,7 +718,7 @@ namespace BaseGui
 		/// <returns>True if dictionary was read</returns>
 		private bool TryReadDict(string url, out Dictionary<int, string> stringsDict)
 		{
-			Dictionary<int, string> localDict = null;
+			Dictionary<int, string> localDict = new Dictionary<int, string>();
 			bool success = false;
 			string str;
 			if (Http.Get(url, out str, true))
