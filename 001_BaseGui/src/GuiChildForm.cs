@@ -28,8 +28,7 @@ namespace BaseGui {
         public GuiChildForm(BaseGuiForm baseGuiForm) {
             this.baseGuiForm = baseGuiForm;
 
-            // Both handlers subscribe only once, so a child outliving its main window stays
-            // referenced by that window's event lists.
+            // Both handlers subscribe only once and are removed when this form is disposed.
             if (baseGuiForm != null) {
                 Font = baseGuiForm.Font;
                 baseGuiForm.FormClosing += baseGuiForm_FormClosing;
@@ -52,6 +51,17 @@ namespace BaseGui {
                 Invoke(closeDelegate);
             } else
                 base.Close();
+        }
+
+        /// <summary>
+        /// Detaches from the main window's events when this form is disposed
+        /// </summary>
+        protected override void Dispose(bool disposing) {
+            if (disposing && baseGuiForm != null) {
+                baseGuiForm.FormClosing -= baseGuiForm_FormClosing;
+                baseGuiForm.SizeChanged -= baseGuiForm_SizeChanged;
+            }
+            base.Dispose(disposing);
         }
 
         //------------------------------------------------------------------------
