@@ -371,7 +371,7 @@ namespace BaseGui
 
         private bool checkZipFile () {
             var noUpdateFound          = true;
-            this.UseWaitCursor         = true;
+            this.SetWaitCursor         ( true );
             var url                    = StringLookup.dgf ( 132311 );
 
             XmlDocument doc;
@@ -417,20 +417,20 @@ namespace BaseGui
                 }
             }
 
-            this.UseWaitCursor         = false;
+            this.SetWaitCursor         ( false );
             return noUpdateFound;
         }
 
         private bool checkTorradexGui () {
             var noUpdateFound          = true;
-            this.UseWaitCursor         = true;
+            this.SetWaitCursor         ( true );
 
             var connectionMode         = this.baseGuiForm.dataLogger.connectionMode;
             if ( connectionMode == DataLogger.ConnectionModes.Ethernet
                     || connectionMode == DataLogger.ConnectionModes.UsbEP ) {
                 ToradexUpgradeForm.get_toradex_versions ( this.baseGuiForm.dataLogger.iSerial.IPAddress,
-                        out this.newMajor, out int minor, out this.newPatch,
-                        out int release, out bool archAuto, out bool guiAuto,
+                        out this.newMajor, out this.newMinor, out this.newPatch,
+                        out this.newRelease, out bool archAuto, out bool guiAuto,
                         out this.updateFileToRun );
 
                 if ( guiAuto && archAuto ) {
@@ -438,16 +438,16 @@ namespace BaseGui
 
                     if ( this.NewVersionAvailable () ) {
                         this.updateMessage = "Version on server = "   + this.newMajor.ToString()
-                                           + "."       + minor.ToString()
-                                           + "."       + release.ToString();
+                                           + "."       + this.newMinor.ToString()
+                                           + "."       + this.newRelease.ToString();
 
                         this.CheckVersionInReg ( out var reg_major, out var reg_minor,
                                                  out var reg_release );
 
                         if ( !( this.ignoreVersionInReg && (
                                 this.newMajor  <= reg_major &&
-                                ( this.newMajor  != reg_major || minor  <= reg_minor ) &&
-                                ( this.newMajor  != reg_major || minor  != reg_minor || release <= reg_release ) ) ) )
+                                ( this.newMajor  != reg_major || this.newMinor  <= reg_minor ) &&
+                                ( this.newMajor  != reg_major || this.newMinor  != reg_minor || this.newRelease <= reg_release ) ) ) )
                         {
                             this.updateFileLocation    = "System/UpgradeUpdate?address=" +
                                 this.baseGuiForm.dataLogger.iSerial.IPAddress + "&args=";
@@ -458,8 +458,20 @@ namespace BaseGui
                 }
             }
 
-            this.UseWaitCursor         = false;
+            this.SetWaitCursor         ( false );
             return noUpdateFound;
+        }
+
+        private void SetWaitCursor ( bool wait )
+        {
+            if ( this.IsDisposed ) {
+                return;
+            }
+            if ( this.InvokeRequired ) {
+                this.Invoke                ( new Action<bool> ( SetWaitCursor ), new object [] { wait } );
+                return;
+            }
+            this.UseWaitCursor             = wait;
         }
 
         private void SetText ( string text )
