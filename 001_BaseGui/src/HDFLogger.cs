@@ -86,7 +86,7 @@ namespace BaseGui
           // parameters give 24 + 40 = 64 bytes.
           this.dataRow = H5T.create(H5T.CreateClass.COMPOUND, DATETIMESTRING_LENGTH + 8 * paramName.Length);
           H5T.insert(this.dataRow, "Timestamp", 0, this.strTypeId);
-          for (int j = 0; j < (paramName.Length - 2); j = j + 1)
+          for (int j = 0; j < paramName.Length; j = j + 1)
           {
             H5T.insert(this.dataRow, paramName[j], (8 * j) + DATETIMESTRING_LENGTH, this.typeId);
           }
@@ -209,6 +209,7 @@ namespace BaseGui
           H5S.selectHyperslab(this.fileSpace, H5S.SelectOperator.SET, new long[] { currentRow++ }, new long[] { 1 } );
 
           H5D.write<double>(dataSetId, dataRow, memSpace, this.fileSpace, new H5PropertyListId(H5P.Template.DEFAULT), new H5Array<double>(data));
+          H5S.close(this.fileSpace);
         }
         catch (Exception)
         {
