@@ -109,7 +109,7 @@ namespace BaseGui
                         // opposite of ProductionEngineer, so one account matches exactly one of
                         // the two levels.
                         Search.Filter = "(&(sAMAccountName=" + EscapeFilterValue((name == null) ? Environment.UserName : name) +
-                            ")(!msNPAllowDialin=TRUE))";
+                            ")(!(msNPAllowDialin=TRUE)))";
                         break;
                 }
 
