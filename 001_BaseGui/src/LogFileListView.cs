@@ -186,12 +186,15 @@ namespace BaseGui
             c.CommandText = "SELECT SystemID,ProductID FROM Systems";
             SqlCeResultSet r = sqlCe.ExecuteReader(c);
             int i = 0;
-            // This pass reads every row of Systems with no product range check, so i can drift
-            // from the list rows filled by Update if any were skipped there.
+            // This pass skips the same out-of-range product rows as Update, so i matches the
+            // list rows filled there.
             while (r.Read() && mUpdatePurgeData && dataLogger.runLogThread)
             {
                 int systemID = r.GetInt32(0);
-                SqlCeWrapper.Products product = (SqlCeWrapper.Products) r.GetInt32(1);
+                int productID = r.GetInt32(1);
+                if (productID >= Enum.GetValues(typeof (SqlCeWrapper.Products)).Length)
+                    continue;
+                SqlCeWrapper.Products product = (SqlCeWrapper.Products) productID;
                 DateTime oldDate, date;
                 // The flag is passed by reference so a Stop call can end a long count; the range
                 // covers everything from 1900 up to now.
