@@ -122,9 +122,10 @@ namespace BaseGui
       if (timeGraphForm != null)
       {
         // This is called directly so that the layout positions are captured before any resize.
-        // Until they are captured, the resize handler does nothing. It also sets shown, so the
-        // count assignments below already go through the apply path in their change handlers.
+        // Until they are captured, the resize handler does nothing. shown is cleared again, so the
+        // count assignments below do not go through the apply path until the dialog is shown.
         ScaleForm_Shown(null, null);
+        shown = false;
 
         columnsUpDown.Value = timeGraphForm.timeGraphControl.Count;
         graphsUpDown.Value = timeGraphForm.timeGraphControl[0].Count;
@@ -468,11 +469,12 @@ namespace BaseGui
 
         HighlightSelectedGraph(true);
 
-        // If the graph's limit lies outside the control's range, the range is widened to twice the
-        // limit, so the value can be shown with room to spare. For example, a limit of 300000
+        // If the graph's limit lies outside the control's range and can be doubled as a decimal, the
+        // range is widened to twice the limit, so the value can be shown with room to spare. For
+        // example, a limit of 300000
         // gives a Maximum of 600000. When the value is zero or below, the bound is halved instead
         // of doubled.
-        if (timeGraph.yPrimaryMax > (float)primaryMaxUpDown.Maximum)
+        if (FitsDecimal(timeGraph.yPrimaryMax) && timeGraph.yPrimaryMax > (float)primaryMaxUpDown.Maximum)
         {
           primaryMaxUpDown.Maximum = (decimal)timeGraph.yPrimaryMax;
           if (primaryMaxUpDown.Maximum > 0)
@@ -484,7 +486,7 @@ namespace BaseGui
             primaryMaxUpDown.Maximum /= 2;
           }
         }
-        if (timeGraph.yPrimaryMax < (float)primaryMaxUpDown.Minimum)
+        if (FitsDecimal(timeGraph.yPrimaryMin) && timeGraph.yPrimaryMax < (float)primaryMaxUpDown.Minimum)
         {
           primaryMaxUpDown.Minimum = (decimal)timeGraph.yPrimaryMin;
           if (primaryMaxUpDown.Minimum < 0)
@@ -496,7 +498,7 @@ namespace BaseGui
             primaryMaxUpDown.Minimum /= 2;
           }
         }
-        if (timeGraph.ySecondaryMax > (float)secondaryMaxUpDown.Maximum)
+        if (FitsDecimal(timeGraph.ySecondaryMax) && timeGraph.ySecondaryMax > (float)secondaryMaxUpDown.Maximum)
         {
           secondaryMaxUpDown.Maximum = (decimal)timeGraph.ySecondaryMax;
           if (secondaryMaxUpDown.Maximum > 0)
@@ -508,7 +510,7 @@ namespace BaseGui
             secondaryMaxUpDown.Maximum /= 2;
           }
         }
-        if (timeGraph.ySecondaryMax < (float)secondaryMaxUpDown.Minimum)
+        if (FitsDecimal(timeGraph.ySecondaryMin) && timeGraph.ySecondaryMax < (float)secondaryMaxUpDown.Minimum)
         {
           secondaryMaxUpDown.Minimum = (decimal)timeGraph.ySecondaryMin;
           if (secondaryMaxUpDown.Minimum < 0)
@@ -520,7 +522,7 @@ namespace BaseGui
             secondaryMaxUpDown.Minimum /= 2;
           }
         }
-        if (timeGraph.yPrimaryMin > (float)primaryMinUpDown.Maximum)
+        if (FitsDecimal(timeGraph.yPrimaryMin) && timeGraph.yPrimaryMin > (float)primaryMinUpDown.Maximum)
         {
           primaryMinUpDown.Maximum = (decimal)timeGraph.yPrimaryMin;
           if (primaryMinUpDown.Maximum > 0)
@@ -532,7 +534,7 @@ namespace BaseGui
             primaryMinUpDown.Maximum /= 2;
           }
         }
-        if (timeGraph.yPrimaryMin < (float)primaryMinUpDown.Minimum)
+        if (FitsDecimal(timeGraph.yPrimaryMin) && timeGraph.yPrimaryMin < (float)primaryMinUpDown.Minimum)
         {
           primaryMinUpDown.Minimum = (decimal)timeGraph.yPrimaryMin;
           if (primaryMinUpDown.Minimum < 0)
@@ -544,7 +546,7 @@ namespace BaseGui
             primaryMinUpDown.Minimum /= 2;
           }
         }
-        if (timeGraph.ySecondaryMin > (float)secondaryMinUpDown.Maximum)
+        if (FitsDecimal(timeGraph.ySecondaryMin) && timeGraph.ySecondaryMin > (float)secondaryMinUpDown.Maximum)
         {
           secondaryMinUpDown.Maximum = (decimal)timeGraph.ySecondaryMin;
           if (secondaryMinUpDown.Maximum > 0)
@@ -556,7 +558,7 @@ namespace BaseGui
             secondaryMinUpDown.Maximum /= 2;
           }
         }
-        if (timeGraph.ySecondaryMin < (float)secondaryMinUpDown.Minimum)
+        if (FitsDecimal(timeGraph.ySecondaryMin) && timeGraph.ySecondaryMin < (float)secondaryMinUpDown.Minimum)
         {
           secondaryMinUpDown.Minimum = (decimal)timeGraph.ySecondaryMin;
           if (secondaryMinUpDown.Minimum < 0)
@@ -572,7 +574,7 @@ namespace BaseGui
         // Infinite limits are skipped because casting an infinite float to decimal throws
         // OverflowException. Values outside the control's range are skipped because assigning them
         // to Value would throw.
-        if (timeGraph.yPrimaryMax != float.PositiveInfinity &&
+        if (FitsDecimal(timeGraph.yPrimaryMax) && timeGraph.yPrimaryMax != float.PositiveInfinity &&
           timeGraph.yPrimaryMax != float.NegativeInfinity &&
           (decimal)timeGraph.yPrimaryMax >= primaryMaxUpDown.Minimum &&
           (decimal)timeGraph.yPrimaryMax <= primaryMaxUpDown.Maximum)
@@ -580,7 +582,7 @@ namespace BaseGui
           primaryMaxUpDown.Value = (decimal)timeGraph.yPrimaryMax;
           primaryMaxUpDown.DecimalPlaces = timeGraph.yPrimaryDecimalPlaces;
         }
-        if (timeGraph.yPrimaryMin != float.PositiveInfinity &&
+        if (FitsDecimal(timeGraph.yPrimaryMin) && timeGraph.yPrimaryMin != float.PositiveInfinity &&
           timeGraph.yPrimaryMin != float.NegativeInfinity &&
           (decimal)timeGraph.yPrimaryMin >= primaryMinUpDown.Minimum &&
           (decimal)timeGraph.yPrimaryMin <= primaryMinUpDown.Maximum)
@@ -589,7 +591,7 @@ namespace BaseGui
           primaryMinUpDown.DecimalPlaces = timeGraph.yPrimaryDecimalPlaces;
         }
 
-        if (timeGraph.ySecondaryMax != float.PositiveInfinity &&
+        if (FitsDecimal(timeGraph.ySecondaryMax) && timeGraph.ySecondaryMax != float.PositiveInfinity &&
           timeGraph.ySecondaryMax != float.NegativeInfinity &&
           (decimal)timeGraph.ySecondaryMax >= secondaryMaxUpDown.Minimum &&
           (decimal)timeGraph.ySecondaryMax <= secondaryMaxUpDown.Maximum)
@@ -597,7 +599,7 @@ namespace BaseGui
           secondaryMaxUpDown.Value = (decimal)timeGraph.ySecondaryMax;
           secondaryMaxUpDown.DecimalPlaces = timeGraph.ySecondaryDecimalPlaces;
         }
-        if (timeGraph.ySecondaryMin != float.PositiveInfinity &&
+        if (FitsDecimal(timeGraph.ySecondaryMin) && timeGraph.ySecondaryMin != float.PositiveInfinity &&
           timeGraph.ySecondaryMin != float.NegativeInfinity &&
           (decimal)timeGraph.ySecondaryMin >= secondaryMinUpDown.Minimum &&
           (decimal)timeGraph.ySecondaryMin <= secondaryMinUpDown.Maximum)
@@ -724,6 +726,12 @@ namespace BaseGui
           }
         }
       }
+    }
+
+    private static bool FitsDecimal(float v)
+    {
+      // True when the value and its double both fit a decimal; false for infinity and NaN.
+      return Math.Abs((double)v) < (double)decimal.MaxValue / 2;
     }
 
     private void fromDateTimePicker_ValueChanged(object sender, EventArgs e)
@@ -1079,13 +1087,13 @@ namespace BaseGui
 
       // Only the first failing check is reported. The filter range may have equal ends, but axis
       // and date ranges may not.
-      if (primaryAutoScaleCheckBox.Checked == false && primaryMinUpDown.Value >= primaryMaxUpDown.Value)
+      if (graphForm != null && primaryAutoScaleCheckBox.Checked == false && primaryMinUpDown.Value >= primaryMaxUpDown.Value)
       {
         d = false;
         MessageBox.Show(this, "Primary axis maximum must greater than the minimum",
           "User input error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
       }
-      else if (secondaryAutoScaleCheckBox.Checked == false && secondaryMinUpDown.Value >= secondaryMaxUpDown.Value)
+      else if (graphForm != null && secondaryAutoScaleCheckBox.Checked == false && secondaryMinUpDown.Value >= secondaryMaxUpDown.Value)
       {
         d = false;
         MessageBox.Show(this, "Secondary axis maximum must greater than the minimum",
@@ -1265,7 +1273,7 @@ namespace BaseGui
           // are then shown back in the up-downs.
           graphForm.timeGraphControl[columnIndex][graphIndex].CalculateTicks();
 
-          if (!float.IsInfinity(graphForm.timeGraphControl[columnIndex][graphIndex].yPrimaryMax))
+          if (FitsDecimal(graphForm.timeGraphControl[columnIndex][graphIndex].yPrimaryMax))
           {
             j = (decimal)graphForm.timeGraphControl[columnIndex][graphIndex].yPrimaryMax;
 
@@ -1276,7 +1284,7 @@ namespace BaseGui
             }
           }
 
-          if (!float.IsInfinity(graphForm.timeGraphControl[columnIndex][graphIndex].yPrimaryMin))
+          if (FitsDecimal(graphForm.timeGraphControl[columnIndex][graphIndex].yPrimaryMin))
           {
             j = (decimal)graphForm.timeGraphControl[columnIndex][graphIndex].yPrimaryMin;
 
@@ -1287,7 +1295,7 @@ namespace BaseGui
             }
           }
 
-          if (!float.IsInfinity(graphForm.timeGraphControl[columnIndex][graphIndex].ySecondaryMax))
+          if (FitsDecimal(graphForm.timeGraphControl[columnIndex][graphIndex].ySecondaryMax))
           {
             j = (decimal)graphForm.timeGraphControl[columnIndex][graphIndex].ySecondaryMax;
 
@@ -1298,7 +1306,7 @@ namespace BaseGui
             }
           }
 
-          if (!float.IsInfinity(graphForm.timeGraphControl[columnIndex][graphIndex].ySecondaryMin))
+          if (FitsDecimal(graphForm.timeGraphControl[columnIndex][graphIndex].ySecondaryMin))
           {
             j = (decimal)graphForm.timeGraphControl[columnIndex][graphIndex].ySecondaryMin;
 
