@@ -201,9 +201,9 @@ namespace BaseGui {
 
                 foreach (string l in r) {   // Search for example "Fr2000 00.11.11.01-RC6-22-005" or "00.11.11.01"
                     if (l.StartsWith(" " + releaseNotesPrefix + " ")) {
-                        // The version starts two characters after the first space, skipping the
-                        // leading space and one more character.
-                        int tokenStart = l.IndexOf(" ") + 2;
+                        // The version starts after the leading space, the prefix and the space
+                        // that follows it.
+                        int tokenStart = releaseNotesPrefix.Length + 2;
                         int tokenEnd = l.IndexOf(' ', tokenStart);
                         if (tokenEnd == -1)
                             build.firmwareVersion = l.Substring(tokenStart);
@@ -211,7 +211,7 @@ namespace BaseGui {
                             build.firmwareVersion = l.Substring(tokenStart, tokenEnd - tokenStart);
                     }
                     else if (l.Contains(" APGA ")) {
-                        int tokenStart = l.IndexOf(" ") + 2;
+                        int tokenStart = l.IndexOf(" APGA ") + " APGA ".Length;
                         int tokenEnd = l.IndexOf(' ', tokenStart);
                         if (tokenEnd == -1)
                             build.fpgaVersion = l.Substring(tokenStart);
