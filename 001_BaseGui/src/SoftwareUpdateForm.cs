@@ -319,7 +319,7 @@ namespace BaseGui
 				System.Net.HttpWebRequest	req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("http://" + selberiaServer + "/job/" + project + "/lastSuccessfulBuild/buildNumber");
 				req.Method = "GET";
 				System.Net.HttpWebResponse	resp = (System.Net.HttpWebResponse)req.GetResponse();
-				int length = int.Parse(resp.Headers["Content-Length"]);
+				int length; int.TryParse(resp.Headers["Content-Length"], out length);
 				System.IO.Stream	stream = resp.GetResponseStream();
 				System.IO.StreamReader	sr = new System.IO.StreamReader(stream);
 				string	s = sr.ReadToEnd();
@@ -348,7 +348,7 @@ namespace BaseGui
 				System.Net.HttpWebRequest	req = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("http://" + selberiaServer + "/job/" + project + "/" + buildNumber);
 				req.Method = "GET";
 				System.Net.HttpWebResponse	resp = (System.Net.HttpWebResponse)req.GetResponse();
-				int length = int.Parse(resp.Headers["Content-Length"]);
+				int length; int.TryParse(resp.Headers["Content-Length"], out length);
 				System.IO.Stream	stream = resp.GetResponseStream();
 				System.IO.StreamReader	sr = new System.IO.StreamReader(stream);
 				string	s = sr.ReadToEnd();
