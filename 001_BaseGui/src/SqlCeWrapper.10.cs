@@ -285,7 +285,7 @@ namespace BaseGui
 
                                         // 4) Get the new product's equivalent for the new ParamID
 
-                                        cnv.CommandText = "SELECT Param.ParamID FROM ProductsToParams INNER JOIN Param ON ProductsToParams.ParamID = Param.ParamID WHERE ProductsToParams.ProductID = @ProductID and Param.ParamName = @ParamName";
+                                        cnv.CommandText = "SELECT Param.ParamID, Param.ParamName FROM ProductsToParams INNER JOIN Param ON ProductsToParams.ParamID = Param.ParamID WHERE ProductsToParams.ProductID = @ProductID and Param.ParamName = @ParamName";
                                         cnv.Parameters.Clear();
                                         cnv.Parameters.Add("@ProductID", (int)newProduct);
                                         cnv.Parameters.Add("@ParamName", oldParamName);
@@ -293,8 +293,8 @@ namespace BaseGui
                                         using (SqlCeResultSet newParamNameResultSet = ExecuteReader(cnv))
                                         {
                                             // Reading column 1 relies on the query returning
-                                            // ParamName after ParamID, even though it selects only
-                                            // Param.ParamID. When no row matches, Read() is false
+                                            // ParamName after ParamID, as the query selects both.
+                                            // When no row matches, Read() is false
                                             // and the LatestData row keeps its old ParamID.
                                             if (newParamNameResultSet.Read() && newParamNameResultSet.GetString(1) == oldParamName)
                                             {
