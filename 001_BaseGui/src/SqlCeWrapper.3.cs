@@ -90,7 +90,7 @@ namespace BaseGui
 
                 if (sqlOptions.StartsWith("AND "))
                 {
-                    cmd.CommandText += " AND " + sqlOptions.Substring(5);
+                    cmd.CommandText += " AND " + sqlOptions.Substring(4);
                 }
                 else
                 {
@@ -786,7 +786,7 @@ namespace BaseGui
 					// causes a row-by-row copy instead.
 					if (ExecuteNonQuerySafe(cmd) < 0)
 						{
-						cmd.CommandText = "SELECT [timeStamp], [data], [textID] FROM " + DataTableName(systemID) + " WHERE parameterID = @paramID";
+						cmd.CommandText = "SELECT [timeStamp], [data], [textID] FROM " + DataTableName(systemID) + " WHERE parameterID = @paramID ORDER BY [timeStamp] ASC";
 						cmd.Parameters.Clear();
 						cmd.Parameters.Add("@paramID", paramID);
 
@@ -803,8 +803,8 @@ namespace BaseGui
 								bool textFound = !rs.IsDBNull(2);
 
 								// Only a row whose timestamp equals the one just before it is
-								// skipped. The read has no ORDER BY, so duplicates that are not
-								// adjacent are still inserted.
+								// skipped. The read is ordered by timestamp, so duplicates are
+								// always adjacent and are skipped.
 								if (newTime != lastTime)
 									{
 									cmd.Parameters.Clear();
