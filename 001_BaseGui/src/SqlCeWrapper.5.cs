@@ -683,6 +683,8 @@ namespace BaseGui
             updateTransaction.Commit();
             cmdUpdate.Dispose();
             updateTransaction.Dispose();
+            // The lookups were emptied above; they are reloaded from the strings as now stored.
+            ClearCache();
         }
 
         /// <summary>
