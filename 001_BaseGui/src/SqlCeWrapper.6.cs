@@ -116,7 +116,7 @@ namespace BaseGui
         private void UpdateLatestDataTable(SqlCeCommand command)
         {
             // All latest values are lost here.
-            command.CommandText = "TRUNCATE TABLE " + LatestDataTableName;
+            command.CommandText = "DELETE FROM " + LatestDataTableName;
             command.ExecuteNonQuery();
         }
 
@@ -250,7 +250,7 @@ namespace BaseGui
             command.CommandText = "SELECT MIN(syncedDateTime) AS Expr1 FROM azureSyncLog WHERE (systemID = @systemID)";
             command.Parameters.Add("@systemID", systemID);
             SqlCeResultSet result = ExecuteReader(command);
-            if (result != null && result.Read())
+            if (result != null && result.Read() && !result.IsDBNull(0))
             {  // records exist since last timestamp
                 timeStamp = result.GetDateTime(0);
                 timeStamp = new DateTime(timeStamp.Ticks, DateTimeKind.Utc);
