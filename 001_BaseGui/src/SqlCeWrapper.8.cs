@@ -68,10 +68,13 @@ namespace BaseGui
 							scCmd.ExecuteNonQuery();
 							scCmd.Dispose();
 
-							// Only access level and description are refreshed in memory; the
-							// cached intervals and flags keep their old values, so the next call
-							// with the same arguments compares against those and issues the UPDATE
-							// again.
+							// The cached values are refreshed to match the row just written.
+							if (ld.interval == ld.defaultInterval)
+								ld.interval = flushIntervalMs;
+							ld.defaultInterval = flushIntervalMs;
+							if (ld.log == ld.defaultLog)
+								ld.log = log;
+							ld.defaultLog = log;
 							ld.accessLevel = access;
 							ld.description = description;
 						}
