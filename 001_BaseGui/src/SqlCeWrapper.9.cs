@@ -78,7 +78,7 @@ namespace BaseGui
                 SqlCeCommand sqlCommand = connection.CreateCommand();
 
                 // Already there so update it
-                sqlCommand.CommandText = "REPLACE INTO [FuelStrategyResults] ([StringID], [StrategyID], [MinBoost], [MapID], [SystemID]) VALUES (?, ?, ?, ?, ?)";
+                sqlCommand.CommandText = "UPDATE [FuelStrategyResults] SET [StringID] = ?, [StrategyID] = ?, [MinBoost] = ? WHERE [MapID] = ? AND [SystemID] = ?";
                 sqlCommand.Parameters.Clear();
                 // GetStringID maps the text to its numeric ID in the Strings table.
                 sqlCommand.Parameters.Add("?", GetStringID(stringID));
@@ -687,7 +687,7 @@ namespace BaseGui
 
 						    // Takes the smallest timestamp later than now among params still
 						    // reading, as the next row's time.
-						    if ( times[i] > now && times[i] < next)
+						    if ( valid[i] && times[i] >= now && times[i] < next)
 						    {
 							    next = times[i];
 						    }
@@ -815,7 +815,7 @@ namespace BaseGui
 
                     if ( splitTimeSeconds != 0 )
                     {
-                        System.Threading.Thread.Sleep(splitTimeSeconds);
+                        System.Threading.Thread.Sleep(splitTimeSeconds * 1000);
                     }
                 }
 
@@ -925,9 +925,24 @@ namespace BaseGui
 						statusHandler("Database compacted");
 					}
 				}
-				catch (IOException)
+				catch (Exception)
 				{
 					ok = false;
+
+					if (compactState == CompactState.Started)
+					{
+						lock (currentPath)
+						{
+							compactState = CompactState.Locking;
+
+							if (System.IO.File.Exists(fileName))
+							{
+								System.IO.File.Delete(fileName);
+							}
+
+							System.IO.File.Move(currentPath, fileName);
+						}
+					}
 				}
 
 				// Reopened whether or not compaction succeeded, so later calls always find an open
@@ -962,13 +977,20 @@ namespace BaseGui
                         // file sizes.
                         lock (currentPath)
                         {
-                            long oldSize = new System.IO.FileInfo(currentPath).Length;
-                            long newSize = new System.IO.FileInfo(fileName).Length;
+                            if (compactState == CompactState.Started && System.IO.File.Exists(currentPath) && System.IO.File.Exists(fileName))
+                            {
+                                long oldSize = new System.IO.FileInfo(currentPath).Length;
+                                long newSize = new System.IO.FileInfo(fileName).Length;
 
-                            // Percentage is the compacted file's size against the moved original;
-                            // for example 30 MB written so far against a 120 MB original gives
-                            // 3000 / 120 = 25.
-                            percentageDone = (int)(newSize * 100 / oldSize);
+                                // Percentage is the compacted file's size against the moved original;
+                                // for example 30 MB written so far against a 120 MB original gives
+                                // 3000 / 120 = 25.
+                                percentageDone = (int)(newSize * 100 / oldSize);
+                            }
+                            else if (compactState == CompactState.Copied)
+                            {
+                                percentageDone = 100;
+                            }
                         }
                     }
                     break;
