@@ -273,7 +273,8 @@ namespace BaseGui
                         {
                             if (MessageBox.Show(parent, "MiniMon requires a more recent version of the Microsoft windows sql server compact runtime library, available for free at http://www.microsoft.com/download/en/details.aspx?displaylang=en&id=23995, would you like to download it now?", "TalvoBex Utilities", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
                             {
-                                recreateDatabase = true;
+                                System.Diagnostics.Process.Start("http://www.microsoft.com/download/en/details.aspx?displaylang=en&id=23995");
+                                return false;
                             }
                             else
                             {
