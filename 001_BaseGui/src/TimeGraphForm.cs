@@ -1364,7 +1364,12 @@ namespace BaseGui
 				// OnClosing cancels the close while this thread runs and sets doClose, so the
 				// thread completes the close itself.
 				if (doClose)
-					Close();
+				{
+					// Cleared first so OnClosing lets the close through; the close itself runs on
+					// the GUI thread.
+					dbThreadRunning = false;
+					BeginInvoke(new MethodInvoker(Close));
+				}
 				else if (baseGuiForm.dataLogger.runLogThread)
 				{	// Update graph.
 					if (retval)
@@ -1386,8 +1391,8 @@ namespace BaseGui
 			} while (baseGuiForm.dataLogger.runLogThread && doDbThread && restartDbThread && !doClose);
 
 			baseGuiForm.dataLogger.pausePurge--;
-			// Cleared last. Anything that runs before this line and calls ReadFromDatabase sets
-			// restartDbThread instead of starting another thread.
+			// Cleared last, except when closing. Anything that runs before this line and calls
+			// ReadFromDatabase sets restartDbThread instead of starting another thread.
 			dbThreadRunning = false;
 		}
 
@@ -2020,8 +2025,7 @@ namespace BaseGui
                 else
                 {
                     // f is declared outside the loop, so a text row that holds no marker, or no
-                    // parsable integers, repeats the last value. A summed row also starts from the
-                    // previous row's value rather than from zero.
+                    // parsable integers, repeats the last value. A summed row starts from zero.
                     float f = 0.0f;
                     while (baseGuiForm.dataLogger.runLogThread && sqlCeResultSet.Read() && doDbThread && !restartDbThread)
                     {
@@ -2044,6 +2048,7 @@ namespace BaseGui
                                 String s = baseGuiForm.dataLogger.sqlCe.GetString(sqlCeResultSet.GetInt32(2));
                                 if (s.Contains(StringLookup.dgf(134987)))
                                 {
+                                    f = 0.0f;
                                     foreach (String ss in s.Split('&'))
                                     {
                                         int i;
