@@ -370,7 +370,7 @@ namespace BaseGui
                     cloudQueue.AddMessage(message);
 
                     // Update automatic sync timestamp and value
-                    sqlCe.SetAzureSyncTime(systemID, paramID, newTimeStamp, newValue, newTextIndex);
+                    sqlCe.SetAzureSyncTime(systemID, paramID, timeStamp, value, textIndex);
                     points = 0;
                 }
             }
