@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
 
@@ -68,8 +69,8 @@ namespace BaseGui
                                         foreach (XmlNode _nsProd in _ns1.ChildNodes)
                                         {
                                             // A "prod" node without the alias attribute throws
-                                            // NullReferenceException here, which the IOException
-                                            // handler below does not catch.
+                                            // NullReferenceException here, which the handler
+                                            // below reports as a communication failure.
                                             if (_nsProd.Name == "prod" && _nsProd.Attributes[Constants.alias].Value == key)
                                             {
                                                 key = _nsProd.Attributes[Constants.name].Value; ;
@@ -117,8 +118,10 @@ namespace BaseGui
                     Close();
                 }
             }
-            catch (System.IO.IOException)
+            catch (Exception ex)
             {
+                if (!(ex is System.IO.IOException || ex is XmlException || ex is NullReferenceException))
+                    throw;
                 MessageBox.Show(this, Constants.cMsgUnableToCommunicate, Constants.cTitleError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Close();
             }
@@ -182,10 +185,10 @@ namespace BaseGui
                     else
                     {
                         element.Focus();
-                        SendKeys.SendWait(_desc);
-                        // Sends Shift plus the word count as typed characters, e.g. "+(4)", right
-                        // after the description text.
-                        SendKeys.SendWait(string.Format("+({0})", words.ToString()));
+                        SendKeys.SendWait(Regex.Replace(_desc, @"[+^%~(){}\[\]]", "{$0}"));
+                        // Selects the typed words by sending Shift+Ctrl+Left once per word, e.g.
+                        // "+^({LEFT 4})", right after the description text.
+                        SendKeys.SendWait(string.Format("+^({{LEFT {0}}})", words.ToString()));
                         foundEnvironment = false;
                     }
                 }
