@@ -122,7 +122,7 @@ namespace BaseGui
                 }
                 // Trims the end of the request back to the start of an overlapping earlier range,
                 // e.g. asking 10:00-12:00 with 11:00-13:00 cached sends 10:00-11:00.
-                if (from < range.From && to >= range.From)
+                if (from < range.From && to >= range.From && to <= range.To)
                     to = range.From;
             }
             if (alreadyRequested)
@@ -168,13 +168,19 @@ namespace BaseGui
             // processing.
             if (base.connected && base.GetMutex())
             {
-                if (base.DataAvailable)
+                try
                 {
-                    string xml = base.ReadXml();
-                    newData = xml.Contains(NewDataMarker);
-                    ProcessXml(xml);
+                    if (base.DataAvailable)
+                    {
+                        string xml = base.ReadXml();
+                        newData = xml.Contains(NewDataMarker);
+                        ProcessXml(xml);
+                    }
                 }
-                base.ReleaseMutex();
+                finally
+                {
+                    base.ReleaseMutex();
+                }
             }
             if (_oldDataPort.connected)
             {
