@@ -235,6 +235,7 @@ namespace ChameleonGui
             //Goes all the way through TC400 list, gets stepper positions, applies them to the BP drives and finds the beam location.
             if (!running) //run was clicked
             {
+                if (littleWorker.IsBusy) return;
                 MessageBox.Show("Ensure the AutoTune Option on the front panel set to " + (UseCalibratedValues_checkBox.Checked ? "Enabled." : "Disabled."),
                 "AutoTune Warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
@@ -671,7 +672,9 @@ namespace ChameleonGui
             Run_button.Text = "Run";
             Run_button.BackColor = SystemColors.Control;
             UseCalibratedValues_checkBox.Enabled = true;
-            if (!UseCalibratedValues_checkBox.Checked)
+            if (e.Error != null)
+                MessageBox.Show("Sweep failed: " + e.Error.Message);
+            else if (!UseCalibratedValues_checkBox.Checked)
                 PresetWavelength_dataGrid.Enabled = true;
             else
                 FillTextBox();
@@ -694,7 +697,9 @@ namespace ChameleonGui
             {
                 Thread.Sleep(100);
 
-                lock (locker) BP1_ReadScan(instrument, true, xData, yData, xPos, yPos, ref scanPoints, ref scanPower);
+                lock (locker)
+                {
+                BP1_ReadScan(instrument, true, xData, yData, xPos, yPos, ref scanPoints, ref scanPower);
 
                 #region Scale xData and yData to smaller range
                 double scale = 1.0, peak = 0;
@@ -707,7 +712,7 @@ namespace ChameleonGui
                         peak = xData[i];
                     }
                 }
-                scale = 0.8 / peak;
+                scale = peak > 0 ? 0.8 / peak : 1.0;
                 for (int i = 0; i < xData.Length; i++) xData[i] = xData[i] * scale;
 
                 peak = 0;
@@ -719,9 +724,10 @@ namespace ChameleonGui
                         peak = yData[i];
                     }
                 }
-                scale = 0.8 / peak;
+                scale = peak > 0 ? 0.8 / peak : 1.0;
                 for (int i = 0; i < yData.Length; i++) yData[i] = yData[i] * scale;
                 #endregion
+                }
                 // The flag is checked again here so no Invoke is queued after shutdown has begun.
                 if (RefreshLiveReadings != null && liveThreadRunning)
                     this.Invoke(RefreshLiveReadings);
@@ -757,6 +763,8 @@ namespace ChameleonGui
         /// </summary>
         private void FillLiveGraphs()
         {
+            lock (locker)
+            {
             int highestPoint = xPos.GetUpperBound(0);
 
             while(highestPoint > 0 && xPos[highestPoint] == 0) highestPoint--;
@@ -806,6 +814,7 @@ namespace ChameleonGui
                 fullScreen.UpdatePeakPoints((int)xPos[xPeak], (int)yPos[yPeak]);
 
             XandYPositionLiveGraph.Invalidate();
+            }
 
         }
 
