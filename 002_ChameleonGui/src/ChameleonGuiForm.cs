@@ -129,7 +129,7 @@ namespace ChameleonGui
         private DataRunForm dataRun;
         protected System.ComponentModel.BackgroundWorker littleworker;
         protected System.Windows.Forms.Timer littleclock;
-        protected bool timerExpired;
+        protected volatile bool timerExpired;
         protected bool sweeping;
         protected bool dataRecording;
         protected bool recording;
@@ -138,9 +138,9 @@ namespace ChameleonGui
         protected System.Windows.Forms.Timer ditherclock;
         protected System.Windows.Forms.Timer recordclock;
         protected DitherTimerFn StartDitherTimer;
-        protected bool ditherTimerExpired;
+        protected volatile bool ditherTimerExpired;
         protected FinalTimerFn StartFinalTimer;
-        protected bool finalTimerExpired;
+        protected volatile bool finalTimerExpired;
         protected Microsoft.Office.Interop.Excel.Application excelApp;
         protected Microsoft.Office.Interop.Excel.Workbook workbook;
         protected Microsoft.Office.Interop.Excel.Worksheet worksheet;
@@ -2535,9 +2535,10 @@ namespace ChameleonGui
                 }
             }
             // Right-click edits the preset, starting from the current wavelength. PresetDialog is
-            // created in OnConnection.
+            // created in OnConnection, or here if none exists yet.
             if (e.Button == MouseButtons.Right)
             {
+                if (PresetDialog == null) PresetDialog = new PresetValuesDialog();
                 PresetDialog.StartPosition = FormStartPosition.CenterParent;
                 PresetDialog.Preset = this.wavelengthUpDown.Value;
                 DialogResult dr = DialogResult.None;
@@ -2885,12 +2886,12 @@ namespace ChameleonGui
             // tick from writing to a workbook that is about to close.
             do { } while (recordclock.Enabled);
             recordclock.Tick -= new EventHandler(RecordClock_Tick);
-            // Close the workbook only if a recording was actually started. Close saves it under
-            // the name held in data.
+            // Close the workbook only if a recording was actually started. Close saves it to the
+            // file it was saved as.
             if (recording)
             {
                 recording = false;
-                workbook.Close(data, null, null);
+                workbook.Close(true, null, null);
             }
         }
 
@@ -2921,7 +2922,7 @@ namespace ChameleonGui
                     // FinalTimer creates a Forms timer, which only ticks when created on the UI
                     // thread, hence Invoke.
                     this.Invoke(StartFinalTimer);
-                    do { } while (!finalTimerExpired);
+                    do { Thread.Sleep(1); } while (!finalTimerExpired);
                 }
                 return;
             }
@@ -2994,7 +2995,7 @@ namespace ChameleonGui
                 // Spin here until littleclock's Tick sets timerExpired. The Tick runs on the UI
                 // thread while this loop runs on the worker, so the UI thread must stay free. If
                 // the clock is stopped, the Enabled test ends the wait so the step does not hang.
-                do { } while (!timerExpired && littleclock.Enabled); //Keeps executing until littleclock stops
+                do { Thread.Sleep(1); } while (!timerExpired && littleclock.Enabled); //Keeps executing until littleclock stops
                 // Reset the flag so the next wavelength waits for a fresh tick rather than reusing
                 // this one.
                 timerExpired = false;
@@ -3266,6 +3267,12 @@ namespace ChameleonGui
                     SweepSteps_numericUpDown.Value = 10;
                 }
 
+                if (UseSettingsForDataRun_checkbox.Checked && (ChangeInterval_Seconds_numericUpDown.Value * 1000 + ChangeInterval_Minutes_numericUpDown.Value * 60 * 1000 + ChangeInterval_Hours_numericUpDown.Value * 3600 * 1000) <= 0)
+                {
+                    MessageBox.Show("You need to enter a non-zero time interval in the Hours - Minutes - Seconds fields");
+                    return;
+                }
+
                 // RecordDatarun creates and saves the workbook. If it fails, the run never starts
                 // and no control is disabled.
                 if (RecordDatarun())
@@ -3390,7 +3397,7 @@ namespace ChameleonGui
             if (dataRecording)
             {
                 dataRecording = false;
-                workbook.Close(data, null, null);
+                workbook.Close(true, null, null);
             }
         }
 
@@ -3567,31 +3574,31 @@ namespace ChameleonGui
         protected void FinalizeDataRunText()
         {
             int BaseplateTemperature;
-            dataLogger.iSerial.GetParam("BT", out BaseplateTemperature);
+            dataLogger.iSerial.GetParam("?BT", out BaseplateTemperature);
             int RecoveryWavelength;
-            dataLogger.iSerial.GetParam("REQW", out RecoveryWavelength);
+            dataLogger.iSerial.GetParam("?REQW", out RecoveryWavelength);
             int HeadHours;
-            dataLogger.iSerial.GetParam("HH", out HeadHours);
+            dataLogger.iSerial.GetParam("?HH", out HeadHours);
             int LBOTemp;
-            dataLogger.iSerial.GetParam("LBOT", out LBOTemp);
+            dataLogger.iSerial.GetParam("?LBOT", out LBOTemp);
             int VTemp;
-            dataLogger.iSerial.GetParam("VT", out VTemp);
+            dataLogger.iSerial.GetParam("?VT", out VTemp);
             int ETemp;
-            dataLogger.iSerial.GetParam("ET", out ETemp);
+            dataLogger.iSerial.GetParam("?ET", out ETemp);
             int Current;
-            dataLogger.iSerial.GetParam("C", out Current);
+            dataLogger.iSerial.GetParam("?C", out Current);
             int D1C;
-            dataLogger.iSerial.GetParam("D1C", out D1C);
+            dataLogger.iSerial.GetParam("?D1C", out D1C);
             int D1T;
-            dataLogger.iSerial.GetParam("D1T", out D1T);
+            dataLogger.iSerial.GetParam("?D1T", out D1T);
             int D1H;
-            dataLogger.iSerial.GetParam("D1H", out D1H);
+            dataLogger.iSerial.GetParam("?D1H", out D1H);
             int D2C;
-            dataLogger.iSerial.GetParam("D2C", out D2C);
+            dataLogger.iSerial.GetParam("?D2C", out D2C);
             int D2T;
-            dataLogger.iSerial.GetParam("D2T", out D2T);
+            dataLogger.iSerial.GetParam("?D2T", out D2T);
             int D2H;
-            dataLogger.iSerial.GetParam("D2H", out D2H);
+            dataLogger.iSerial.GetParam("?D2H", out D2H);
 
             data += "\r\n\r\n";
 
