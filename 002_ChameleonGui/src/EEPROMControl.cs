@@ -435,7 +435,7 @@ namespace ChameleonGui
                     // Wavelengths are spaced evenly between WMIN and WMAX using integer
                     // arithmetic, so each value is truncated. For example, WMIN 700, WMAX 1000 and
                     // 11 points give point 4 (i = 3) as 700 + 3 * 300 / 10 = 790.
-                    CalibrationParamView.Items[i].SubItems.Add((MinWavelength + i * (MaxWavelength - MinWavelength) / (points - 1)).ToString());
+                    CalibrationParamView.Items[i].SubItems.Add((MinWavelength + i * (MaxWavelength - MinWavelength) / Math.Max(points - 1, 1)).ToString());
 
                     log.iSerial.GetParam("?STPRPOS:" + (i + 1).ToString(), out s);
                     if (IsNumeric(s))
@@ -650,7 +650,7 @@ namespace ChameleonGui
                         // The wavelength from the file is ignored. It is recomputed with the same
                         // even-spacing formula, using the number of imported lines as the point
                         // count.
-                        CalibrationParamView.Items[count].SubItems.Add((minWavelength + count * (maxWavelength - minWavelength) / (importedData.Count - 1)).ToString());
+                        CalibrationParamView.Items[count].SubItems.Add((minWavelength + count * (maxWavelength - minWavelength) / Math.Max(importedData.Count - 1, 1)).ToString());
 
                         for (int j = 2; j < importedParameter.Length; j++)
                         {
@@ -662,8 +662,9 @@ namespace ChameleonGui
                                 CalibrationParamView_HighlightChangedCell(CalibrationParamView.Items[count], j, currentMachineCalibParms.Items[count].SubItems[j].Text);
                         }
                     }
-                    // This runs even when a line was too short to add a row. In that case it
-                    // updates the previous row again, and on an empty table it throws.
+                    // A line too short to add a row is skipped.
+                    if (importedParameter.Length < 12)
+                        continue;
                     highv = 0; lowv = 0;
                     try
                     {
@@ -817,7 +818,7 @@ namespace ChameleonGui
             System.Threading.Thread.Sleep(200);
             // From 7.91 the laser takes SPD and FPD as "low,high" pairs, so a change to either
             // half resends both. Older firmware takes only the low value.
-            if (ChameleonSWVersion >= 7.91)
+            if (ChameleonSWVersion >= 7.91f)
             {
                 if (CalibrationParamView.Items[item].SubItems[7].ForeColor == Color.Red || CalibrationParamView.Items[item].SubItems[8].ForeColor == Color.Red)
                     log.iSerial.SendCommand("SPD:" + (item + 1).ToString() + "=" + CalibrationParamView.Items[item].SubItems[7].Text + "," + CalibrationParamView.Items[item].SubItems[8].Text);
@@ -1282,7 +1283,7 @@ namespace ChameleonGui
                 {
                     // Firmware 8.45 and later stores 30 precomp points. Earlier firmware stores
                     // 10. PreCompTableSize also limits how many precomp lines a file load takes.
-                    if (ChameleonSWVersion >= 8.45)
+                    if (ChameleonSWVersion >= 8.45f)
                     {
                         PreCompTableSize = 30;
                         ReGeneratePreCompView(30);
