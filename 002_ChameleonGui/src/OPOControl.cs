@@ -145,6 +145,7 @@ namespace ChameleonGui
                             // Minimum is 1000 would throw.
                             OPO_wavelength_numericUpDown.Minimum = 0;
                             OPO_wavelength_numericUpDown.Value = 0;
+                            OPO_wavelength_numericUpDown.Enabled = false;
                         }
 
 
@@ -262,6 +263,10 @@ namespace ChameleonGui
 
             // Gives the device time to act before its state is read back. The LED reflects the
             // reply, not the command sent.
+            if (dataLogger.OPO == null)
+            {
+                return;
+            }
             Thread.Sleep(OPOExecutionTime);
             dataLogger.OPO.WriteLine("BEAM SPLITTER?");
 
@@ -300,6 +305,10 @@ namespace ChameleonGui
                 dataLogger.OPO.WriteToOPO("OPO OUT SHUTTER=" + (OPOOutOn ? "0" : "1"));
             }
 
+            if (dataLogger.OPO == null)
+            {
+                return;
+            }
             Thread.Sleep(OPOExecutionTime);
             dataLogger.OPO.WriteLine("OPO OUT SHUTTER?");
             string onOffState = dataLogger.OPO.ReadFromOPO();
@@ -337,6 +346,10 @@ namespace ChameleonGui
                 dataLogger.OPO.WriteToOPO("PUMP OUT SHUTTER=" + (OPOShutterOn ? "0" : "1"));
             }
 
+            if (dataLogger.OPO == null)
+            {
+                return;
+            }
             Thread.Sleep(OPOExecutionTime);
             dataLogger.OPO.WriteLine("PUMP OUT SHUTTER?");
 
