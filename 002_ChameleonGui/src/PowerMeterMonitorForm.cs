@@ -108,12 +108,22 @@ namespace ChameleonGui
 			Form p = (Form)o;
 			bool didit = false;
 			float res = 0.0f;
-			while (true)
+			while (p.IsDisposed == false)
 			{
 				didit = theMeter.ReadPower(ref res);
 				// Failed reads are dropped, and nothing is posted once the form is disposed.
 				if ( didit == true && p.IsDisposed == false )
-					this.BeginInvoke(Updateform, res);
+				{
+					try
+					{
+						this.BeginInvoke(Updateform, res);
+					}
+					catch (InvalidOperationException)
+					{
+						// window handle is gone: the form has been closed
+						break;
+					}
+				}
 				// refresh at 10Hz
 				Thread.Sleep(100);
 			}
