@@ -278,7 +278,7 @@ namespace TaliskerGui
 			Single temp1;
 			Single temp2;
 
-			if(currMode == "355")
+			if((currMode == "355") || (currMode == "1064"))
 			{
 				// We're in 355 mode, so we can read from the Talisker controller and do mode changes to get other settings.
 				logger.iSerial.GetParam("HARM:?LBO1T", out temp1);
@@ -378,7 +378,7 @@ namespace TaliskerGui
 			LBO2_532_textBox.Enabled = true;
 
 			// Change to 355 mode and upload values
-			if(currMode == "355")
+			if((currMode == "355") || (currMode == "1064"))
 			{
 				// We're in 355 mode, so we can upload to the Talisker controller and do mode changes to set other settings.
 				logger.iSerial.SendCommand("HARM:LBO1T=" + LBO1_355_textBox.Text);
