@@ -4,7 +4,7 @@
 namespace Microsoft.Office.Interop.Excel
 {
     public enum XlWBATemplate { xlWBATWorksheet }
-    public enum XlFileFormat { xlOpenXMLWorkbook, xlOpenXMLWorkbookMacroEnabled, xlXMLSpreadsheet }
+    public enum XlFileFormat { xlOpenXMLWorkbook, xlOpenXMLWorkbookMacroEnabled, xlXMLSpreadsheet, xlExcel8 }
     public enum XlSaveAsAccessMode { xlNoChange }
     public enum XlSaveConflictResolution { xlLocalSessionChanges }
     public enum XlChartType { xlXYScatterLines, xlXYScatterSmooth }

@@ -261,7 +261,7 @@ namespace TaliskerGui.Production_UserControls
                 endVal = sweepMin;
             }
             // One slot per step. With the defaults, (3000 - 0) / 100 + 1 = 31 slots. A step is
-            // stored at index count / sweepSteps, so position 0 goes to slot 0 and 3000 to slot
+            // stored at index (count - sweepMin) / sweepSteps, so position 0 goes to slot 0 and 3000 to slot
             // 30.
             images = new Image[((sweepMax - sweepMin) / sweepSteps) + 1]; 
     
@@ -323,11 +323,11 @@ namespace TaliskerGui.Production_UserControls
                     // step appends one row and WriteStuffToExcel repastes all of it at A1, so
                     // sheet row n + 1 holds step n.
                     data = data + stepVal + "\t" + powerVal + "\t" + peakX + "\t" + peakY + "\r\n";
-                    images[count / sweepSteps] = Image_pictureBox.Image; //Assign image to point in array.
+                    images[(count - sweepMin) / sweepSteps] = Image_pictureBox.Image; //Assign image to point in array.
                     // Images are saved next to the workbook as Image<index>.bmp. The sheet macro
                     // rebuilds that name as column A / 100, so the two agree only while positions
                     // are exact multiples of 100 and the step is 100.
-                    images[count / sweepSteps].Save(excelFilepath + "\\Image" + (count / sweepSteps).ToString() + ".bmp", ImageFormat.Bmp);
+                    images[(count - sweepMin) / sweepSteps].Save(excelFilepath + "\\Image" + (count / sweepSteps).ToString() + ".bmp", ImageFormat.Bmp);
                 }
                 else
                     data = data + stepVal + "\t" + powerVal + "\r\n";
@@ -472,7 +472,7 @@ namespace TaliskerGui.Production_UserControls
                     // The finally saves and closes the workbook even when the chart or macro setup
                     // above failed.
                     workbook.Save();
-                    workbook.Close(data, null, null);
+                    workbook.Close(false, misValue, misValue);
                     Sweep_button.BackColor = SystemColors.Control;
                     Sweep_button.UseVisualStyleBackColor = true;
                     Sweep_button.Text = "Sweep";
@@ -654,10 +654,10 @@ namespace TaliskerGui.Production_UserControls
             {
                 try
                 {
-                    // Saved in the macro-enabled format so the image-browsing module added at the
-                    // end is kept.
+                    // Saved in the Excel 97-2003 format, which matches the .xls name and keeps the
+                    // image-browsing module added at the end.
                     workbook.SaveAs(RecordFile_textBox.Text,
-                    XlFileFormat.xlOpenXMLWorkbookMacroEnabled, null, null, false, false,
+                    XlFileFormat.xlExcel8, null, null, false, false,
                         XlSaveAsAccessMode.xlNoChange, XlSaveConflictResolution.xlLocalSessionChanges,
                             null, null, null, null);
                 }
@@ -706,7 +706,8 @@ namespace TaliskerGui.Production_UserControls
                 string[] pathBits = possibleFilePath.Split('\\');
                 string justTheFile = pathBits[pathBits.Length - 1];
                 //Strip out the filename & the \
-                saveFileDialog1.InitialDirectory = RecordFile_textBox.Text.Remove(RecordFile_textBox.Text.IndexOf(justTheFile) - 1); ;
+                int separatorIndex = RecordFile_textBox.Text.IndexOf(justTheFile) - 1;
+                saveFileDialog1.InitialDirectory = separatorIndex >= 0 ? RecordFile_textBox.Text.Remove(separatorIndex) : System.Environment.CurrentDirectory;
             }
             else
                 saveFileDialog1.InitialDirectory = System.Environment.CurrentDirectory;
@@ -750,6 +751,7 @@ namespace TaliskerGui.Production_UserControls
 
             if (sweeping == false)
             {
+                if (littleworker.IsBusy) return;
                 // Clear the data arrays
                 stepperList.Clear();
                 extPowerList.Clear();
@@ -761,7 +763,8 @@ namespace TaliskerGui.Production_UserControls
                 excelFilename = pathBits[pathBits.Length - 1];
                 // excelFilepath is the folder of the workbook. The camera images are written
                 // there, and the sheet macro loads them from ThisWorkbook.Path.
-                excelFilepath = RecordFile_textBox.Text.Remove(RecordFile_textBox.Text.IndexOf(excelFilename) - 1);
+                int separatorIndex = RecordFile_textBox.Text.IndexOf(excelFilename) - 1;
+                excelFilepath = separatorIndex >= 0 ? RecordFile_textBox.Text.Remove(separatorIndex) : System.Environment.CurrentDirectory;
                 if (File.Exists(RecordFile_textBox.Text))
                     confirmation = MessageBox.Show(this, excelFilename + " already exists. Do you want to overwrite this file with new data ?",
                                                     "File Exists Warning", MessageBoxButtons.YesNo);
@@ -908,6 +911,11 @@ namespace TaliskerGui.Production_UserControls
         private void ResetStepperTimer()
         {
             // Stop then Start restarts the interval from zero, so each step gets the full 30 s.
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(ResetStepperTimer));
+                return;
+            }
             stepperTimerExpired = false;
             littleStepperclock.Stop();
             littleStepperclock.Start();
