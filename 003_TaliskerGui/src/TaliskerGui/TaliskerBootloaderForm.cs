@@ -77,7 +77,7 @@ namespace TaliskerGui
         private byte[] POFBuffer;
 
         /// <summary>
-        /// Set by both timers' Elapsed handler. It is cleared only in WaitForChar.
+        /// Set by both timers' Elapsed handler. It is cleared before each wait starts.
         /// </summary>
         private bool timeoutFlag;
 
@@ -357,6 +357,7 @@ namespace TaliskerGui
                 process.Start();
 
                 // Start a timeout timer
+                timeoutFlag = false;
                 System.Timers.Timer timeoutClock = new System.Timers.Timer();
                 // wigglerTimeout allows the utility 60 s. The timer's Elapsed handler sets
                 // timeoutFlag.
@@ -528,9 +529,19 @@ namespace TaliskerGui
                                 var POFFileBuffer = new byte[GPOFDataSize];
                                 // Reads exactly GPOFDataSize bytes. A shorter file makes ReadByte
                                 // throw an end-of-stream exception.
-                                for (var index = 0; index < GPOFDataSize; index++)
+                                try
                                 {
-                                    POFFileBuffer[index] = reader.ReadByte();
+                                    for (var index = 0; index < GPOFDataSize; index++)
+                                    {
+                                        POFFileBuffer[index] = reader.ReadByte();
+                                    }
+                                }
+                                catch (EndOfStreamException)
+                                {
+                                    reader.Close();
+                                    ThreadFinished(false);
+                                    Cursor.Current = Cursors.Default;
+                                    return;
                                 }
                                 reader.Close();
 
@@ -560,6 +571,13 @@ namespace TaliskerGui
                             // Set as soon as the thread starts, before the download has actually
                             // succeeded.
                             firmwareDownloaded = true;
+                        }
+                        else
+                        {
+                            UpgradeTarget_comboBox.Enabled = true;
+                            Upgrade_label.Enabled = true;
+                            MainApp_groupBox.Enabled = true;
+                            SelectedUpgrade = UpgradeTarget_comboBox.SelectedIndex;
                         }
                     }
                 }
@@ -919,6 +937,7 @@ namespace TaliskerGui
             Thread.Sleep(0x3E8);
 
             // Write the second 16 byte of the POF file to the FPGA in Compression Mode
+            hexString = string.Empty;
             for (int i = 0x10; i < 0x20; i++)
             {
                 hexString += POFBuffer[i].ToString("X2");
@@ -1161,6 +1180,8 @@ namespace TaliskerGui
                 if (sendCommand)
                 {
                    var success =  SendFPGArecord(SpecialString, true);
+                   if (!success)
+                       return false;
 
                     sendCommand = false;
                     count = 0;
@@ -1243,6 +1264,7 @@ namespace TaliskerGui
                     {
                         dataLogger.iSerial.WriteLine(HexString);
                         read = false;
+                        read_r = true;
                         eFlag = false;
                         xFlag = false;
                         // Keep reading until XON has been seen together with either '.' or 'x', or
@@ -1545,9 +1567,9 @@ namespace TaliskerGui
                                             break;
                                     } while (diff.TotalSeconds < 30);
 
-                            // A reply from the last attempt counts as success even if it timed out
-                            // at 30 s without matching.
-                            if (portValue != "")
+                            // A reply counts as success only if it matched before the 30 s ran
+                            // out.
+                            if ((portValue.StartsWith("HEAD:?SV")) && !portValue.Contains("No response"))
                             {
                                 UpdateStatusText("Success!");
                             }
@@ -1711,7 +1733,7 @@ namespace TaliskerGui
                                             break;
                                     } while (diff.TotalSeconds < 30);
 
-                                    if (portValue != "")
+                                    if ((portValue.StartsWith("HARM:?SV")) && !portValue.Contains("BAD COMMAND"))
                                 {
                                     UpdateStatusText("Success!");
                                 }
@@ -1805,7 +1827,7 @@ namespace TaliskerGui
                                             break;
                                     } while (diff.TotalSeconds < 30);
 
-                                    if (portValue != "")
+                                    if ((portValue.StartsWith("SEED:?SV")) && !portValue.Contains("No response"))
                                 {
                                     UpdateStatusText("Success!");
                                 }
@@ -1923,7 +1945,7 @@ namespace TaliskerGui
                                 diff = DateTime.Now - startTime;
                             } while ((portValue.StartsWith("?SV") == false) && (diff.TotalSeconds < 30));
 
-                            if (portValue != "")
+                            if (portValue.StartsWith("?SV"))
                             {
                                 UpdateStatusText("Success!");
                             }
@@ -1964,7 +1986,7 @@ namespace TaliskerGui
                         diff = DateTime.Now - startTime;
                     } while ((portValue.StartsWith("VERDI:?SV") == false) && (diff.TotalSeconds < 30));
 
-                    if (portValue != "")
+                    if (portValue.StartsWith("VERDI:?SV"))
                     {
                         UpdateStatusText("Success!");
                     }
@@ -2002,7 +2024,7 @@ namespace TaliskerGui
                 diff = DateTime.Now - startTime;
                     } while ((portValue.StartsWith("?SV") == false) && (diff.TotalSeconds < 30));
             
-                    if (portValue != "")
+                    if (portValue.StartsWith("?SV"))
             {
                 UpdateStatusText("Success!");
             }
