@@ -467,8 +467,8 @@ namespace TaliskerGui
       if (littleworker.IsBusy) return;
 
       littleworker.DoWork += new DoWorkEventHandler(this.FPThread);
-      littleworker.RunWorkerAsync();
       threadRunning = true;
+      littleworker.RunWorkerAsync();
       littleworker.WorkerSupportsCancellation = true;
     }
   
@@ -496,8 +496,10 @@ namespace TaliskerGui
     // thread that constantly reads FP values
     private void FPThread (object sender, DoWorkEventArgs e)
     {
+      littleworker.DoWork -= new DoWorkEventHandler(this.FPThread);
+
       // wait for connection to engine
-      while (!logger.iSerial.connected)
+      while (!logger.iSerial.connected && threadRunning)
       {
         Thread.Sleep(100);
       }
@@ -514,6 +516,8 @@ namespace TaliskerGui
           // GetMutex can then keep its own link traffic from interleaving with a polling cycle.
           if (GetMutex() == true)
           {
+            try
+            {
             // engine
             logger.iSerial.GetParam("?ENERGYE",    out EnergyOut);  Thread.Sleep(refreshRate);
             logger.iSerial.GetParam("?PPDOUT",     out PowerOut);   Thread.Sleep(refreshRate);
@@ -532,8 +536,11 @@ namespace TaliskerGui
               // overwritten while the labels are being set.
               Invoke(doUpdate);
             }
-            
-            ReleaseMutex();
+            }
+            finally
+            {
+              ReleaseMutex();
+            }
           }
         }
         else
