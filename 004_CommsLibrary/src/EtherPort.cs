@@ -325,27 +325,25 @@ namespace CommsLibrary
         }
 
         /// <summary>
-        /// This returns true even when the exchange fails or the text does not parse. In that case
+        /// This returns false when the exchange fails or the text does not parse. In that case
         /// param is 0.
         /// </summary>
         public bool GetParam(string query, out int param)
         {
             string s;
-            GetParam(query, out s);
-            int.TryParse(s, out param);
-            return true;
+            bool ok = GetParam(query, out s);
+            return int.TryParse(s, out param) && ok;
         }
 
         /// <summary>
-        /// As with the int overload, this always returns true, and param is 0 when the exchange
-        /// fails or the text does not parse.
+        /// As with the int overload, this returns false when the exchange fails or the text does
+        /// not parse. In that case param is 0.
         /// </summary>
         public bool GetParam(string query, out float param)
         {
             string s;
-            GetParam(query, out s);
-            float.TryParse(s, out param);
-            return true;
+            bool ok = GetParam(query, out s);
+            return float.TryParse(s, out param) && ok;
         }
 
         // convert SocketPacket to byte[];
