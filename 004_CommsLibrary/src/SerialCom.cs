@@ -70,9 +70,16 @@ namespace CommsLibrary
                         // EP=0 goes out while the old checksum mode is still set, so it is framed
                         // the way the device expects. Only then is the mode dropped, so that E=1
                         // is sent plain.
-                        SendCommand("EP=0");
-                        _useChecksums = value;
-                        SendCommand("E=1");
+                        // On a closed port there is nothing to tell, so only the local mode is
+                        // reset; the next Open starts plain.
+                        string reply;
+                        if (!IsOpen)
+                            _useChecksums = value;
+                        else if (Transaction("EP=0", out reply) && reply.IndexOf("Error") < 0)
+                        {
+                            _useChecksums = value;
+                            SendCommand("E=1");
+                        }
                     }
                 }
             }
@@ -193,7 +200,10 @@ namespace CommsLibrary
                 catch (ArgumentException)
                 {
                 }
-                ReleaseMutex();
+                finally
+                {
+                    ReleaseMutex();
+                }
             }
         }
 
@@ -390,8 +400,8 @@ namespace CommsLibrary
                         // make sure there are two
                         if (data.GetUpperBound(0) >= 1)
                         {
-                            param1 = float.Parse(data[0]);
-                            param2 = float.Parse(data[1]);
+                            param1 = float.Parse(data[0], System.Globalization.CultureInfo.InvariantCulture);
+                            param2 = float.Parse(data[1], System.Globalization.CultureInfo.InvariantCulture);
                         }
                         else
                             success = false;
