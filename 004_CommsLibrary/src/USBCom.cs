@@ -242,11 +242,18 @@ namespace CommsLibrary
             {
                 // Skipped when a command was sent less than a second ago. That command has already
                 // shown whether the link is alive.
-                if ((DateTime.Now - lastQuery).TotalSeconds >= 1)
+                if ((DateTime.Now - lastQuery).TotalSeconds >= 1 && Monitor.TryEnter(locker))
                 {
+                    try
+                    {
                     float num;
                     GetParam("?UPTIME", out num);
                     System.Console.WriteLine("USB heartbeat: " + num.ToString());
+                    }
+                    finally
+                    {
+                        Monitor.Exit(locker);
+                    }
                 }
             }
         }
@@ -440,6 +447,8 @@ namespace CommsLibrary
 
             if (GetMutex())
             {
+                try
+                {
                 // Recorded before sending so the heartbeat holds off while this exchange runs.
                 lastQuery = DateTime.Now;
 
@@ -505,7 +514,11 @@ namespace CommsLibrary
                     }
                 }
 
-                ReleaseMutex();
+                }
+                finally
+                {
+                    ReleaseMutex();
+                }
 
                 // Return the data
                 reply = rec_data;
@@ -530,17 +543,19 @@ namespace CommsLibrary
         public bool GetParam(string query, out int param)
         {
             string buffer;
-            GetParam(query, out buffer);
+            bool ok = Transaction(query, out buffer);
             Int32.TryParse(buffer, out param);
-            return true;
+            if (!ok) param = 0;
+            return ok;
         }
 
         public bool GetParam(string query, out float param)
         {
             string buffer;
-            GetParam(query, out buffer);
+            bool ok = Transaction(query, out buffer);
             float.TryParse(buffer, out param);
-            return true;
+            if (!ok) param = 0;
+            return ok;
         }
 
         /// <summary>
@@ -572,6 +587,8 @@ namespace CommsLibrary
 
             if (GetMutex())
             {
+                try
+                {
                 lastQuery = DateTime.Now;
 
                 command.Trim();
@@ -619,7 +636,11 @@ namespace CommsLibrary
                     isOpen = false;
                 }
 
-                ReleaseMutex();
+                }
+                finally
+                {
+                    ReleaseMutex();
+                }
             }
         }
 
