@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 
 namespace CommsLibrary
 { 
@@ -352,7 +353,7 @@ namespace CommsLibrary
 				try
 				{
 					if (text != "")
-						success = Single.TryParse(text, out param);
+						success = Single.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out param);
 					else
 						success = false;
 				}
@@ -387,8 +388,8 @@ namespace CommsLibrary
 						string[] sVals = text.Split(',');
 						if (sVals.GetUpperBound(0) >= 1)
 						{
-							param1 = Single.Parse(sVals[0]);
-							param2 = Single.Parse(sVals[1]);
+							param1 = Single.Parse(sVals[0], CultureInfo.InvariantCulture);
+							param2 = Single.Parse(sVals[1], CultureInfo.InvariantCulture);
 						}
 						else
 							success = false;
@@ -505,6 +506,8 @@ namespace CommsLibrary
 			{
 				if (GetMutex())
 				{
+					try
+					{
 					StringBuilder text = new StringBuilder();
 					// The declaration is written by hand with OmitXmlDeclaration set. A writer
 					// over a StringBuilder would otherwise declare utf-16.
@@ -547,6 +550,8 @@ namespace CommsLibrary
 
 					if (xmlTransactionResponseID == transactionID)
 					{
+						try
+						{
 						StringReader stringReader = new StringReader(xmlTransactionResponse);
 						XmlReader tReader = XmlReader.Create(stringReader);
 						if ((tReader.Read()) && (tReader.NodeType == XmlNodeType.XmlDeclaration) && (tReader.Name == "xml") && (tReader.Read())
@@ -577,11 +582,19 @@ namespace CommsLibrary
 						tReader.Close();
 						stringReader.Close();
 						stringReader.Dispose();
+						}
+						catch (XmlException)
+						{
+						}
 
 						if (iReply == numQueries)
 							success = true;
 					}
-					ReleaseMutex();
+					}
+					finally
+					{
+						ReleaseMutex();
+					}
 				}
 			}
 
