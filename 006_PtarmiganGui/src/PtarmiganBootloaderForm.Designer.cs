@@ -68,9 +68,9 @@ namespace PtarmiganGui
                 }
                 diff = DateTime.Now - startTime;
             }
-            while (!reply.StartsWith("?SV") && (reply.Contains("BAD COMMAND") && (diff.TotalSeconds < 30.0)));
+            while ((reply == "" || reply.Contains("BAD COMMAND")) && (diff.TotalSeconds < 30.0));
 
-            if (reply != "")
+            if ((reply != "") && !reply.Contains("BAD COMMAND"))
             {
                 UpdateStatusText("Success!");
             }
