@@ -232,14 +232,14 @@ namespace ChameleonGui
 			{
 				int number = (verticalProgressBar.Maximum - verticalProgressBar.Minimum) / graduation;
 				// The span can shrink below the graduation after Maximum or Minimum changes. That
-				// would make the interval below divide by zero.
+				// would leave no full step to draw.
 				if(number == 0)
 				{
 					return;
 				}
 				// For example, a span of 100 with a graduation of 10 gives 10 steps. On a bar 150
 				// pixels high, each mark is then 15 pixels apart.
-				int interval = verticalProgressBar.Size.Height / number;
+				float interval = (float)verticalProgressBar.Size.Height * graduation / (verticalProgressBar.Maximum - verticalProgressBar.Minimum);
 				int j = 0;
 
 				if(scaleOn)
@@ -249,7 +249,7 @@ namespace ChameleonGui
 						// Labels run upward from the bar's bottom edge. The -3 lifts the text so
 						// it sits level with its tick.
 						g.DrawString(i.ToString(), displayFont, new System.Drawing.SolidBrush(System.Drawing.Color.Black),verticalProgressBar.Location.X - 20,verticalProgressBar.Location.Y + verticalProgressBar.Height - j*interval - 3);
-						g.DrawLine(displayPen,new Point(verticalProgressBar.Location.X - 1,verticalProgressBar.Location.Y + verticalProgressBar.Height - j*interval),new Point(verticalProgressBar.Location.X - 6,verticalProgressBar.Location.Y + verticalProgressBar.Height - j*interval));
+						g.DrawLine(displayPen,new PointF(verticalProgressBar.Location.X - 1,verticalProgressBar.Location.Y + verticalProgressBar.Height - j*interval),new PointF(verticalProgressBar.Location.X - 6,verticalProgressBar.Location.Y + verticalProgressBar.Height - j*interval));
 						j++;
 					}
 				}
