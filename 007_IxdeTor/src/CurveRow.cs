@@ -187,14 +187,11 @@ namespace IxdeTor
 				if(Data.point == 11)
 		                {
 		                    logger.iSerial.SendCommand("SAVECURVE:" + curve);
-		                    // A Forms timer only ticks through the message loop, and this loop
-		                    // blocks the UI thread. EEPROMSavingTimeout is also never reset, so
-		                    // after one timeout later saves skip the poll.
-		                    System.Windows.Forms.Timer tmr = new System.Windows.Forms.Timer();
+		                    // This loop blocks the UI thread, so the timeout runs on a thread-pool
+		                    // timer, and the flag is cleared for each save.
+		                    EEPROMSavingTimeout = false;
+		                    System.Threading.Timer tmr = new System.Threading.Timer(delegate(object state) { tmr_Tick(null, EventArgs.Empty); }, null, 120000, Timeout.Infinite);
 		                    int CurveSaveTime = 1;
-		                    tmr.Interval = 120000;
-		                    tmr.Tick += new EventHandler(tmr_Tick);
-		                    tmr.Start();
 		                    // Short pause before the first poll, so the save command can take
 		                    // effect first.
 		                    Thread.Sleep(500);
@@ -203,6 +200,7 @@ namespace IxdeTor
                 {
                         logger.iSerial.GetParam("?CURVESAVED", out CurveSaveTime);
                     }
+                    tmr.Dispose();
 
                     if(EEPROMSavingTimeout == true)
                     {
@@ -476,6 +474,9 @@ namespace IxdeTor
 
             this.column3.Controls[0].Enabled = true;
 
+            if (logger == null)
+                return;
+
             // Sets the laser to this wavelength, then waits 1 s before asking for the GDD limit at
             // that wavelength. This blocks the UI.
             logger.iSerial.SendCommand("VW=" + column2.Value.ToString());
@@ -514,7 +515,7 @@ namespace IxdeTor
 
         private void column3_ValueChanged(object sender, EventArgs e)
         {
-                if (this.threadDataChange == true)
+                if (this.threadDataChange == true || logger == null)
                     return;
 
                 // Sent on every value change that does not come from the background read,
@@ -527,7 +528,7 @@ namespace IxdeTor
         {
                 // Digit and Delete key presses also send the current GDD, so typed edits reach the
                 // laser before focus leaves.
-                if ((e.KeyValue >= '0' && e.KeyValue <= '9') || (e.KeyCode == Keys.Delete))
+                if (logger != null && ((e.KeyValue >= '0' && e.KeyValue <= '9') || (e.KeyCode == Keys.Delete)))
                     logger.iSerial.SendCommand("SETCURVGDD:" + curve.ToString() +
                         "=" + Data.point.ToString() + ":" + column2.Value.ToString() + ":" + column3.Value.ToString());
         }
