@@ -328,6 +328,8 @@ namespace IxdeTor
             // Each command has to be executed when the logger is not busy
             if (GetMutex() == true)
             {
+                try
+                {
                 int intResp = 0;
                 float floatResp = 0f;
                 string stingResp;
@@ -423,9 +425,12 @@ namespace IxdeTor
                     Slow = (decimal)((int)sp * 3300d / (256d * up));
                 }
                
-                // An exception thrown before this line leaves the mutex unreleased, and later rows
-                // block in WaitOne.
-                ReleaseMutex();
+                }
+                finally
+                {
+                    // Released even when the read throws, so later rows do not block in WaitOne.
+                    ReleaseMutex();
+                }
 
             }
         }
@@ -442,6 +447,8 @@ namespace IxdeTor
 
             try
             {
+                if (e.Error != null)
+                    throw e.Error;
                 column2.Text            = Wavelength.ToString();
                 // Any value outside a control's range throws. The catch sets ErrorFlag, and the
                 // controls after the failing one keep their old values.
