@@ -259,8 +259,7 @@ namespace IxdeTor
                             break;
                         }
                         // Split yields at most as many fields as the line holds, so a line with
-                        // fewer than eight fields throws IndexOutOfRangeException rather than
-                        // reaching the null check on field 7.
+                        // only seven fields has no enable flag and falls back to checked.
                         parsedValues = parseString.Split('\t');
                         this.RR_textBox.Text = parsedValues[1];
                         // Convert throws on text that is not a number, and a NumericUpDown throws
@@ -270,7 +269,7 @@ namespace IxdeTor
                         this.column4.Value = Convert.ToDecimal(parsedValues[4]);
                         this.column5.Value = Convert.ToDecimal(parsedValues[5]);
                         this.column6.Value = Convert.ToDecimal(parsedValues[6]);
-                        if (parsedValues[7] != null) this.Enable_checkBox.Checked = (parsedValues[7] == "1" ? true : false);
+                        if (parsedValues.Length > 7) this.Enable_checkBox.Checked = (parsedValues[7] == "1" ? true : false);
                         else this.Enable_checkBox.Checked = true;
                         break;
                     }
