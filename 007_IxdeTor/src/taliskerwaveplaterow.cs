@@ -429,6 +429,7 @@ namespace IxdeTor
             this.Name = "TaliskerWaveplateRow";
             this.Size = new System.Drawing.Size(500, 20);
             this.Paint += new System.Windows.Forms.PaintEventHandler(this.RegisterRow_Paint);
+            this.Load += new System.EventHandler(this.TaliskerWaveplateRow_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
 
