@@ -5,6 +5,7 @@ using System.Threading;
 using System.IO.Ports;
 using CommsLibrary;
 using BaseGui;
+using System.Globalization;
 
 namespace HarmonicsGui
 {
@@ -425,13 +426,13 @@ namespace HarmonicsGui
         {
             if (Cooldown_checkBox.Checked == true)
             {
-                logger.iSerial.SendCommand("COOL=1");
+                logger.iSerial.SendCommand(devicePrefix + "COOL=1");
                 Openloop_01_groupBox.Enabled = false;
                 Openloop_02_groupBox.Enabled = false;
             }
             else
             {               
-                logger.iSerial.SendCommand("COOL=0");
+                logger.iSerial.SendCommand(devicePrefix + "COOL=0");
                 Openloop_01_groupBox.Enabled = true;
                 Openloop_02_groupBox.Enabled = true;
             }
@@ -586,7 +587,7 @@ namespace HarmonicsGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "LBO2T=" + LBO2_Target_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "LBO2T=" + LBO2_Target_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -596,7 +597,7 @@ namespace HarmonicsGui
             {
                 // decimal.ToString uses the current culture, so the decimal separator depends on
                 // the machine's locale.
-                logger.iSerial.SendCommand(devicePrefix + "LBO1T=" + LBO1_Target_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "LBO1T=" + LBO1_Target_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -668,7 +669,7 @@ namespace HarmonicsGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "LBO1P=" + LBO1_Proportional_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "LBO1P=" + LBO1_Proportional_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -684,7 +685,7 @@ namespace HarmonicsGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "LBO2P=" + LBO2_Proportional_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "LBO2P=" + LBO2_Proportional_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -700,7 +701,7 @@ namespace HarmonicsGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "LBO1I=" + LBO1_Integral_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "LBO1I=" + LBO1_Integral_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -716,7 +717,7 @@ namespace HarmonicsGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "LBO2I=" + LBO2_Integral_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "LBO2I=" + LBO2_Integral_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -732,7 +733,7 @@ namespace HarmonicsGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "LBO1D=" + LBO1_Derivative_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "LBO1D=" + LBO1_Derivative_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -749,7 +750,7 @@ namespace HarmonicsGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "LBO2D=" + LBO2_Derivative_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "LBO2D=" + LBO2_Derivative_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
