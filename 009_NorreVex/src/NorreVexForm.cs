@@ -814,7 +814,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.CurrentSetpoint = decimal.Parse(data.text);
+									mccallanControl1.CurrentSetpoint = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}	
 						// Change the readonly display for actual value (ADC) readings
@@ -827,7 +827,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.CurrentActual = decimal.Parse(data.text);
+									mccallanControl1.CurrentActual = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("IDLMAX"))
@@ -839,7 +839,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.CurrentMax = decimal.Parse(data.text);
+									mccallanControl1.CurrentMax = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("LLSP"))
@@ -852,7 +852,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.LightLoopSetpoint = decimal.Parse(data.text);
+									mccallanControl1.LightLoopSetpoint = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("APD"))
@@ -865,7 +865,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.PDOut = decimal.Parse(data.text);
+									mccallanControl1.PDOut = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("TDL"))
@@ -878,7 +878,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.TempTarget = decimal.Parse(data.text);
+									mccallanControl1.TempTarget = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("ATDL"))
@@ -891,7 +891,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.TempActual = decimal.Parse(data.text);
+									mccallanControl1.TempActual = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("DTP"))
@@ -904,7 +904,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.TempProportional = decimal.Parse(data.text);
+									mccallanControl1.TempProportional = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("DTI"))
@@ -917,7 +917,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.TempIntegral = decimal.Parse(data.text);
+									mccallanControl1.TempIntegral = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("DTD")) // OK
@@ -930,7 +930,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.TempDerivative = decimal.Parse(data.text);
+									mccallanControl1.TempDerivative = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("LBOTP")) // OK
@@ -940,7 +940,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.TempProportional = decimal.Parse(data.text);
+									mccallanControl1.TempProportional = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("LBOTI")) //OK
@@ -950,7 +950,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.TempIntegral = decimal.Parse(data.text);
+									mccallanControl1.TempIntegral = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("LBOTD")) //OK
@@ -960,7 +960,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.TempDerivative = decimal.Parse(data.text);
+									mccallanControl1.TempDerivative = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("LLP"))
@@ -973,7 +973,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.LightLoopProportional = decimal.Parse(data.text);
+									mccallanControl1.LightLoopProportional = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("LLI"))
@@ -986,7 +986,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.LightLoopIntegral = decimal.Parse(data.text);
+									mccallanControl1.LightLoopIntegral = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("LLD"))
@@ -999,7 +999,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.LightLoopDerivative = decimal.Parse(data.text);
+									mccallanControl1.LightLoopDerivative = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("DCP")) // OK
@@ -1012,7 +1012,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.CurrentProportional = decimal.Parse(data.text);
+									mccallanControl1.CurrentProportional = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("DCI")) // OK
@@ -1025,7 +1025,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.CurrentIntegral = decimal.Parse(data.text);
+									mccallanControl1.CurrentIntegral = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						else if (data.param.StartsWith("DCD"))
@@ -1038,7 +1038,7 @@ namespace NorreVex
 							{
 								// Check for text, could be null if the variable had not been updated by the Polling thread yet
 								if (data.text != null)
-									mccallanControl1.CurrentDerivative = decimal.Parse(data.text);
+									mccallanControl1.CurrentDerivative = decimal.Parse(data.text, System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}
 						}catch (Exception)
