@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using BaseGui;
@@ -113,8 +114,8 @@ namespace NorreVex
                         {
                             // The command is a prefix, the module number, "=" and the gain. For
                             // example, module 2 with gain 1.25 gives "DTP:2=1.25". The gain is
-                            // formatted with the current culture.
-                            logger.iSerial.SendCommand("DTP:" + ((int)currentModule).ToString() + "=" + Proportional_numericUpDown.Value.ToString());
+                            // formatted with the invariant culture.
+                            logger.iSerial.SendCommand("DTP:" + ((int)currentModule).ToString() + "=" + Proportional_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
                         }
                         break;
                     }
@@ -122,7 +123,7 @@ namespace NorreVex
                     {
                         if (!updating)
                         {
-                            logger.iSerial.SendCommand("DCP:" + ((int)currentModule).ToString() + "=" + Proportional_numericUpDown.Value.ToString());
+                            logger.iSerial.SendCommand("DCP:" + ((int)currentModule).ToString() + "=" + Proportional_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
                         }
                         break;
                     }
@@ -130,7 +131,7 @@ namespace NorreVex
                     {
                         if (!updating)
                         {
-                            logger.iSerial.SendCommand("LLP:" + ((int)currentModule).ToString() + "=" + Proportional_numericUpDown.Value.ToString());
+                            logger.iSerial.SendCommand("LLP:" + ((int)currentModule).ToString() + "=" + Proportional_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
                         }
                         break;
                     }
@@ -157,7 +158,7 @@ namespace NorreVex
                     {
                         if (!updating)
                         {
-                            logger.iSerial.SendCommand("DTI:" + ((int)currentModule).ToString() + "=" + Integral_numericUpDown.Value.ToString());
+                            logger.iSerial.SendCommand("DTI:" + ((int)currentModule).ToString() + "=" + Integral_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
                         }
                         break;
                     }
@@ -165,7 +166,7 @@ namespace NorreVex
                     {
                         if (!updating)
                         {
-                            logger.iSerial.SendCommand("DCI:" + ((int)currentModule).ToString() + "=" + Integral_numericUpDown.Value.ToString());
+                            logger.iSerial.SendCommand("DCI:" + ((int)currentModule).ToString() + "=" + Integral_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
                         }
                         break;
                     }
@@ -173,7 +174,7 @@ namespace NorreVex
                     {
                         if (!updating)
                         {
-                            logger.iSerial.SendCommand("LLI:" + ((int)currentModule).ToString() + "=" + Integral_numericUpDown.Value.ToString());
+                            logger.iSerial.SendCommand("LLI:" + ((int)currentModule).ToString() + "=" + Integral_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
                         }
                         break;
                     }
@@ -196,7 +197,7 @@ namespace NorreVex
                     {
                         if (!updating)
                         {
-                            logger.iSerial.SendCommand("DTD:" + ((int)currentModule).ToString() + "=" + Derivative_numericUpDown.Value.ToString());
+                            logger.iSerial.SendCommand("DTD:" + ((int)currentModule).ToString() + "=" + Derivative_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
                         }
                         break;
                     }
@@ -204,7 +205,7 @@ namespace NorreVex
                     {
                         if (!updating)
                         {
-                            logger.iSerial.SendCommand("DCD:" + ((int)currentModule).ToString() + "=" + Derivative_numericUpDown.Value.ToString());
+                            logger.iSerial.SendCommand("DCD:" + ((int)currentModule).ToString() + "=" + Derivative_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
                         }
                         break;
                     }
@@ -212,7 +213,7 @@ namespace NorreVex
                     {
                         if (!updating)
                         {
-                            logger.iSerial.SendCommand("LLD:" + ((int)currentModule).ToString() + "=" + Derivative_numericUpDown.Value.ToString());
+                            logger.iSerial.SendCommand("LLD:" + ((int)currentModule).ToString() + "=" + Derivative_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
                         }
                         break;
                     }
