@@ -73,7 +73,7 @@ namespace DraveLia
             string requestUrl = "http://";
             if (!this.Host.StartsWith("127.0.0.1"))
             {
-                requestUrl += AccountName + "." + Host + "/" + resourcePath;
+                requestUrl = "https://" + AccountName + "." + Host + "/" + resourcePath;
             }
             else
             {
