@@ -77,7 +77,7 @@ namespace DraveLia
                     else
                     {
                         // Only error if we are not at the end of the file
-                        if (line[0] != -1)
+                        if (line.Length == 0 || line[0] != -1)
                         {
                             ret = false;
 
@@ -131,7 +131,8 @@ namespace DraveLia
             byte[] recordBytes = new byte[80];
 
             // S? for ? equal 0, 3, 7
-            if (sRecord[0] == 'S' &&
+            if (sRecord.Length >= 2 &&
+                sRecord[0] == 'S' &&
                 (sRecord[1] == '0' ||
                 sRecord[1] == '3' ||
                 sRecord[1] == '7'))
@@ -658,7 +659,7 @@ namespace DraveLia
                 } while (!result.Contains("SV") &&
                     (elapsedTime.TotalSeconds < softwareStartTimeout));
 
-                if (result != "")
+                if (result.Contains("SV"))
                 {
                     statusEvent("Success!");
                 }
