@@ -570,6 +570,8 @@ namespace DraveLia
 			insideAxes.Width = graphRect.Width - insideAxes.X;
 			insideAxes.Height = graphRect.Height - insideAxes.Y;
 			insideAxes.Width -= (int)(tickLabelSpacing * gridSize);
+			if(secondaryY)
+				insideAxes.Width -= (int)((tickSize + tickLabelSpacing + fieldLength/2) * gridSize);
 			if(primaryX)
 				insideAxes.Height -= (int)((tickSize + tickLabelSpacing) * gridSize);
 			if(xLabel != "")
@@ -672,7 +674,7 @@ namespace DraveLia
 					buffer = "0";	// avoid negative zeros!
 				else if((yMax - yMin) <= 0.2 && yMin < 100.0)
 					buffer = x.ToString("f2");
-				else if((yMax - yMin) > 1.0)
+				else if((yMax - yMin) > 1.0 && ySpacing >= 1.0)
 					buffer = x.ToString("f0");
 				else
 					buffer = x.ToString("f1");
@@ -687,7 +689,9 @@ namespace DraveLia
 				if(secondaryY)
 				{
 					graphics.DrawLine(pen, insideAxes.Right, y2, (int)(insideAxes.Right + tickSize * gridSize), y2);
-					graphics.DrawString(buffer, axisFont, brush, (int)(insideAxes.Left - tickSize * 1.5 * gridSize), (int)(y2 - gridSize * 0.5), format);
+					format.Alignment = StringAlignment.Near;
+					graphics.DrawString(buffer, axisFont, brush, (int)(insideAxes.Right + tickSize * 1.5 * gridSize), (int)(y2 - gridSize * 0.5), format);
+					format.Alignment = StringAlignment.Far;
 				}
 				if(showGrid && y2 != insideAxes.Bottom && y2 != insideAxes.Top)
 					graphics.DrawLine(gridPen, insideAxes.Left+1, y2, insideAxes.Right-1, y2);
@@ -700,7 +704,7 @@ namespace DraveLia
 					buffer = "0";	// avoid negative zeros!
 				else if((yMax - yMin) <= 0.2 && yMin < 100.0)
 					buffer = x.ToString("f2");
-				else if((yMax - yMin) > 1.0)
+				else if((yMax - yMin) > 1.0 && ySpacing >= 1.0)
 					buffer = x.ToString("f0");
 				else
 					buffer = x.ToString("f1");
@@ -713,7 +717,9 @@ namespace DraveLia
 				if(secondaryY)
 				{
 					graphics.DrawLine(pen, insideAxes.Right, y2, (int)(insideAxes.Right + tickSize * gridSize), y2);
-					graphics.DrawString(buffer, axisFont, brush, (int)(insideAxes.Left - tickSize * 1.5 * gridSize), (int)(y2 - gridSize * 0.5), format);
+					format.Alignment = StringAlignment.Near;
+					graphics.DrawString(buffer, axisFont, brush, (int)(insideAxes.Right + tickSize * 1.5 * gridSize), (int)(y2 - gridSize * 0.5), format);
+					format.Alignment = StringAlignment.Far;
 				}
 			}
 			format.Alignment = StringAlignment.Center;
@@ -830,7 +836,7 @@ namespace DraveLia
 
 		private void GraphControl_Paint(object sender, PaintEventArgs e)
 		{
-			graphRect = ClientRectangle;
+			graphRect = (sender == null) ? e.ClipRectangle : ClientRectangle;
 
 			if(blackBackground)
 				e.Graphics.FillRectangle(blackBrush, graphRect);
@@ -1038,6 +1044,12 @@ namespace DraveLia
 				{
 					bottom = startZoom.Y;
 					top = endZoom.Y;
+				}
+
+				if(left == right || top == bottom)
+				{
+					Invalidate();
+					return;
 				}
 
 				double xMinLimit, xMaxLimit, yMinLimit, yMaxLimit;
