@@ -282,6 +282,7 @@ namespace DraveLia
             FieldMax2Listener = null;
             ThisListener = null;
             ThisDevice = null;
+            Connected = false;
         } // Close
 
         /// <summary>
@@ -312,6 +313,7 @@ namespace DraveLia
                     catch
                     {
                         power = 0f;
+                        return false;
                     }
                 }
                 else
