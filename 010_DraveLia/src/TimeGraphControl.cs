@@ -1249,7 +1249,7 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 			sf.Alignment = StringAlignment.Near;
 			if ((this.ySecondaryMax - this.ySecondaryMin <= 0.2) && (this.ySecondaryMin < 100))
 			{ yString = "f2"; }
-			else if (this.ySecondaryMax - this.ySecondaryMin <= 1) { yString = "f1"; }
+			else if ((this.ySecondaryMax - this.ySecondaryMin <= 1) || (this.ySecondarySpacing < 1)) { yString = "f1"; }
 			else { yString = "f0"; }
 			while (y < this.ySecondaryMax)
 			{
@@ -1537,9 +1537,9 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 	#region Form routines
 	private void TimeGraphControl_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 	{
-		// graphRect is taken from ClientRectangle here, also when ToBitmap calls this with a
-		// bitmap Graphics, so export layout follows the control's current size.
-		graphRect = ClientRectangle;
+		// ToBitmap calls this with no sender and the bitmap's rectangle, so an export is laid
+		// out at the size asked for.
+		graphRect = (sender == null) ? e.ClipRectangle : ClientRectangle;
 		if (blackBackground)
 		{
 			e.Graphics.FillRectangle(blackBrush, graphRect);
