@@ -439,7 +439,8 @@ namespace BaseGui
                             // Removes the separator and the file name to leave the folder. For
                             // example, "C:\fw\srecord.s19" gives "C:\fw". IndexOf finds the first
                             // place the name text appears.
-                            path = Main_filenameTextBox.Text.Remove(Main_filenameTextBox.Text.IndexOf(filename) - 1);
+                            int separatorIndex = Main_filenameTextBox.Text.IndexOf(filename) - 1;
+                            path = separatorIndex >= 0 ? Main_filenameTextBox.Text.Remove(separatorIndex) : System.Environment.CurrentDirectory;
                             // Saves the folder and file name under the keys that Load reads back
                             // to prefill the file box next time.
                             Registry.SetValue(@"HKEY_CURRENT_USER\Software\ExampleVendor\GuiBase", @"Main_firmwarePath", path);
