@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using BaseGui;
 using DraveLia;
+using System.Globalization;
 
 namespace NorreVex
 {
@@ -85,7 +86,7 @@ namespace NorreVex
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand("TDL:" + ((int)currentModule).ToString() + "=" + Temp_Setpoint_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand("TDL:" + ((int)currentModule).ToString() + "=" + Temp_Setpoint_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -132,7 +133,7 @@ namespace NorreVex
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand("LLSP:" + ((int)currentModule).ToString() + "=" + LightLoop_Setpoint_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand("LLSP:" + ((int)currentModule).ToString() + "=" + LightLoop_Setpoint_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
