@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
+using System.Globalization;
 
 namespace PtarmiganGui
 {
@@ -74,7 +75,7 @@ namespace PtarmiganGui
             string[] seedVersions = r.Split(',');
             if (seedVersions != null)
             {
-                try { seedVersion = Convert.ToDouble(seedVersions[0]); }
+                try { seedVersion = Convert.ToDouble(seedVersions[0], CultureInfo.InvariantCulture); }
                 catch { }
             }
             else { seedVersion = 0; }
@@ -854,7 +855,7 @@ namespace PtarmiganGui
                 // decimal.ToString() follows the current culture, so on a system with a comma
                 // separator a gain of 1.25 goes out as "1,25". The same holds for every command
                 // built this way.
-                logger.iSerial.SendCommand(devicePrefix + "TDL1P=" + TEC1_prop_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "TDL1P=" + TEC1_prop_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -870,7 +871,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "TDL1I=" + TEC1_integral_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "TDL1I=" + TEC1_integral_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -886,7 +887,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "TDL1D=" + TEC1_differential_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "TDL1D=" + TEC1_differential_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -902,7 +903,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "TDL2P=" + TEC2_prop_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "TDL2P=" + TEC2_prop_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -918,7 +919,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "TDL2I=" + TEC2_integral_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "TDL2I=" + TEC2_integral_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -934,7 +935,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "TDL2D=" + TEC2_differential_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "TDL2D=" + TEC2_differential_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -1052,7 +1053,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "D1CP=" + LD1_Proportional_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "D1CP=" + LD1_Proportional_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -1068,7 +1069,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "D2CP=" + LD2_Proportional_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "D2CP=" + LD2_Proportional_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -1084,7 +1085,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "D1CI=" + LD1_Integral_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "D1CI=" + LD1_Integral_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -1100,7 +1101,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "D2CI=" + LD2_Integral_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "D2CI=" + LD2_Integral_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -1116,7 +1117,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "D1CD=" + LD1_Derivative_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "D1CD=" + LD1_Derivative_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -1132,7 +1133,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "D2CD=" + LD2_Derivative_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "D2CD=" + LD2_Derivative_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -1148,7 +1149,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "D1RP=" + LD1_prop_ramp_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "D1RP=" + LD1_prop_ramp_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -1164,7 +1165,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "D1RI=" + LD1_integral_ramp_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "D1RI=" + LD1_integral_ramp_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -1180,7 +1181,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "D2RP=" + LD2_prop_ramp_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "D2RP=" + LD2_prop_ramp_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -1196,7 +1197,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "D2RI=" + LD2_integral_ramp_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "D2RI=" + LD2_integral_ramp_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -1213,7 +1214,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "LLCP=" + LL_P_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "LLCP=" + LL_P_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -1229,7 +1230,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "LLCI=" + LL_I_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "LLCI=" + LL_I_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -1245,7 +1246,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "LLCD=" + LL_D_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "LLCD=" + LL_D_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -1261,7 +1262,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "LLRP=" + LL_RP_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "LLRP=" + LL_RP_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -1277,7 +1278,7 @@ namespace PtarmiganGui
         {
             if (!updating)
             {
-                logger.iSerial.SendCommand(devicePrefix + "LLRI=" + LL_RI_numericUpDown.Value.ToString());
+                logger.iSerial.SendCommand(devicePrefix + "LLRI=" + LL_RI_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -1306,7 +1307,7 @@ namespace PtarmiganGui
                 }
                 else
                 {
-                    logger.iSerial.SendCommand(devicePrefix + "LLSP=" + LL_SP_numericUpDown.Value.ToString());
+                    logger.iSerial.SendCommand(devicePrefix + "LLSP=" + LL_SP_numericUpDown.Value.ToString(CultureInfo.InvariantCulture));
 
                 }
             }
