@@ -541,14 +541,14 @@ namespace PtarmiganGui
                                 // The text box parses the reply text, while the control takes the
                                 // numeric data divided by 100. Both expect the reply in hundredths
                                 // of a degree.
-                                this.LBO1_textBox.Text = String.Format("{0:F}", decimal.Parse(node.Value.text) / 100);
+                                this.LBO1_textBox.Text = String.Format("{0:F}", decimal.Parse(node.Value.text, System.Globalization.CultureInfo.InvariantCulture) / 100);
                                 this.ptarmiganControl1.LD1Actual = (decimal)(float)(node.Value.data / 100);
                             }
                             break;
                         case "ATDL2":
                             if (node.Value.text != null)
                             {
-                                this.LBO2_textBox.Text = String.Format("{0:F}", decimal.Parse(node.Value.text) / 100);
+                                this.LBO2_textBox.Text = String.Format("{0:F}", decimal.Parse(node.Value.text, System.Globalization.CultureInfo.InvariantCulture) / 100);
                                 this.ptarmiganControl1.LD2Actual = (decimal)(float)(node.Value.data / 100);
                             }
                             break;
@@ -557,18 +557,18 @@ namespace PtarmiganGui
                             {
                                 if (this.ptarmiganControl1.seedVersion < 4)
                                 {
-                                    this.ptarmiganControl1.LLSetpoint = decimal.Parse(node.Value.text) / 21845;
+                                    this.ptarmiganControl1.LLSetpoint = decimal.Parse(node.Value.text, System.Globalization.CultureInfo.InvariantCulture) / 21845;
                                 }
                                 else
                                 {
-                                    this.ptarmiganControl1.LLSetpoint = decimal.Parse(node.Value.text);
+                                    this.ptarmiganControl1.LLSetpoint = decimal.Parse(node.Value.text, System.Globalization.CultureInfo.InvariantCulture);
                                 }
                             }
                             break;
                         case "LLD1I":
                             if (node.Value.text != null)
                             {
-                                this.ptarmiganControl1.LLCurrent = decimal.Parse(node.Value.text);
+                                this.ptarmiganControl1.LLCurrent = decimal.Parse(node.Value.text, System.Globalization.CultureInfo.InvariantCulture);
                             }
                             break;
                         case "DSTATE":
