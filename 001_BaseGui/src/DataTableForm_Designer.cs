@@ -16,6 +16,12 @@ namespace BaseGui
          {
             components.Dispose();
          }
+         if( disposing && baseGuiForm != null )
+         {
+            // The main window's logger and the global notification outlive this form.
+            baseGuiForm.dataLogger.connectionEvent -= ConnectionHandler;
+            BaseGuiForm.GlobalNotification -= timeSelectedDelegate;
+         }
          base.Dispose( disposing );
       }
 
