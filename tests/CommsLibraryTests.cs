@@ -1,3 +1,5 @@
+using System;
+using System.Threading;
 using CommsLibrary;
 using Xunit;
 
@@ -44,6 +46,12 @@ namespace Tests
                 int n;
                 Assert.True(port.GetParam("?HOURS", out n));
                 Assert.Equal(1234, n);
+                Assert.Throws<InvalidOperationException>(() => port.Open());
+                bool free = false;
+                Thread other = new Thread(() => { free = port.GetMutex(); if (free) port.ReleaseMutex(); });
+                other.Start();
+                other.Join();
+                Assert.True(free);
                 port.Close();
             }
         }

@@ -56,6 +56,7 @@ namespace Tests
             DataLoggerCommandPrompt offline = new DataLoggerCommandPrompt(new DataLogger(), null);
             Assert.False(offline.ProcessCommand("?SN", CommandPrompt.Streaming.Serial, out reply));
             Assert.Equal("Data Logger not connected", reply);
+            Assert.True(offline.ProcessCommand("PRINTXMLLOG", CommandPrompt.Streaming.Serial, out reply));
         }
 
         [Fact]

@@ -72,5 +72,23 @@ namespace Tests
             Assert.Equal(5f, rs.GetFloat(0));
             rs.Close();
         }
+
+        [Fact]
+        public void ChannelNeverSyncedHasNoSyncTime()
+        {
+            DateTime t;
+            Assert.False(db.GetAzureSyncTime(5, out t));
+            Assert.Equal(1900, t.Year);
+        }
+
+        [Fact]
+        public void FailedCompactionPutsTheFileBack()
+        {
+            byte[] junk = new byte[8192];
+            for (int i = 0; i < junk.Length; i++) junk[i] = (byte)'x';
+            File.WriteAllBytes(file, junk);
+            Assert.ThrowsAny<Exception>(() => db.Compact());
+            Assert.Equal(junk, File.ReadAllBytes(file));
+        }
     }
 }

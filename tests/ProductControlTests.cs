@@ -157,6 +157,8 @@ namespace Tests
                 Assert.Equal(new[] { "HARM:SERVO2=1", "HARM:SERVO1=1" }, laser.Take());
                 Bench.Find<NumericUpDown>(control, "LBO1_Target_numericUpDown").Value = 45m;
                 laser.AssertSent("HARM:LBO1T=", 45m);
+                Bench.Raise(Bench.Find<CheckBox>(control, "Cooldown_checkBox"), "OnClick");
+                Assert.Equal(new[] { "HARM:COOL=0" }, laser.Take());
             }
         }
 
