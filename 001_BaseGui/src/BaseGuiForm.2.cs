@@ -654,7 +654,7 @@ namespace BaseGui
                 {
                     // The layout may change the form's position, so the working area is taken
                     // again at the new position, adjusted for the border.
-                    SaveLayoutWithMode(LayoutMode.none);
+                    LoadLayoutWithMode(LayoutMode.none);
                     wa = Screen.GetWorkingArea(new Point(this.Left + borderOffset, this.Top));
                 }
                 // A form that reaches past the bottom of the screen is moved to the top and set to

@@ -1029,7 +1029,7 @@ namespace BaseGui
             }
         }
 
-        internal void SaveLayoutWithMode(LayoutMode mode)
+        internal void LoadLayoutWithMode(LayoutMode mode)
         {
             string filePath = path + @"\Reload.cfg";
             LoadLayout(filePath, mode);

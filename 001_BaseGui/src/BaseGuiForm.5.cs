@@ -238,12 +238,12 @@ namespace BaseGui
 								if ((string)Registry.GetValue(StringLookup.dgf(91593), "ShowTaskbar", "true") == "false"
 									&& aboveForms.Count == 0 && activeChildForms.Count == 0 && belowForms.Count == 0)
 								{
-									// The restore layout is saved only when no child form is open
+									// The restore layout is loaded only when no child form is open
 									// and none is closing, or the single closing one isn't shown
 									// in the taskbar.
 									if (childFormsClosing.Count == 0 || (childFormsClosing.Count == 1 && !childFormsClosing[0].ShowInTaskbar))
 									{
-										SaveLayoutWithMode(LayoutMode.Restore);
+										LoadLayoutWithMode(LayoutMode.Restore);
 									}
 								}
 							}
