@@ -189,7 +189,7 @@ namespace BaseGui
             this.button_exportAll.TabIndex = 8;
             this.button_exportAll.Text = ">>";
             this.button_exportAll.UseVisualStyleBackColor = true;
-            this.button_exportAll.Click += new EventHandler(this.button_addParam_Click);
+            this.button_exportAll.Click += new EventHandler(this.button_exportAll_Click);
             // 
             // checkBox_append
             // 
@@ -249,7 +249,7 @@ namespace BaseGui
             this.button_imported.TabIndex = 8;
             this.button_imported.Text = ">";
             this.button_imported.UseVisualStyleBackColor = true;
-            this.button_imported.Click += new EventHandler(this.button_removeParam_Click);
+            this.button_imported.Click += new EventHandler(this.button_exportSelected_Click);
             // 
             // button_importAll
             // 
@@ -259,7 +259,7 @@ namespace BaseGui
             this.button_importAll.TabIndex = 8;
             this.button_importAll.Text = "<<";
             this.button_importAll.UseVisualStyleBackColor = true;
-            this.button_importAll.Click += new EventHandler(this.button_removeAllParams_Click);
+            this.button_importAll.Click += new EventHandler(this.button_excludeAll_Click);
             // 
             // button_import
             // 
@@ -269,7 +269,7 @@ namespace BaseGui
             this.button_import.TabIndex = 8;
             this.button_import.Text = "<";
             this.button_import.UseVisualStyleBackColor = true;
-            this.button_import.Click += new EventHandler(this.button_addAllParams_Click);
+            this.button_import.Click += new EventHandler(this.button_excludeSelected_Click);
             // 
             // textBox_filter
             // 

@@ -28,13 +28,13 @@ namespace BaseGui
 
         private int numDeleted;
 
-        private int numExcluded;
+        private int numParamsImported;
 
         private bool zipOpen;
 
-        private int numContained;
+        private int runningImportThreads;
 
-        private bool exportCompleted;
+        private bool unzipCompleted;
 
         private bool abortClicked;
 
@@ -138,8 +138,8 @@ namespace BaseGui
             zipOpen = true;
             thread.Start();
 
-            thread = new Thread(timePass);
-            numContained++;
+            thread = new Thread(importLoop);
+            runningImportThreads++;
             thread.Start();
         }
 
@@ -355,13 +355,13 @@ namespace BaseGui
             return false;
         }
 
-        private void timePass()
+        private void importLoop()
         {
             bool end = false;
             while (doImport && !end)
             {
                 ImportEntry pe = null;
-                bool completed = exportCompleted;
+                bool completed = unzipCompleted;
                 lock (paramEntries)
                 {
                     foreach (ImportEntry pe2 in paramEntries.Values)
@@ -454,14 +454,14 @@ namespace BaseGui
                     }
 
                     pe.imported = true;
-                    this.numExcluded++;
+                    this.numParamsImported++;
                 }
                 else
                 {
                     Thread.Sleep(100);
                 }
             }
-            numContained--;
+            runningImportThreads--;
         }
 
         private void unzip()
@@ -817,11 +817,11 @@ namespace BaseGui
                 }
             }
 
-            exportCompleted = true;
+            unzipCompleted = true;
             updateZipGUI();
             zip.Dispose();
 
-            while (numContained > 0)
+            while (runningImportThreads > 0)
             {
                 Thread.Sleep(1000);
                 updateZipGUI();
@@ -978,7 +978,7 @@ namespace BaseGui
             {
                 if (paramEntries.Count > 0 &&
                     listView_exports.Items.Count == 0 &&
-                    !exportCompleted)
+                    !unzipCompleted)
                 {
                     List<ListViewItem> lvis = new List<ListViewItem>();
                     
@@ -1001,7 +1001,7 @@ namespace BaseGui
                     button_openList.Enabled = true;
                 }
 
-                if (numExcluded > listView_imported.Items.Count)
+                if (numParamsImported > listView_imported.Items.Count)
                 {
                     bool added = false;
 
@@ -1064,7 +1064,7 @@ namespace BaseGui
             }
         }
 
-        private void button_addAllParams_Click(object sender, EventArgs e)
+        private void button_excludeSelected_Click(object sender, EventArgs e)
         {
             lock (paramEntries)
             {
@@ -1088,7 +1088,7 @@ namespace BaseGui
             listView_excluded.AutoResizeColumns(ColumnHeaderAutoResizeStyle.ColumnContent);
         }
 
-        private void button_removeAllParams_Click(object sender, EventArgs e)
+        private void button_excludeAll_Click(object sender, EventArgs e)
         {
             lock (paramEntries)
             {
@@ -1112,7 +1112,7 @@ namespace BaseGui
             listView_excluded.AutoResizeColumns(ColumnHeaderAutoResizeStyle.ColumnContent);
         }
 
-        private void button_removeParam_Click(object sender, EventArgs e)
+        private void button_exportSelected_Click(object sender, EventArgs e)
         {
             lock (paramEntries)
             {
@@ -1134,7 +1134,7 @@ namespace BaseGui
             }
         }
 
-        private void button_addParam_Click(object sender, EventArgs e)
+        private void button_exportAll_Click(object sender, EventArgs e)
         {
             lock (paramEntries)
             {
@@ -1158,12 +1158,12 @@ namespace BaseGui
 
         private void listView_exports_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            button_addAllParams_Click(sender, e);
+            button_excludeSelected_Click(sender, e);
         }
 
         private void listView_excluded_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            button_removeParam_Click(sender, e);
+            button_exportSelected_Click(sender, e);
         }
 
         private void button_save_Click(object sender, EventArgs e)
@@ -1233,7 +1233,7 @@ namespace BaseGui
             {
                 try
                 {
-                    button_removeAllParams_Click(null, null);
+                    button_excludeAll_Click(null, null);
 
                     textBox_filter.Text = "";
                     listView_excluded.SelectedItems.Clear();
@@ -1264,7 +1264,7 @@ namespace BaseGui
                                 if (str.StartsWith("LOG = ")) str = str.Substring("LOG = ".Length);
                             }
 
-                            button_removeParam_Click(null, null);
+                            button_exportSelected_Click(null, null);
                         }
                     }
                     sr.Close();
