@@ -46,7 +46,7 @@ namespace BaseGui
         /// Systems takes GetSystem's five positional values after its identity column; ProductID
         /// and Serial are the names other queries give ProdID and SerialNumber.
         /// </summary>
-        private void ExecuteSetupTwo(SqlCeCommand cmd)
+        private void CreateSystemTables(SqlCeCommand cmd)
         {
             ExecuteStatements(cmd,
                 "CREATE TABLE Systems (SystemID int IDENTITY(1,1) PRIMARY KEY, ProdID int NOT NULL, SerialNumber nvarchar(40) NOT NULL, LocationType int NOT NULL, helpCache ntext, LogDate datetime, ProductID AS (ProdID), Serial AS (SerialNumber), WRapID AS (ProdID), SernoId AS (SystemID))",
@@ -54,7 +54,7 @@ namespace BaseGui
                 "CREATE TABLE Strings (StringID int NOT NULL PRIMARY KEY, DataString ntext NOT NULL)");
         }
 
-        private void ExecuteSetupOne(SqlCeCommand cmd)
+        private void CreateParamTables(SqlCeCommand cmd)
         {
             ExecuteStatements(cmd,
                 "CREATE TABLE LaserCapabilities (Id int NOT NULL PRIMARY KEY, Name nvarchar(100) NOT NULL)",
@@ -80,7 +80,7 @@ namespace BaseGui
                 "CREATE VIEW Params AS SELECT ParamID, Product AS BaseProductType, Product AS ProductID, Param, Description, ParamType FROM tblParams");
         }
 
-        private void ExecuteSetupThree(SqlCeCommand cmd)
+        private void CreateLatestDataTables(SqlCeCommand cmd)
         {
             ExecuteStatements(cmd,
                 "CREATE TABLE " + LatestDataTableName + " (latestDataID int IDENTITY(1,1) PRIMARY KEY, systemID int NOT NULL, paramID int NOT NULL, firstTimeStamp datetime, lastTimeStamp datetime, count int, data real, dataTextID int, dataTextValid bit)",
@@ -89,35 +89,35 @@ namespace BaseGui
                 "CREATE TABLE dataRows ([rows] int NOT NULL, [tableName] nvarchar(128) NOT NULL PRIMARY KEY)");
         }
 
-        private void ExecuteSetupFour(SqlCeCommand cmd)
+        private void CreateLaserSyncTable(SqlCeCommand cmd)
         {
             ExecuteStatements(cmd, "CREATE TABLE LaserSync ([TimeStamp] datetime NOT NULL, SystemID int NOT NULL, ParamID int NOT NULL, CONSTRAINT PK_LaserSync PRIMARY KEY (SystemID, ParamID))");
         }
 
-        private void ExecuteSetupFive(SqlCeCommand cmd)
+        private void CreateAzureSyncTables(SqlCeCommand cmd)
         {
             ExecuteStatements(cmd, "CREATE TABLE azureSyncLog (systemID int NOT NULL, paramID int NOT NULL, syncedDateTime datetime NOT NULL, mostRecentValue real, mostRecentTextID int NOT NULL, CONSTRAINT PK_azureSyncLog PRIMARY KEY (systemID, paramID))");
             AddAzureDash(cmd);
             ExecuteStatements(cmd, "ALTER TABLE azureBlog ADD Synced AS (posted)", "ALTER TABLE azureBlog ADD Path AS (contentLocation)");
         }
 
-        private void ExecuteSetupSix(SqlCeCommand cmd)
+        private void CreateDiscoveryTables(SqlCeCommand cmd)
         {
             ExecuteStatements(cmd, "CREATE TABLE " + discoveriesTable + " (IPv4Address int NOT NULL PRIMARY KEY, CommsHostName nvarchar(255) DEFAULT '' NOT NULL, DiscoveryHostName nvarchar(255) DEFAULT '' NOT NULL, Timestamp datetime NOT NULL, ConnectionCount int DEFAULT 0 NOT NULL)");
             CreateUnreachableDownlinksTable(cmd);
         }
 
-        private void ExecuteSetupSeven(SqlCeCommand cmd)
+        private void CreateTimeChangesTable(SqlCeCommand cmd)
         {
             ExecuteStatements(cmd, "CREATE TABLE " + timeChangeTable + " (NewTime datetime NOT NULL)");
         }
 
-        private void ExecuteSetupEight(SqlCeCommand cmd)
+        private void CreateMapSortTable(SqlCeCommand cmd)
         {
             ExecuteStatements(cmd, "CREATE TABLE MapSort (MapID int NOT NULL PRIMARY KEY, SortID nvarchar(100))");
         }
 
-        private void ExecuteSetupNine(SqlCeCommand cmd)
+        private void CreateFuelStrategyResultsTable(SqlCeCommand cmd)
         {
             ExecuteStatements(cmd, "CREATE TABLE FuelStrategyResults (MapID int NOT NULL, SystemID int NOT NULL, StringID int, StrategyID int, MinBoost tinyint, CONSTRAINT PK_FuelStrategyResults PRIMARY KEY (MapID, SystemID))");
         }

@@ -1001,8 +1001,8 @@ namespace BaseGui
                 cmd.Transaction = t;
 
                 StoreSchemaVersion(cmd);
-                ExecuteSetupTwo(cmd);
-                ExecuteSetupOne(cmd);
+                CreateSystemTables(cmd);
+                CreateParamTables(cmd);
 
                 cmd.CommandText = "PRAGMA foreign_keys = ON"; //if ommitted, deletion of related rows fails
                 cmd.ExecuteNonQuery();
@@ -1012,13 +1012,13 @@ namespace BaseGui
 
                 RunMaintenanceScript(cmd);
 
-                ExecuteSetupThree(cmd);
-                ExecuteSetupFour(cmd);
+                CreateLatestDataTables(cmd);
+                CreateLaserSyncTable(cmd);
 
-                ExecuteSetupFive(cmd);
-                ExecuteSetupSix(cmd);
+                CreateAzureSyncTables(cmd);
+                CreateDiscoveryTables(cmd);
 
-                ExecuteSetupSeven(cmd);
+                CreateTimeChangesTable(cmd);
 
                 RunMaintenanceCommand(cmd);
 

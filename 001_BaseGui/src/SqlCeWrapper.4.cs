@@ -187,9 +187,9 @@ namespace BaseGui {
                     // The schema version is stored before the setup steps run, but it only becomes
                     // permanent with the commit.
                     StoreSchemaVersion( cmd );
-                    ExecuteSetupTwo( cmd );
+                    CreateSystemTables( cmd );
                     MoveTextToStringIDs( cmd );
-                    ExecuteSetupEight( cmd );
+                    CreateMapSortTable( cmd );
                     StoreSetting( cmd, StringLookup.dgf(18773), 2 );
                     trans.Commit();
                 }
@@ -210,7 +210,7 @@ namespace BaseGui {
                     if ( statusHandler != null )
                         statusHandler( StringLookup.dgf(18779) );
 
-                    ExecuteSetupNine( cmd );
+                    CreateFuelStrategyResultsTable( cmd );
                     // The maintenance script runs after the setup step, inside the same
                     // transaction.
                     RunMaintenanceScript( cmd );
@@ -234,7 +234,7 @@ namespace BaseGui {
                     if ( statusHandler != null )
                         statusHandler( StringLookup.dgf(19175) );
 
-                    // These three statements run in the order given, before ExecuteSetupOne, which
+                    // These three statements run in the order given, before CreateParamTables, which
                     // may depend on the changes they make.
                     cmd.CommandText = StringLookup.dgf(19165);
                     ExecuteNonQuery( cmd );
@@ -245,7 +245,7 @@ namespace BaseGui {
                     cmd.CommandText = StringLookup.dgf(18950);
                     ExecuteNonQuery( cmd );
 
-                    ExecuteSetupOne( cmd );
+                    CreateParamTables( cmd );
                     RunMaintenanceScript( cmd );
                     StoreSetting( cmd, StringLookup.dgf(18968), 4 );
                     trans.Commit();
@@ -365,9 +365,9 @@ namespace BaseGui {
                     if ( statusHandler != null )
                         statusHandler( StringLookup.dgf(29758) );
 
-                    // ExecuteSetupThree runs before the old data tables are dropped and the
+                    // CreateLatestDataTables runs before the old data tables are dropped and the
                     // measurements are copied into the new layout through WriteData.
-                    ExecuteSetupThree( cmd );
+                    CreateLatestDataTables( cmd );
 
                     cmd.CommandText = StringLookup.dgf(29812);
                     using ( SqlCeResultSet srs = ExecuteReader( cmd ) ) {

@@ -287,7 +287,7 @@ namespace BaseGui
                 if (statusHandler != null)
                     statusHandler(" Updating database to Schema 15, please wait ..");
 
-                ExecuteSetupFour(cmdUpdate);
+                CreateLaserSyncTable(cmdUpdate);
 
                 // flag that we've done this task
                 StoreSetting(cmdUpdate, "SchemaVersion", 15);
@@ -312,7 +312,7 @@ namespace BaseGui
                 if (statusHandler != null)
                     statusHandler(" Updating database to Schema 16, please wait ..");
 
-                ExecuteSetupFive(cmdUpdate);
+                CreateAzureSyncTables(cmdUpdate);
 
                 // flag that we've done this task
                 StoreSetting("SchemaVersion", 16);
@@ -371,7 +371,7 @@ namespace BaseGui
                 if (statusHandler != null)
                     statusHandler(" Updating database to Schema 18, please wait ..");
 
-                ExecuteSetupSix(cmdUpdate);
+                CreateDiscoveryTables(cmdUpdate);
 
                 // flag that we've done this task
                 StoreSetting("SchemaVersion", 18);
@@ -396,7 +396,7 @@ namespace BaseGui
                 if (statusHandler != null)
                     statusHandler(" Updating database to Schema 19, please wait ..");
 
-                ExecuteSetupSeven(cmdUpdate);
+                CreateTimeChangesTable(cmdUpdate);
 
                 // flag that we've done this task
                 StoreSetting("SchemaVersion", 19);
