@@ -304,20 +304,20 @@ namespace BaseGui
                 // if not, get it from the laser
                 if (helpText == "" && iSerial.GetMutex())
                 {
-                    int rxTimeout;
-                    int transactionTimeout;
+                    int oldMutexTimeout;
+                    int oldHeartbeat;
                     // Base timeout of 30 s for the help download. On serial it scales with 19200 /
                     // baud: 9600 baud gives 60 s and 115200 gives 5 s. The product 30000 × 19200 =
                     // 576,000,000 still fits in an int.
-                    int newRxTimeout = 30 * 1000;
+                    int newMutexTimeout = 30 * 1000;
                     if (connectionMode == ConnectionModes.Serial)
                     {
-                        newRxTimeout *= 19200;
-                        newRxTimeout /= iSerial.BaudRate;
+                        newMutexTimeout *= 19200;
+                        newMutexTimeout /= iSerial.BaudRate;
                     }
 
-                    DebugText(NotificationDetails.Level.LowPriority, "Extending timeout to " + (newRxTimeout / 1000).ToString() + " secs");
-                    ExtendMutexTimout(newRxTimeout,out rxTimeout,out transactionTimeout);
+                    DebugText(NotificationDetails.Level.LowPriority, "Extending timeout to " + (newMutexTimeout / 1000).ToString() + " secs");
+                    ExtendMutexTimout(newMutexTimeout,out oldMutexTimeout,out oldHeartbeat);
 
                     DateTime start = DateTime.Now;
                     // Replies starting with ERR are treated as having no help. They are neither
@@ -335,7 +335,7 @@ namespace BaseGui
 
                     // The timeouts are restored before the mutex is released, so the next holder
                     // never inherits the extended values.
-                    RestoreMutexTimeout(rxTimeout, transactionTimeout);
+                    RestoreMutexTimeout(oldMutexTimeout, oldHeartbeat);
                     iSerial.ReleaseMutex();
                 }
                 if (helpText != "")
@@ -690,19 +690,19 @@ namespace BaseGui
                 GetLaserTime(out laserTime);
                 if (iSerial.GetMutex())
                 {
-                    int rxTimeout;
-                    int transactionTimeout;
+                    int oldMutexTimeout;
+                    int oldHeartbeat;
                     // Base timeout of 10 s, scaled on serial by 19200 / baud. For example, 9600
                     // baud gives 20 s.
-                    int newRxTimeout = 10 * 1000;
+                    int newMutexTimeout = 10 * 1000;
                     if (connectionMode == ConnectionModes.Serial)
                     {
-                        newRxTimeout *= 19200;
-                        newRxTimeout /= iSerial.BaudRate;
+                        newMutexTimeout *= 19200;
+                        newMutexTimeout /= iSerial.BaudRate;
                     }
 
-                    DebugText(NotificationDetails.Level.LowPriority, "Extending timeout to " + (newRxTimeout / 1000).ToString() + " secs");
-                    ExtendMutexTimout(newRxTimeout,out rxTimeout,out transactionTimeout);
+                    DebugText(NotificationDetails.Level.LowPriority, "Extending timeout to " + (newMutexTimeout / 1000).ToString() + " secs");
+                    ExtendMutexTimout(newMutexTimeout,out oldMutexTimeout,out oldHeartbeat);
 
                     DateTime start = DateTime.Now;
 
@@ -728,7 +728,7 @@ namespace BaseGui
                         Thread.Sleep(500);
                     }
 
-                    RestoreMutexTimeout(rxTimeout, transactionTimeout);
+                    RestoreMutexTimeout(oldMutexTimeout, oldHeartbeat);
                     iSerial.ReleaseMutex();
                 }
             } while (serialPort.IsOpen && runLogThread && !reconnect && !supported);

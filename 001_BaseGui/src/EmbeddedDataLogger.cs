@@ -496,11 +496,11 @@ namespace BaseGui
 				if (Http.GetDirectory(optionalDataRoot + dataLogger.serialNumber, out dirs, true))
 				{
 					int deleteStatus = 1;
-					int yIndex;
-					int origin;
+					int oldMutexTimeout;
+					int oldHeartbeat;
 					if (dataLogger.iSerial.GetMutex())
 					{
-						dataLogger.ExtendMutexTimout(30000, out yIndex, out origin);
+						dataLogger.ExtendMutexTimout(30000, out oldMutexTimeout, out oldHeartbeat);
 
 						string strReadStatus;
 						if (dataLogger.iSerial.GetParam("IEC:FILEDEL", out strReadStatus))
@@ -513,7 +513,7 @@ namespace BaseGui
 							}
 						}
 
-						dataLogger.RestoreMutexTimeout(yIndex, origin);
+						dataLogger.RestoreMutexTimeout(oldMutexTimeout, oldHeartbeat);
 						dataLogger.iSerial.ReleaseMutex();
 					}
 

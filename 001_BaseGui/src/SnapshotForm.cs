@@ -250,8 +250,8 @@ namespace BaseGui {
 
 			// If the serial mutex cannot be taken, nothing is read and the column stays empty.
 			if (!baseGuiForm.dataLogger.iSerial.GetMutex()) return;
-			int ot1, ot2;
-			baseGuiForm.dataLogger.ExtendMutexTimout(30000, out ot1, out ot2);
+			int oldMutexTimeout, oldHeartbeat;
+			baseGuiForm.dataLogger.ExtendMutexTimout(30000, out oldMutexTimeout, out oldHeartbeat);
 
 			string webResponse;
 			if (baseGuiForm.dataLogger.iSerial.GetParam(functionName, out webResponse)) {
@@ -364,7 +364,7 @@ namespace BaseGui {
 				}
 			}
 
-			baseGuiForm.dataLogger.RestoreMutexTimeout(ot1, ot2);
+			baseGuiForm.dataLogger.RestoreMutexTimeout(oldMutexTimeout, oldHeartbeat);
 			baseGuiForm.dataLogger.iSerial.ReleaseMutex();
 		}
 

@@ -276,9 +276,9 @@ namespace BaseGui
 				if (dataLogger.iSerial.GetMutex())
 				{
 					dataLogger.DebugText(CommsLibrary.NotificationDetails.Level.Comms2, "Reserving Communications for restore");
-					int interval;
-					int timeout;
-					dataLogger.ExtendMutexTimout(60 * 1000, out interval, out timeout);
+					int oldMutexTimeout;
+					int oldHeartbeat;
+					dataLogger.ExtendMutexTimout(60 * 1000, out oldMutexTimeout, out oldHeartbeat);
 					int pass = 0;
 					int count;
 					// errors[n] set to true means the row needs no further sends. That happens
@@ -419,7 +419,7 @@ namespace BaseGui
 						listView.AutoResizeColumn(4, ColumnHeaderAutoResizeStyle.ColumnContent);
 					} while (++pass < 5 && count > 0);
 					dataLogger.DebugText(CommsLibrary.NotificationDetails.Level.Comms2, "Restore cycles complete");
-					dataLogger.RestoreMutexTimeout(interval, timeout);
+					dataLogger.RestoreMutexTimeout(oldMutexTimeout, oldHeartbeat);
 					dataLogger.iSerial.ReleaseMutex();
 					// count holds the failures from the last pass run.
 					if (count > 0)
