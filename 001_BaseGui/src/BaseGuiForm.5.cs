@@ -154,7 +154,7 @@ namespace BaseGui
 							// If we're connected to the same device and we enabled heartbeat before,
 							// then enable it again
 							int lastId;
-							string foo;
+							string reply;
 							// Heartbeat is only re-cycled for the same device this GUI enabled it
 							// on; for a different device it is restored only when the stored id
 							// matches and the device reports its watchdog enabled, otherwise the
@@ -165,7 +165,7 @@ namespace BaseGui
 									throw new GuiException("Failed to re-enable Heartbeat");
 							}
 							else if (dataLogger.sqlCe.ReadSetting("savedHearbeatId", out lastId) && lastId == dataLogger.systemID
-								&& dataLogger.iSerial.GetParam("COMM_WATCHDOG", out foo) && foo == "ENABLED")
+								&& dataLogger.iSerial.GetParam("COMM_WATCHDOG", out reply) && reply == "ENABLED")
 							{
 								EnableHeartbeat();
 							}
@@ -181,10 +181,10 @@ namespace BaseGui
 							{
 								if (guiLockedOutLaser)
 								{
-									if (!dataLogger.iSerial.Transaction("?LASERLOCKOUT", out foo))
+									if (!dataLogger.iSerial.Transaction("?LASERLOCKOUT", out reply))
 										throw new GuiException("Failed to lock out the laser");
 
-									if (foo != "")
+									if (reply != "")
 										guiLockedOutLaser = false;
 								}
 							}
@@ -201,11 +201,11 @@ namespace BaseGui
 						// Restore the password
 						if (dataLogger.lastSerialNumberIndex == dataLogger.systemID && accessCode != null && accessCode != "")
 						{
-							string foo;
+							string reply;
 							// The saved code is tried at level 2, then level 3; an empty reply
 							// means accepted. If both fail the session drops to Customer access.
-							if ((!dataLogger.iSerial.Transaction("?PASSWORD:2," + accessCode, out foo) || foo != "")
-								&& (!dataLogger.iSerial.Transaction("?PASSWORD:3," + accessCode, out foo) || foo != ""))
+							if ((!dataLogger.iSerial.Transaction("?PASSWORD:2," + accessCode, out reply) || reply != "")
+								&& (!dataLogger.iSerial.Transaction("?PASSWORD:3," + accessCode, out reply) || reply != ""))
 							{
 								// password failed
 								accessCode = "";
@@ -734,50 +734,50 @@ namespace BaseGui
 			{
 				TimeSpan diff = DateTime.UtcNow - time;
 
-                bool foo = true;
+                bool clockOk = true;
 
 				// Calibrate the time if grossly incorrect
 				if (time.Year <= 2009)
 				{
 					// Check to see if we've never been done
-					int gProtection;
-					int xProtection;
-					dataLogger.iSerial.GetParam("CALIBRATION_TIME_STATUS", out gProtection);
+					int statusBefore;
+					int statusAfter;
+					dataLogger.iSerial.GetParam("CALIBRATION_TIME_STATUS", out statusBefore);
 					// The time is sent as whole seconds since 0001-01-01 UTC: ticks are 100 ns, so
 					// dividing by 10,000,000 gives seconds.
 					if (dataLogger.iSerial.Transaction("CAL_TIME:" + DateTime.UtcNow.Ticks / 10000000L, out num)
 						&& num == "")
 					{
-						dataLogger.iSerial.GetParam("CALIBRATION_TIME_STATUS", out xProtection);
+						dataLogger.iSerial.GetParam("CALIBRATION_TIME_STATUS", out statusAfter);
 						// Success is confirmed only when the status moved from 0 to 1 across the
 						// set.
-						if (gProtection == 0 && xProtection == 1)
+						if (statusBefore == 0 && statusAfter == 1)
 							dataLogger.iSerial.SendCommand("TIME_CAL_SUCCESSFUL");
 
 						MessageBox.Show(this, "Warning: The laser clock was not properly calibrated and has been set to the current date and time for you.\n\nPlease verify it is correct.",
 							"Laser Clock Setting", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					}
 					else
-						foo = false;
+						clockOk = false;
 				}
 				else if (Math.Abs(diff.TotalSeconds) > 30)
 				{
-					int gProtection;
-					int xProtection;
-					dataLogger.iSerial.GetParam("CALIBRATION_TIME_STATUS", out gProtection);
+					int statusBefore;
+					int statusAfter;
+					dataLogger.iSerial.GetParam("CALIBRATION_TIME_STATUS", out statusBefore);
 					if (dataLogger.iSerial.Transaction("CAL_TIME:" + DateTime.UtcNow.Ticks / 10000000L, out num)
 						&& num == "")
 					{
-						dataLogger.iSerial.GetParam("CALIBRATION_TIME_STATUS", out xProtection);
-						if (gProtection == 0 && xProtection == 1)
+						dataLogger.iSerial.GetParam("CALIBRATION_TIME_STATUS", out statusAfter);
+						if (statusBefore == 0 && statusAfter == 1)
 							dataLogger.iSerial.SendCommand("TIME_CAL_SUCCESSFUL");
 					}
 					else
-						foo = false;
+						clockOk = false;
 				}
 
 				// Alert the user if their time is grossly incorrect
-				if (foo && dataLogger.iSerial.GetParam("LASER_TIMEZONE_STATUS", out num)
+				if (clockOk && dataLogger.iSerial.GetParam("LASER_TIMEZONE_STATUS", out num)
 					&& MyDateTime.TryParseISO(num, DateTimeKind.Local, out time))
 				{
 					// The time-zone check runs only when the clock was left as-is or set
@@ -797,7 +797,7 @@ namespace BaseGui
 						{
 							// Offer the user the chance to change clocks
 							if (new MessageBoxCheck(this.Font){resultIfRegistrySet = DialogResult.Cancel, heightScale = 1.5f, widthScale = 1.2f, okButton = { Text = "Set" }, cancelButton = {Text = "Skip" }}.Show(
-								StringLookup.dgf(90906).Substring(18), "Laser Timezone Setting", StringLookup.dgf(93348), "We've detected that the timezone on your pc appears to be different than the timezone on the laser.\n\nPC - " + zoneName.ToString() + "\nLaser - " + ValidList, this) == DialogResult.OK)
+								StringLookup.dgf(90906).Substring(18), "Laser Timezone Setting", StringLookup.dgf(93348), "We've detected that the timezone on your pc appears to be different than the timezone on the laser.\n\nPC - " + zoneName + "\nLaser - " + ValidList, this) == DialogResult.OK)
 							new TimeZoneForm(this){Icon = this.Icon, StartPosition = FormStartPosition.CenterParent}.ShowDialog(this);
 						}
 					}
