@@ -813,13 +813,11 @@ namespace BaseGui
 
 		internal void OpenHelpDocument(string remark = null)
 		{
-			// create mailto string parameters
-			//
-			string params_string;
+			string manualFile;
 			// Nothing is launched when no parameter string is found.
-			bool outputSet = FindUpgradeFile(out params_string);
+			bool found = FindManualFile(out manualFile);
 
-			if (outputSet)
+			if (found)
 			{
 				// With a remark, a local mail client is started with a prefilled note when one is
 				// found; otherwise the plain mailto string is opened.
@@ -828,17 +826,17 @@ namespace BaseGui
 					string outlookPath, arguments;
 					if (FindInstalledExecutable(out outlookPath) || FindRegisteredExecutable(out outlookPath))
 					{
-						arguments = "/c ipm.note" + BaseGuiForm.mailTo + "author@laser-tools.example" + "&body=" + remark + params_string + "&x-source=";
+						arguments = "/c ipm.note" + BaseGuiForm.mailTo + "author@laser-tools.example" + "&body=" + remark + manualFile + "&x-source=";
 						Process.Start(outlookPath, arguments);
 					}
 					else
 					{
-						Process.Start(params_string);
+						Process.Start(manualFile);
 					}
 				}
 				else
 				{
-					Process.Start(params_string);
+					Process.Start(manualFile);
 				}
 			}
 		}

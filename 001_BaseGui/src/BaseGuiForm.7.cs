@@ -117,7 +117,7 @@ namespace BaseGui
             deviceStage = DataSource.Checked;
         }
 
-        private bool FindUpgradeFile(out string localFilename)
+        private bool FindManualFile(out string localFilename)
         {
             localFilename = "";
 
@@ -259,10 +259,10 @@ namespace BaseGui
                     RegistryKey productsKey = subKey.OpenSubKey("Products");
                     if (productsKey != null)
                     {
-                        string[] foo = productsKey.GetSubKeyNames();
-                        for (i = 0; (i < foo.Length); i++)
+                        string[] productNames = productsKey.GetSubKeyNames();
+                        for (i = 0; (i < productNames.Length); i++)
                         {
-                            RegistryKey subKey2 = subKey.OpenSubKey("Products\\" + foo[i] + "\\Application");
+                            RegistryKey subKey2 = subKey.OpenSubKey("Products\\" + productNames[i] + "\\Application");
                             if (subKey2 != null)
                             {
                                 object REG2 = subKey2.GetValue("");
