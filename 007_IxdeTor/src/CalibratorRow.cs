@@ -600,7 +600,7 @@ namespace IxdeTor
             Size r = new Size(this.Parent.Width, this.Height);
             // Leaves 17 pixels for the vertical scroll bar of the containing form when it is
             // shown.
-            if (vScroll == true) r.Width -= 17;
+            if (vScroll == true) r.Width -= ScrollBarWidth;
             this.Size = r;
             Point p = new Point(0, 0);
             if (col1FixedAt > 0)

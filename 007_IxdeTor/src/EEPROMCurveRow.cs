@@ -634,7 +634,7 @@ namespace IxdeTor
             if (vScroll == true)
             {   // adjust for scroll bar intrusion
                 // 17 px is taken off the width to leave room for the vertical scroll bar.
-                bs.Width = this.Parent.Width - 17;  // width of scroll bar
+                bs.Width = this.Parent.Width - ScrollBarWidth;  // width of scroll bar
             }
             this.Size = bs;
 

@@ -595,7 +595,7 @@ namespace IxdeTor
             // Calculate the row size.
             System.Drawing.Size rowSize = new Size(this.Parent.Width, this.Height);
             // 17 pixels are left for the parent's vertical scroll bar.
-            if (vScroll) rowSize.Width = this.Parent.Width - 17;
+            if (vScroll) rowSize.Width = this.Parent.Width - ScrollBarWidth;
             this.Size = rowSize;
             Point textBoxLocation = new Point(0, 0);
 

@@ -289,7 +289,7 @@ namespace IxdeTor
 			// description column has a fixed width and the value column takes the rest.
 			Size newSize = new System.Drawing.Size(Parent.Width, Height);
 			if(vScroll)
-				newSize.Width = Parent.Width-17;
+				newSize.Width = Parent.Width-ScrollBarWidth;
 			Size = newSize;
 			Point newPoint = new Point(0, 0);
 			if(col1FixedAt > 0)

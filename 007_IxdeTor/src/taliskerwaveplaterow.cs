@@ -280,7 +280,7 @@ namespace IxdeTor
 
             // Leaves room for the parent's vertical scrollbar, 17 pixels here.
             if (vScroll == true)
-                newSize.Width -= 17;
+                newSize.Width -= ScrollBarWidth;
 
             Size = newSize;
 

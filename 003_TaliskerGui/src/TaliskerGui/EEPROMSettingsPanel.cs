@@ -100,7 +100,7 @@ namespace TaliskerGui
 
             // Overrides the 29 points set in the designer. The table is regenerated below so that
             // it uses the new count.
-            TaliskerEEPROM_TableControl.CurvePoints = 36;
+            TaliskerEEPROM_TableControl.CurvePoints = IxdeTor.TaliskerEEPROMRow.EEPROMEntries;
 
             TaliskerEEPROM_TableControl.RegenerateTable();
             TaliskerEEPROM_TableControl.ForceHardwareRetrieve();
