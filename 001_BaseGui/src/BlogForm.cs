@@ -370,7 +370,7 @@ namespace BaseGui {
             // Only storage, web and socket failures are swallowed and retried; any other exception
             // leaves Post.
             dh.EnqueueRecord(baseGuiForm.dataLogger.productID, baseGuiForm.dataLogger.serialNumber,
-              dateTime, fromCombo.Text, (string)subjectTextBox.Text, (string)replyTextBox.Text,
+              dateTime, fromCombo.Text, subjectTextBox.Text, replyTextBox.Text,
               txt, saveFullPath);
             posted = true;
           } catch (Microsoft.WindowsAzure.StorageClient.StorageClientException) {
@@ -391,7 +391,7 @@ namespace BaseGui {
         }
         // Save blog to local database - always
         baseGuiForm.dataLogger.sqlCe.PostAzureBlog(baseGuiForm.dataLogger.systemID,
-            dateTime, posted, fromCombo.Text, (string)subjectTextBox.Text, (string)replyTextBox.Text,
+            dateTime, posted, fromCombo.Text, subjectTextBox.Text, replyTextBox.Text,
             txt, saveFullPath);
 
         // Clearing first means the closing prompt finds nothing to abort and does not ask.

@@ -12,11 +12,9 @@ namespace BaseGui
         //******************************************************************************************************
         bool PollSerialParams()
         {
-            // newData aliases paramsList, so the stamp set on the next line is the one
-            // paramsList.timeStamp carries. Each reading copies it, and WriteDataToDatabase
-            // matches readings against it.
-            NewData newData = paramsList;
-            newData.timeStamp = DateTime.UtcNow;
+            // Each reading copies this stamp, and WriteDataToDatabase matches readings against
+            // it.
+            paramsList.timeStamp = DateTime.UtcNow;
             int numDataPoints = 0;
 
             TimeSpan sinceLastQuery = DateTime.Now - iSerial.lastQuery;

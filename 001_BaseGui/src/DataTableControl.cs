@@ -449,8 +449,7 @@ namespace BaseGui
             // end.
             while (text.Contains(StringLookup.dgf(127751)))
             {
-                string textPart1 = text.Remove(text.IndexOf(StringLookup.dgf(127751)), 2);
-                text = textPart1;
+                text = text.Remove(text.IndexOf(StringLookup.dgf(127751)), 2);
             }
             // Ensure that the subitem exists.
             for (int i = listViewItems[row].SubItems.Count; i < column; i++)
@@ -722,7 +721,7 @@ namespace BaseGui
                             int chartHrel = i4 % 4;
                             int chartVrel = i4 / 4;
                             Microsoft.Office.Interop.Excel._Chart chart = workbook.Charts[workbook.Charts.Count];
-                            ((Microsoft.Office.Interop.Excel._Chart)chart).Location(Microsoft.Office.Interop.Excel.XlChartLocation.xlLocationAsObject, worksheet2.Name);
+                            chart.Location(Microsoft.Office.Interop.Excel.XlChartLocation.xlLocationAsObject, worksheet2.Name);
                             worksheet2.Shapes.Item(worksheet2.Shapes.Count).Top = (float)(chartTop + chartVrel * worksheet2.Shapes.Item(worksheet2.Shapes.Count).Height);
                             worksheet2.Shapes.Item(worksheet2.Shapes.Count).Left = (float)(chartHrel * worksheet2.Shapes.Item(worksheet2.Shapes.Count).Width);
                             i4++;

@@ -765,8 +765,7 @@ namespace BaseGui
 	
 		private bool ImportFileData(string url, DateTime day, int syncID, LogData logData, Dictionary<int, string> dictStrings, DateTime filterFrom, ref DateTime filterTo)
 		{
-			bool success = ImportFileData(dataLogger, url, day, syncID, logData, dictStrings, filterFrom, ref filterTo);
-			return success;
+			return ImportFileData(dataLogger, url, day, syncID, logData, dictStrings, filterFrom, ref filterTo);
 		}
 
 		internal static bool ImportFileData(DataLogger dataLogger, string url, DateTime day, int syncID, LogData logData, Dictionary<int, string> dictStrings, DateTime filterFrom, ref DateTime filterTo)

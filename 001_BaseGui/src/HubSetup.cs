@@ -294,8 +294,7 @@ namespace BaseGui {
       }
     }
     private void FillListView() {
-      ListView lv = listView;
-      lv.BeginUpdate();
+      listView.BeginUpdate();
       List<ProductEntry> data = null;
       if ( txtSearch.Text != "" ) {
         // Search terms are split on single spaces and matched case-insensitively. Every term must

@@ -1416,7 +1416,7 @@ namespace BaseGui
                 (
                     lookupTableListView.Items[lookupTableListView.SelectedIndices[0]].Text != key1.ToString()
                     || (columns.key2 != null && lookupTableListView.Items[lookupTableListView.SelectedIndices[0]].SubItems[1].Text != key2.ToString())
-                    || (columns.key3 != null && lookupTableListView.Items[lookupTableListView.SelectedIndices[0]].SubItems[2].Text != key3.ToString())
+                    || (columns.key3 != null && lookupTableListView.Items[lookupTableListView.SelectedIndices[0]].SubItems[2].Text != key3)
                 );
             }
             else

@@ -585,7 +585,7 @@ class DelayNode : ScriptNode
             }
             // Stop is checked only once per second, so an abort can take up to a second, or up to
             // the whole remainder when less than two seconds were requested.
-            System.Threading.Thread.Sleep((int)(delayTimeMilliseconds - elapsedMilliseconds));
+            System.Threading.Thread.Sleep(delayTimeMilliseconds - elapsedMilliseconds);
         }
 
         TimeSpan executionTime = DateTime.Now - commandStart;

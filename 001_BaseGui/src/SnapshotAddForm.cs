@@ -35,8 +35,7 @@ namespace BaseGui
 		{
 			if (snapshotTextBox.Text != "")
 			{
-				var text = snapshotTextBox.Text.ToUpper();
-				var serialNumber = text;
+				var serialNumber = snapshotTextBox.Text.ToUpper();
 				// A trailing ".ACS" is ignored for the duplicate check, so "ab12.acs" and "AB12"
 				// count as the same name.
 				if (serialNumber.EndsWith(".ACS"))

@@ -109,8 +109,7 @@ namespace BaseGui
 
         private void ClearCache()
         {
-			Dictionary<int, string> dic = idToName;
-			dic.Clear();
+			idToName.Clear();
             idByName.Clear();
             // -1 makes LoadStringIds reload every string.
             nextId = -1;

@@ -409,7 +409,7 @@ namespace BaseGui
 									// n-1.
 									sd /= count;
 									sd = (float)Math.Sqrt(sd);
-									float sdPercent = (float)(100 * sd / sum);
+									float sdPercent = 100 * sd / sum;
 									listView.Items[(int)StatisticRow.Mean].SubItems[seriesIndex].Text = sum.ToString(StringLookup.dgf(134836));
 									listView.Items[(int)StatisticRow.Maximum].SubItems[seriesIndex].Text = max.ToString(StringLookup.dgf(134836));
 									listView.Items[(int)StatisticRow.Minimum].SubItems[seriesIndex].Text = min.ToString(StringLookup.dgf(134836));

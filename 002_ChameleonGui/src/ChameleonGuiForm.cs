@@ -3148,7 +3148,7 @@ namespace ChameleonGui
                     workbook = excelApp.Workbooks.Add(Excel.XlWBATemplate.xlWBATWorksheet);
                     worksheet = (Microsoft.Office.Interop.Excel.Worksheet)workbook.Worksheets[1];
                     Clipboard.Clear();//Empty the contents of the clipboard
-                    Clipboard.SetText(data.ToString());// Paste the data stored
+                    Clipboard.SetText(data);// Paste the data stored
                     worksheet.Paste(worksheet.Cells[1, 1], false);
                     worksheet.Columns.AutoFit();
                 }
@@ -3357,7 +3357,7 @@ namespace ChameleonGui
                 workbook = excelApp.Workbooks.Add(Excel.XlWBATemplate.xlWBATWorksheet);
                 worksheet = (Microsoft.Office.Interop.Excel.Worksheet)workbook.Worksheets[1];
                 Clipboard.Clear();//Empty the contents of the clipboard
-                Clipboard.SetText(data.ToString());// Paste the data stored
+                Clipboard.SetText(data);// Paste the data stored
                 worksheet.Paste(worksheet.Cells[1, 1], false);
                 worksheet.Columns.AutoFit();
             }
@@ -3408,7 +3408,7 @@ namespace ChameleonGui
         protected void WriteStuffToExcel()
         {
             Clipboard.Clear();
-            Clipboard.SetText(data.ToString());
+            Clipboard.SetText(data);
             try
             {
                 // A paste failure is ignored, so the save below still stores whatever the sheet
@@ -3519,7 +3519,7 @@ namespace ChameleonGui
             data = data + System.DateTime.Now.ToString("dd/MM/yyyy") + " " + System.DateTime.Now.ToString("HH:mm:ss") + "\t" + UF + "\t" + EXTP + "\t" + (UFCheck - EXTPCheck).ToString("00.00") + "\t" +
                 VW + "\t" + measuredPeakWavelength + "\t" + (VWCheck - measurePeakWavelengthValue).ToString("00.00") + "\t" + PZTXP + "\t" + PZTYP + "\t" + PZTXC + "\t" + PZTYC + "\t" + STPRPOS + "\t" + SLITPOS + "\t0\t" + P + "\t" + BT + "\t" + C + "\t\r\n";
             Clipboard.Clear();
-            Clipboard.SetText(data.ToString());
+            Clipboard.SetText(data);
             // As in WriteStuffToExcel, the full text is repasted at A1 and the workbook saved on
             // every tick.
             worksheet.Paste(worksheet.Cells[1, 1], false);

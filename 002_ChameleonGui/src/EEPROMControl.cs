@@ -1401,7 +1401,7 @@ namespace ChameleonGui
             }
             if (HumidCount1 != -1)
             {
-                ArrayList tmpStrings = new ArrayList((ArrayList)stringArray.GetRange(HumidCount1, 4));
+                ArrayList tmpStrings = new ArrayList(stringArray.GetRange(HumidCount1, 4));
                 string [] tmp2 = new string[4] { (string)tmpStrings[1], (string)tmpStrings[3], (string)tmpStrings[0], (string)tmpStrings[2] };
                 stringArray.RemoveRange(HumidCount1, 4);
                 stringArray.InsertRange(HumidCount1, tmp2);
@@ -1447,12 +1447,10 @@ namespace ChameleonGui
 
             string file = EEPROM_openFileDialog.FileName;
             StreamReader inFile = new StreamReader(file);
-            TextReader reader = inFile;
             stringArray.Clear();
             while (inFile.EndOfStream == false)
             {
-                string tmp = reader.ReadLine();
-                stringArray.Add(tmp);
+                stringArray.Add(inFile.ReadLine());
             }
             inFile.Close();
             

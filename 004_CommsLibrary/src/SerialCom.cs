@@ -302,8 +302,7 @@ namespace CommsLibrary
             {
                 foreach (char c in text)
                 {
-                    string bufStr = c + "";
-                    base.Write(bufStr);
+                    base.Write(c.ToString());
                     System.Threading.Thread.Sleep(delayBetweenBytes);
                 }
             }

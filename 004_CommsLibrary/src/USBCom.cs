@@ -681,10 +681,7 @@ namespace CommsLibrary
         {
             // Keeps the characters at indices 3 through wholePacket[2]. For example, byte 2 = 10
             // gives 8 characters.
-            string myString = "";
-            System.Text.Encoding.ASCII.GetString(wholePacket);
-
-            myString = System.Text.Encoding.ASCII.GetString(wholePacket);
+            string myString = System.Text.Encoding.ASCII.GetString(wholePacket);
             // Needs the packet to hold more than wholePacket[2] + 1 bytes. Otherwise Remove
             // throws.
             myString = myString.Remove(wholePacket[2] + 1, myString.Length - (wholePacket[2] + 1));

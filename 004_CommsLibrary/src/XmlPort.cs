@@ -77,8 +77,7 @@ namespace CommsLibrary
 
 		public bool GetMutex()
 		{
-			bool success = mutex.WaitOne(MutexTimeout);
-			return success;
+			return mutex.WaitOne(MutexTimeout);
 		}
 
 		public void ReleaseMutex()
@@ -186,8 +185,7 @@ namespace CommsLibrary
 
 		public void WriteByte(char ch)
 		{
-			string s = ch.ToString();
-			Write(s);
+			Write(ch.ToString());
 		}
 
 		/// <summary>

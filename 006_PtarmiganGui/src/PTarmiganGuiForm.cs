@@ -185,8 +185,8 @@ namespace PtarmiganGui
                 // same way.
                 if ((connected == true) || (this.dataLogger.connectionMode == DataLogger.ConnectionModes.FILE))
                 {
-                    int intVal = new int();
-                    double val = new double();
+                    int intVal = 0;
+                    double val = 0;
                     int mode = new int();
                     try
                     {

@@ -71,8 +71,7 @@ namespace PtarmiganGui
                 // case the query goes out without a prefix.
                 logger.iSerial.GetParam(devicePrefix + "?SV", out response);
             }
-            string r = response;
-            string[] seedVersions = r.Split(',');
+            string[] seedVersions = response.Split(',');
             if (seedVersions != null)
             {
                 try { seedVersion = Convert.ToDouble(seedVersions[0], CultureInfo.InvariantCulture); }

@@ -422,7 +422,7 @@ namespace IxdeTor
                     // Slow is the slow photodiode low count scaled to mV per mW. Example: SlowPDLo
                     // 25600 and Power 100 give 25600*3300/(256*100) = 3300. The Power != 0 guard
                     // prevents division by zero, and Slow keeps its old value when Power is 0.
-                    Slow = (decimal)((int)sp * 3300d / (256d * up));
+                    Slow = (decimal)(sp * 3300d / (256d * up));
                 }
                
                 }

@@ -111,9 +111,7 @@ namespace DraveLia
                 }
 
 
-                HttpWebResponse response = (HttpWebResponse)httpRequest.GetResponse();
-
-                return response;
+                return (HttpWebResponse)httpRequest.GetResponse();
             }
 
 
