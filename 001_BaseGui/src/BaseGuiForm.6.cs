@@ -169,8 +169,8 @@ namespace BaseGui
 								this.lockoutButton.Enabled = true;
 								this.lockoutButton.Checked = false;
 								this.toolTip.SetToolTip(this.lockoutButton, lockout + " - Click for more information");
-								string sessionsString; List<Session> sessions; int thisSession; string message;
-								if (this.guiLockedOutLaser && ParseSessionsQuery(out sessionsString, out sessions, out thisSession, out message))
+								string sessionsString; List<Session> sessions; int highestAccessLevel; string highestAccessLevelName;
+								if (this.guiLockedOutLaser && ParseSessionsQuery(out sessionsString, out sessions, out highestAccessLevel, out highestAccessLevelName))
 								{
 									string currentSource = "", controllingSource = "";
 									foreach (Session session in sessions)

@@ -138,9 +138,9 @@ namespace BaseGui
             }
 
             List<Session> sessionList  ;
-            int samplingRate  ;
-            string errorText ;
-            if (ParseSessionsQuery(out response, out sessionList, out samplingRate, out errorText))
+            int highestAccessLevel  ;
+            string highestAccessLevelName ;
+            if (ParseSessionsQuery(out response, out sessionList, out highestAccessLevel, out highestAccessLevelName))
             {
                 new MessageBoxNonProportional("BaseGui session parser", "GUI READY TO LOAD SESSION FILE", "", response, this.Font)
                 {

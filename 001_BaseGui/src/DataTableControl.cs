@@ -712,19 +712,19 @@ namespace BaseGui
                         }
 
                         // Now place the charts on the sheet, four per row
-                        int i4 = 0;
+                        int chartIndex = 0;
                         // Each Location call moves the last chart sheet onto worksheet2, which
                         // lowers Charts.Count, so the loop ends. Charts are laid out four per row,
                         // sized by the newest shape.
                         while (workbook.Charts.Count > 0)
                         {
-                            int chartHrel = i4 % 4;
-                            int chartVrel = i4 / 4;
+                            int chartHrel = chartIndex % 4;
+                            int chartVrel = chartIndex / 4;
                             Microsoft.Office.Interop.Excel._Chart chart = workbook.Charts[workbook.Charts.Count];
                             chart.Location(Microsoft.Office.Interop.Excel.XlChartLocation.xlLocationAsObject, worksheet2.Name);
                             worksheet2.Shapes.Item(worksheet2.Shapes.Count).Top = (float)(chartTop + chartVrel * worksheet2.Shapes.Item(worksheet2.Shapes.Count).Height);
                             worksheet2.Shapes.Item(worksheet2.Shapes.Count).Left = (float)(chartHrel * worksheet2.Shapes.Item(worksheet2.Shapes.Count).Width);
-                            i4++;
+                            chartIndex++;
                         }
                     }
 

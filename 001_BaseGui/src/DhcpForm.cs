@@ -37,9 +37,9 @@ namespace BaseGui
 
 		private void okButton_Click(object sender, EventArgs e)
 		{
-			bool settingsOK;
-			string errstr;
-			if (dhcpControl1.Apply(out settingsOK, out errstr))
+			bool reconnect;
+			string newIpAddress;
+			if (dhcpControl1.Apply(out reconnect, out newIpAddress))
 			{
 				// The dialog stays open when Apply fails, letting the user correct the values.
 				Close();

@@ -227,7 +227,7 @@ namespace BaseGui
         protected int activeRow = -1;
         private string key3 = @"";
         private DataLogger logger = null;
-        private bool tableIndexReported, kludge1;
+        private bool tableIndexReported, normalColorsSaved;
         private bool enabling;
         private Color enabledBackColor;
         private Color enabledForeColor;
@@ -767,11 +767,11 @@ namespace BaseGui
             Color c = lookupTableListView.Items[0].BackColor;
             // The normal colours are taken from the first item the first time only, before
             // anything could have been painted blue.
-            if (!kludge1)
+            if (!normalColorsSaved)
             {
                 enabledForeColor = lookupTableListView.Items[0].ForeColor;
                 enabledBackColor = c;
-                kludge1 = true;
+                normalColorsSaved = true;
             }
 
             activeRow = -1;
@@ -1655,17 +1655,17 @@ namespace BaseGui
         /// </summary>
         private DialogResult CancelApplyProcess(string text)        // Invoke ok version.  Text includes beginning stuff and error text
         {
-            DialogResult rr = DialogResult.Abort;
+            DialogResult result = DialogResult.Abort;
             if (this.IsDisposed)   // this function could have started in worker thread only to find form no longer exists by the time it gets here
-                return rr;
+                return result;
             if (this.InvokeRequired)
             {
-                ShowMessageDelegate aacd = new ShowMessageDelegate(CancelApplyProcess);
-                rr = (DialogResult)this.Invoke(aacd, new object[] { text });
+                ShowMessageDelegate showMessage = new ShowMessageDelegate(CancelApplyProcess);
+                result = (DialogResult)this.Invoke(showMessage, new object[] { text });
             }
             else
-                rr = MessageBox.Show(this, text, "Yo, Man", MessageBoxButtons.OKCancel, MessageBoxIcon.Error);
-            return rr;       // Option to cancel
+                result = MessageBox.Show(this, text, "Yo, Man", MessageBoxButtons.OKCancel, MessageBoxIcon.Error);
+            return result;       // Option to cancel
         }
 
 

@@ -1692,7 +1692,7 @@ namespace BaseGui
         /// stack for the zoom-out button. A new right edge switches off live mode. Narrowing Y in
         /// either direction fixes the scale to the chosen range.
         /// </summary>
-        private void TimeGraph_Zoom(DateTime time, DateTime dateTime, float f, float f2, TimeGraphControl timeGraphControl)
+        private void TimeGraph_Zoom(DateTime xMin, DateTime xMax, float yMin, float yMax, TimeGraphControl timeGraphControl)
         {
             SavedView zoomArea = new SavedView();
             zoomArea.LiveMode = baseGuiForm.heartbeatEnabled;
@@ -1706,18 +1706,18 @@ namespace BaseGui
             
             lock (timeGraphControl.mutex)
             {
-                if (time != timeGraphControl.xMin)
-                    baseGuiForm.LaserTime = time;
-                if (dateTime != timeGraphControl.xMax)
+                if (xMin != timeGraphControl.xMin)
+                    baseGuiForm.LaserTime = xMin;
+                if (xMax != timeGraphControl.xMax)
                 {
                     baseGuiForm.heartbeatEnabled = false;
-                    baseGuiForm.lastDataTime = dateTime;
+                    baseGuiForm.lastDataTime = xMax;
                 }
-                if (f > timeGraphControl.yPrimaryMin || f2 < timeGraphControl.yPrimaryMax)
+                if (yMin > timeGraphControl.yPrimaryMin || yMax < timeGraphControl.yPrimaryMax)
                 {
                     timeGraphControl.yPrimaryAutoScale = false;
-                    timeGraphControl.yPrimaryMin = f;
-                    timeGraphControl.yPrimaryMax = f2;
+                    timeGraphControl.yPrimaryMin = yMin;
+                    timeGraphControl.yPrimaryMax = yMax;
                     timeGraphControl.RoundScalePrimaryY(true);
                 }
             }
