@@ -646,12 +646,12 @@ namespace BaseGui
         /// <returns>True if the query transaction completed, false if something failed</returns>
         public bool GetParam(string query, out string param)
         {
-            bool value = false;
+            bool ok = false;
             // Gives an empty reply when disconnected, never null from this method itself.
             param = "";
             if (dataLogger.iSerial.connected)
-                value = dataLogger.iSerial.GetParam(query, out param);
-            return value;
+                ok = dataLogger.iSerial.GetParam(query, out param);
+            return ok;
         }
 
 

@@ -243,19 +243,19 @@ namespace BaseGui
     {
       // The bytes are reused as the raw memory of three doubles so the timestamp can travel in the
       // same double array as the readings.
-      byte[] eightBytes = new byte[DATETIMESTRING_LENGTH];
+      byte[] timestampBytes = new byte[DATETIMESTRING_LENGTH];
 
       //data string into byte arr
       byte[] sourceBytes = System.Text.Encoding.ASCII.GetBytes(theTimeStamp);
       // CopyTo throws if the timestamp text is longer than 24 bytes.
-      sourceBytes.CopyTo(eightBytes, 0);
+      sourceBytes.CopyTo(timestampBytes, 0);
 
       //doulbe row[0] = byte arr {bytes 0 - 7}
-      theRow[0] = BitConverter.ToDouble(eightBytes, 0);
+      theRow[0] = BitConverter.ToDouble(timestampBytes, 0);
       //double row[1] = byte arr {bytes 8 - 15} 
-      theRow[1] = BitConverter.ToDouble(eightBytes, 8);
+      theRow[1] = BitConverter.ToDouble(timestampBytes, 8);
       //double row[2] = byte arr {bytes 16 - 23}
-      theRow[2] = BitConverter.ToDouble(eightBytes, 16);
+      theRow[2] = BitConverter.ToDouble(timestampBytes, 16);
 
     }
     #endregion

@@ -15,7 +15,7 @@ namespace BaseGui
         private const string unreachableDownlinksTable = "UnreachableDownlinks";
         private const string extendedAlarmInfoTable = "ExtendedAlarmInfo";
         private const string timeChangeTable = "TimeChanges";
-        private const string textDataTable = "WHERE textID IS NOT NULL";
+        private const string textRowsFilter = "WHERE textID IS NOT NULL";
         private const string conv_CreateSystem = "INSERT INTO System (SerialNum, ID) VALUES (@UserSN, @ProductID)";
 
         private static void ExecuteStatements(SqlCeCommand cmd, params string[] statements)

@@ -258,13 +258,12 @@ namespace BaseGui
             }
         }
 
-        private void ApplyRetentionPolicy(SqlCeCommand cmd, int incr = 25)
+        private void ApplyRetentionPolicy(SqlCeCommand cmd, int targetSchemaVersion = 25)
         {
-            int value = incr;
             int minimum = 23;
             // With the default of 25 or any value of 23 or more every systemID is shifted up by
             // one; smaller values delete the row with systemID 0.
-            if (value >= minimum)
+            if (targetSchemaVersion >= minimum)
             {
                 cmd.CommandText = "UPDATE [readerInfo] SET systemID = systemID + 1";
             }

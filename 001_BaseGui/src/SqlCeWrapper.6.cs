@@ -31,7 +31,7 @@ namespace BaseGui
                 while (paramResult.Read())
                 {
                     int paramID = paramResult.GetInt32(0);
-                    SqlCeResultSet textResult = ReadData(systemID, paramID, textDataTable, null);
+                    SqlCeResultSet textResult = ReadData(systemID, paramID, textRowsFilter, null);
                     if (textResult != null)
                     {
                         while (textResult.Read())
