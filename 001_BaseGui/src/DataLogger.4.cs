@@ -15,22 +15,22 @@ namespace BaseGui
         /// <summary>
         /// Look at what was returned for asq to identify the product family
         /// </summary>
-        private void DetectProduct(string tempString)
+        private void DetectProduct(string prompt)
         {
-            // f gathers the result of every query a branch treats as required. If any one fails,
+            // allQueriesOk gathers the result of every query a branch treats as required. If any one fails,
             // the check at the end resets productID to Null, even when a branch has already
             // assigned a product.
-            bool f = true;
-            // The reply is upper-cased once here, so every comparison of tempString below ignores
+            bool allQueriesOk = true;
+            // The reply is upper-cased once here, so every comparison of prompt below ignores
             // the case of the reply.
-            tempString = tempString.ToUpper();
+            prompt = prompt.ToUpper();
             // This family is matched by prefix, while most of the later branches need an exact
             // match. Keep it first so that a longer reply with the same prefix lands here.
-            if (tempString.StartsWith(StringLookup.dgf(116626)))
+            if (prompt.StartsWith(StringLookup.dgf(116626)))
             {
-                // A failed version query clears f, but the code below still runs. The product is
+                // A failed version query clears allQueriesOk, but the code below still runs. The product is
                 // then forced to Null at the end.
-                f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
                 if (!string.IsNullOrEmpty(softwareVersionString))
                 {
                     // A trailing letter is split off as a suffix and the rest is parsed as the
@@ -95,7 +95,7 @@ namespace BaseGui
                         productID = SqlCeWrapper.Products.VerdiUno;
                     }
                     // A failed serial query leaves the product as identified but with an empty
-                    // serial. It does not clear f.
+                    // serial. It does not clear allQueriesOk.
                     if (iSerial.GetParam(StringLookup.dgf(116720), out serialNumber))
                     {
                         // Serials that begin with any of these three prefixes are treated as not
@@ -117,12 +117,12 @@ namespace BaseGui
                     }
                 }
             }
-            else if (tempString == StringLookup.dgf(116683))
+            else if (prompt == StringLookup.dgf(116683))
             {
-                f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
-                // f is checked right after the version query, so a failed query skips parsing. f
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
+                // allQueriesOk is checked right after the version query, so a failed query skips parsing. allQueriesOk
                 // then stays false for the rest of the branch.
-                if (f)
+                if (allQueriesOk)
                 {
                     // Replies longer than 10 characters carry 8 leading characters that are
                     // dropped before parsing. For example, a 14-character reply leaves 6
@@ -145,8 +145,8 @@ namespace BaseGui
                         df.TryParse(softwareVersionString, out softwareVersion);
                     }
                 }
-                f &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
-                if (f)
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
+                if (allQueriesOk)
                 {
                     serialNumber = sqlCe.TrimSerialNumber(serialNumber);
                     if (serialNumber == StringLookup.dgf(116704))
@@ -264,7 +264,7 @@ namespace BaseGui
                         }
                     }
 
-                    // The result of this query does not affect f. A missing description is
+                    // The result of this query does not affect allQueriesOk. A missing description is
                     // tolerated and blanked below.
                     iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
                     // The description is kept only if it starts with the expected prefix; anything
@@ -275,20 +275,20 @@ namespace BaseGui
                     }
                 }
             }
-            else if (tempString == StringLookup.dgf(116523))
+            else if (prompt == StringLookup.dgf(116523))
             {
                 // The non-short-circuit | makes sure both queries are always sent. The double
                 // negation makes the block run only when both succeed, and each failure still
-                // clears f.
-                if (!(!(f &= iSerial.GetParam(StringLookup.dgf(116542), out serialNumber)) |
-                    !(f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString))))
+                // clears allQueriesOk.
+                if (!(!(allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116542), out serialNumber)) |
+                    !(allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString))))
                 {
-                    string[] tmp = softwareVersionString.Split(new char[] { ',' });
+                    string[] versionFields = softwareVersionString.Split(new char[] { ',' });
                     // The version is the third comma field, so at least three fields are needed.
                     // With fewer fields the product is still set, but the version is not parsed.
-                    if (tmp.GetUpperBound(0) >= 2)
+                    if (versionFields.GetUpperBound(0) >= 2)
                     {
-                        string sv = tmp[2];
+                        string sv = versionFields[2];
                         if (sv != "")
                         {
                             char c = sv[sv.Length - 1];
@@ -306,17 +306,17 @@ namespace BaseGui
                     productID = SqlCeWrapper.Products.ChameleonUltra;
                 }
             }
-            else if (tempString == StringLookup.dgf(116538))
+            else if (prompt == StringLookup.dgf(116538))
             {
-                if (!(!(f &= iSerial.GetParam(StringLookup.dgf(116542), out serialNumber)) |
-                    !(f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString))))
+                if (!(!(allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116542), out serialNumber)) |
+                    !(allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString))))
                 {
-                    string[] tmp2 = softwareVersionString.Split(new char[] { ',' });
+                    string[] versionFields = softwareVersionString.Split(new char[] { ',' });
                     // Same layout as above, but the version sits in the sixth comma field, so at
                     // least six fields are required.
-                    if (tmp2.GetUpperBound(0) >= 5)
+                    if (versionFields.GetUpperBound(0) >= 5)
                     {
-                        string sv = tmp2[5];
+                        string sv = versionFields[5];
                         if (sv != "")
                         {
                             char c = sv[sv.Length - 1];
@@ -334,20 +334,20 @@ namespace BaseGui
                     productID = SqlCeWrapper.Products.Talisker;
                 }
             }
-            else if (tempString == StringLookup.dgf(116492))
+            else if (prompt == StringLookup.dgf(116492))
             {
                 // The single & sends both queries even when the first fails. Both must succeed
                 // before the product is set.
-                if ((f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString)) &
-                    (f &= iSerial.GetParam(StringLookup.dgf(116542), out serialNumber)))
+                if ((allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString)) &
+                    (allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116542), out serialNumber)))
                 {
                     productID = SqlCeWrapper.Products.Ptarmigan;
                 }
             }
-            else if (tempString == StringLookup.dgf(116503))
+            else if (prompt == StringLookup.dgf(116503))
             {
-                if (!(!(f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString)) |
-                    !(f &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber))))
+                if (!(!(allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString)) |
+                    !(allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber))))
                 {
                     if (softwareVersionString.Length > 10)
                     {
@@ -367,16 +367,16 @@ namespace BaseGui
                     productID = SqlCeWrapper.Products.MambaIR;
                 }
             }
-            else if (tempString == StringLookup.dgf(116510))
+            else if (prompt == StringLookup.dgf(116510))
             {
-                // Only the serial is queried here. A failure leaves f true, so productID keeps
+                // Only the serial is queried here. A failure leaves allQueriesOk true, so productID keeps
                 // whatever value it had.
                 if (iSerial.GetParam(StringLookup.dgf(116577), out serialNumber))
                 {
                     productID = SqlCeWrapper.Products.Harmonics;
                 }
             }
-            else if (tempString == StringLookup.dgf(116590))
+            else if (prompt == StringLookup.dgf(116590))
             {
                 /*
                  * Lets do all!
@@ -406,19 +406,19 @@ namespace BaseGui
                     }
                 }
             }
-            else if (tempString == StringLookup.dgf(116603))
+            else if (prompt == StringLookup.dgf(116603))
             {
-                if ((f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString)) &
-                    (f &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber)))
+                if ((allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString)) &
+                    (allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber)))
                 {
                     var sep = new char[] { ',', ':' };
-                    string[] tmp3 = softwareVersionString.Split(sep);
+                    string[] versionFields = softwareVersionString.Split(sep);
                     // This requires at least three fields and a matching tag, although only field
                     // 1 is parsed. The split uses both ',' and ':', so "TAG:1.5,x" yields "1.5".
-                    if (tmp3.GetUpperBound(0) > 1 &&
-                        tmp3[0] == StringLookup.dgf(116545))
+                    if (versionFields.GetUpperBound(0) > 1 &&
+                        versionFields[0] == StringLookup.dgf(116545))
                     {
-                        df.TryParse(tmp3[1], out softwareVersion);
+                        df.TryParse(versionFields[1], out softwareVersion);
                     }
 
                     serialNumber = sqlCe.TrimSerialNumber(serialNumber);
@@ -429,15 +429,15 @@ namespace BaseGui
                     productID = SqlCeWrapper.Products.View;
                 }
             }
-            else if (tempString == StringLookup.dgf(116556) || tempString == StringLookup.dgf(116565))
+            else if (prompt == StringLookup.dgf(116556) || prompt == StringLookup.dgf(116565))
             {
                 /*
                  * Daytona!
                  */
-                f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
-                // A failed version or serial query clears f here. The later description test then
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
+                // A failed version or serial query clears allQueriesOk here. The later description test then
                 // cannot bring it back, and the product ends as Null.
-                f &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
 
                 // This is the default before the description is known. The assignment is repeated
                 // inside the block so that a description with no known prefix also ends as
@@ -446,13 +446,13 @@ namespace BaseGui
                 // This local shadows the productDescription field, so this branch never updates
                 // the field.
                 string productDescription;
-                if (f &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription))
+                if (allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription))
                 {
                     var sep1 = new char[] { ',', ':' };
-                    string[] tmp4 = softwareVersionString.Split(sep1);
-                    if (tmp4.GetUpperBound(0) > 1 && tmp4[0] == StringLookup.dgf(116545))
+                    string[] versionFields = softwareVersionString.Split(sep1);
+                    if (versionFields.GetUpperBound(0) > 1 && versionFields[0] == StringLookup.dgf(116545))
                     {
-                        df.TryParse(tmp4[1], out softwareVersion);
+                        df.TryParse(versionFields[1], out softwareVersion);
                     }
 
                     serialNumber = sqlCe.TrimSerialNumber(serialNumber);
@@ -477,20 +477,20 @@ namespace BaseGui
                     }
                 }
             }
-            else if (tempString == StringLookup.dgf(114850) || tempString == StringLookup.dgf(114869))
+            else if (prompt == StringLookup.dgf(114850) || prompt == StringLookup.dgf(114869))
             {
                 /*
                  * Daytona Seed!
                  */
-                if (f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString))
+                if (allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString))
                 {
                     var sep2 = new char[] { ',', ':' };
-                    string[] tmp5 = softwareVersionString.Split(sep2);
+                    string[] versionFields = softwareVersionString.Split(sep2);
                     // Unlike the branches above, two fields are enough here, because only field 1
                     // is read.
-                    if (tmp5.GetUpperBound(0) >= 1 && tmp5[0] == StringLookup.dgf(114872))
+                    if (versionFields.GetUpperBound(0) >= 1 && versionFields[0] == StringLookup.dgf(114872))
                     {
-                        df.TryParse(tmp5[1], out softwareVersion);
+                        df.TryParse(versionFields[1], out softwareVersion);
                     }
 
                     productID = SqlCeWrapper.Products.DaytonaSeed;
@@ -499,100 +499,100 @@ namespace BaseGui
                     serialNumber = StringLookup.dgf(114875);
                 }
             }
-            else if (tempString == StringLookup.dgf(114823) || tempString == StringLookup.dgf(114826))
+            else if (prompt == StringLookup.dgf(114823) || prompt == StringLookup.dgf(114826))
             {
                 /*
                  * Daytona Head!
                  */
-                if (f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString))
+                if (allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString))
                 {
                     var sep3 = new char[] { ',', ':' };
-                    string[] tmp6 = softwareVersionString.Split(sep3);
-                    if (tmp6.GetUpperBound(0) >= 1 && tmp6[0] == StringLookup.dgf(114845))
+                    string[] versionFields = softwareVersionString.Split(sep3);
+                    if (versionFields.GetUpperBound(0) >= 1 && versionFields[0] == StringLookup.dgf(114845))
                     {
-                        df.TryParse(tmp6[1], out softwareVersion);
+                        df.TryParse(versionFields[1], out softwareVersion);
                     }
 
                     productID = SqlCeWrapper.Products.DaytonaHead;
                     serialNumber = StringLookup.dgf(114875);
                 }
             }
-            else if (tempString == StringLookup.dgf(114840) || tempString == StringLookup.dgf(114924))
+            else if (prompt == StringLookup.dgf(114840) || prompt == StringLookup.dgf(114924))
             {
                 /*
                  * Daytona Fiber 1!
                  */
-                if (f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString))
+                if (allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString))
                 {
                     var sep4 = new char[] { ',', ':' };
-                    string[] tmp7 = softwareVersionString.Split(sep4);
-                    if (tmp7.GetUpperBound(0) >= 1 && tmp7[0] == StringLookup.dgf(114928))
+                    string[] versionFields = softwareVersionString.Split(sep4);
+                    if (versionFields.GetUpperBound(0) >= 1 && versionFields[0] == StringLookup.dgf(114928))
                     {
-                        df.TryParse(tmp7[1], out softwareVersion);
+                        df.TryParse(versionFields[1], out softwareVersion);
                     }
 
                     productID = SqlCeWrapper.Products.DaytonaFiber1;
                     serialNumber = StringLookup.dgf(114875);
                 }
             }
-            else if (tempString == StringLookup.dgf(114940) || tempString == StringLookup.dgf(114880))
+            else if (prompt == StringLookup.dgf(114940) || prompt == StringLookup.dgf(114880))
             {
                 /*
                  * Daytona Fiber 2!
                  */
-                if (f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString))
+                if (allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString))
                 {
                     var sep5 = new char[] { ',', ':' };
-                    string[] tmp8 = softwareVersionString.Split(sep5);
-                    if (tmp8.GetUpperBound(0) >= 1 && tmp8[0] == StringLookup.dgf(114900))
+                    string[] versionFields = softwareVersionString.Split(sep5);
+                    if (versionFields.GetUpperBound(0) >= 1 && versionFields[0] == StringLookup.dgf(114900))
                     {
-                        df.TryParse(tmp8[1], out softwareVersion);
+                        df.TryParse(versionFields[1], out softwareVersion);
                     }
 
                     productID = SqlCeWrapper.Products.DaytonaFiber2;
                     serialNumber = StringLookup.dgf(114875);
                 }
             }
-            else if (tempString == StringLookup.dgf(114896))
+            else if (prompt == StringLookup.dgf(114896))
             {
                 /*
                  * Daytona Headless
                  */
-                if (f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString))
+                if (allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString))
                 {
                     var sep6 = new char[] { ',', ':' };
-                    string[] tmp9 = softwareVersionString.Split(sep6);
-                    if (tmp9.GetUpperBound(0) >= 1 && tmp9[0] == StringLookup.dgf(114900))
+                    string[] versionFields = softwareVersionString.Split(sep6);
+                    if (versionFields.GetUpperBound(0) >= 1 && versionFields[0] == StringLookup.dgf(114900))
                     {
-                        df.TryParse(tmp9[1], out softwareVersion);
+                        df.TryParse(versionFields[1], out softwareVersion);
                     }
 
                     productID = SqlCeWrapper.Products.DaytonaHeadless;
                     serialNumber = StringLookup.dgf(114875);
                 }
             }
-            else if (tempString == StringLookup.dgf(114905))
+            else if (prompt == StringLookup.dgf(114905))
             {
                 /*
                 * QualeZa
                 */
-                if (!(!(f &= iSerial.GetParam(StringLookup.dgf(116542), out serialNumber)) |
-                    !(f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString))))
+                if (!(!(allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116542), out serialNumber)) |
+                    !(allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString))))
                 {
                     productID = SqlCeWrapper.Products.QualeZa;
                 }
             }
-            else if (tempString == StringLookup.dgf(114721) || tempString == StringLookup.dgf(114730))
+            else if (prompt == StringLookup.dgf(114721) || prompt == StringLookup.dgf(114730))
             {
                 /*
                  * Avia NX!
                  */
-                f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
-                f &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
                 // If neither power source works, the power defaults to 100, which puts the unit in
                 // the highest tier for its wavelength.
                 int nPower = 100;
-                f &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
                 // When the power parameter is missing, the power is read from the text after the
                 // first '-' in the description. For example, a description ending "-40" gives 40.
                 // If that text does not parse, TryParse sets nPower to 0 and the lowest tier is
@@ -600,7 +600,7 @@ namespace BaseGui
                 if (!iSerial.GetParam(StringLookup.dgf(114748), out nPower))
                 {
                     nPower = 100;
-                    // This uses productDescription before f is checked. If the description query
+                    // This uses productDescription before allQueriesOk is checked. If the description query
                     // failed, the value here is whatever the query left behind.
                     string[] temp_split = productDescription.Split(new char[] { '-' });
                     if (temp_split.Length > 1)
@@ -608,7 +608,7 @@ namespace BaseGui
                         int.TryParse(temp_split[1], out nPower);
                     }
                 }
-                if (f)
+                if (allQueriesOk)
                 {
                     serialNumber = sqlCe.TrimSerialNumber(serialNumber);
                     if (serialNumber == StringLookup.dgf(116704))
@@ -692,15 +692,15 @@ namespace BaseGui
                     UseHelpQuery = true;
                 }
             }
-            else if (tempString == StringLookup.dgf(114696) || tempString == StringLookup.dgf(114705))
+            else if (prompt == StringLookup.dgf(114696) || prompt == StringLookup.dgf(114705))
             {
                 /*
                  * Avia LX!
                  */
-                f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
-                f &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
-                f &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
-                if (f)
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
+                if (allQueriesOk)
                 {
                     serialNumber = sqlCe.TrimSerialNumber(serialNumber);
                     if (serialNumber == StringLookup.dgf(116704))
@@ -722,15 +722,15 @@ namespace BaseGui
                     UseHelpQuery = true;
                 }
             }
-            else if (tempString == StringLookup.dgf(114786))
+            else if (prompt == StringLookup.dgf(114786))
             {
                 /*
                  * Monaco!
                  */
-                f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
-                f &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
-                f &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
-                if (f)
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
+                if (allQueriesOk)
                 {
                     if (productDescription.Contains(StringLookup.dgf(114794)))
                     {
@@ -780,15 +780,15 @@ namespace BaseGui
                     UseHelpQuery = true;
                 }
             }
-            else if (tempString == StringLookup.dgf(114754))
+            else if (prompt == StringLookup.dgf(114754))
             {
                 /*
                  * Monaco HX!
                  */
-                f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
-                f &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
-                f &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
-                if (f)
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
+                if (allQueriesOk)
                 {
                     if (productDescription.Contains(StringLookup.dgf(114794)))
                     {
@@ -830,15 +830,15 @@ namespace BaseGui
                     UseHelpQuery = true;
                 }
             }
-            else if (tempString == StringLookup.dgf(114772))
+            else if (prompt == StringLookup.dgf(114772))
             {
                 /*
                  * Monaco HE!
                  */
-                f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
-                f &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
-                f &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
-                if (f)
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
+                if (allQueriesOk)
                 {
                     if (productDescription.Contains(StringLookup.dgf(114794)))
                     {
@@ -880,15 +880,15 @@ namespace BaseGui
                     UseHelpQuery = true;
                 }
             }
-            else if (tempString == StringLookup.dgf(114782))
+            else if (prompt == StringLookup.dgf(114782))
             {
                 /*
                  * Monaco LM!
                  */
-                f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
-                f &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
-                f &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
-                if (f)
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
+                if (allQueriesOk)
                 {
                     serialNumber = sqlCe.TrimSerialNumber(serialNumber);
                     if (serialNumber == StringLookup.dgf(116704))
@@ -926,15 +926,15 @@ namespace BaseGui
                     UseHelpQuery = true;
                 }
             }
-            else if (tempString == StringLookup.dgf(115104))
+            else if (prompt == StringLookup.dgf(115104))
             {
                 /*
                  * Hyper NX!
                  */
-                f &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
-                f &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
-                f &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
-                if (f)
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116632), out softwareVersionString);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
+                if (allQueriesOk)
                 {
                     serialNumber = sqlCe.TrimSerialNumber(serialNumber);
                     if (serialNumber == StringLookup.dgf(116704))
@@ -950,9 +950,9 @@ namespace BaseGui
                 /*
                  * Highlight!
                  */
-                f &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
-                f &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
-                if (f)
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116514), out productDescription);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
+                if (allQueriesOk)
                 {
                     // A successful query may still return null, so null is turned into empty
                     // before the suffix tests.
@@ -992,10 +992,10 @@ namespace BaseGui
                 /*
                  * C18, OBIS 532!
                  */
-                f &= iSerial.GetParam(StringLookup.dgf(115074), out serialNumber);
-                f &= iSerial.GetParam(StringLookup.dgf(115089), out productDescription);
-                f &= iSerial.GetParam(StringLookup.dgf(115175), out softwareVersionString);
-                if (f)
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(115074), out serialNumber);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(115089), out productDescription);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(115175), out softwareVersionString);
+                if (allQueriesOk)
                 {
                     productID = SqlCeWrapper.Products.OBIS_532;
                 }
@@ -1005,25 +1005,25 @@ namespace BaseGui
                 /*
                  * C18
                  */
-                f &= iSerial.GetParam(StringLookup.dgf(115074), out serialNumber);
-                f &= iSerial.GetParam(StringLookup.dgf(115089), out productDescription);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(115074), out serialNumber);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(115089), out productDescription);
                 // An empty serial is replaced with the placeholder only when both queries
                 // succeeded.
-                if(f && serialNumber == "")
+                if(allQueriesOk && serialNumber == "")
                 {
                     serialNumber = StringLookup.dgf(114806);
                 }
 
-                // The result of this firmware probe does not affect f. A firmware string that
+                // The result of this firmware probe does not affect allQueriesOk. A firmware string that
                 // contains the marker means C18Prime; otherwise a separate version query is
-                // required and counts toward f.
+                // required and counts toward allQueriesOk.
                 if (iSerial.GetParam(StringLookup.dgf(116632), out string firmwareString) &&
                     firmwareString.Contains(StringLookup.dgf(115183)))
                 {
                     softwareVersionString = firmwareString;
-                    // softwareVersionString is taken from the probe even when f is false. The
+                    // softwareVersionString is taken from the probe even when allQueriesOk is false. The
                     // product is then still forced to Null.
-                    if (f)
+                    if (allQueriesOk)
                     {
                         productID = SqlCeWrapper.Products.C18Prime;
                         UseHelpQuery = true;
@@ -1031,8 +1031,8 @@ namespace BaseGui
                 }
                 else
                 {
-                    f &= iSerial.GetParam(StringLookup.dgf(115175), out softwareVersionString);
-                    if (f)
+                    allQueriesOk &= iSerial.GetParam(StringLookup.dgf(115175), out softwareVersionString);
+                    if (allQueriesOk)
                     {
                         productID = SqlCeWrapper.Products.C18;
                     }
@@ -1043,10 +1043,10 @@ namespace BaseGui
                 /*
                 * G18
                 */
-                f &= iSerial.GetParam(StringLookup.dgf(115074), out serialNumber);
-                f &= iSerial.GetParam(StringLookup.dgf(115089), out productDescription);
-                f &= iSerial.GetParam(StringLookup.dgf(115175), out softwareVersionString);
-                if (f)
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(115074), out serialNumber);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(115089), out productDescription);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(115175), out softwareVersionString);
+                if (allQueriesOk)
                 {
                     productID = SqlCeWrapper.Products.G18;
                 }
@@ -1056,10 +1056,10 @@ namespace BaseGui
                 /*
                  * GenesisCX
                  */
-                f &= iSerial.GetParam(StringLookup.dgf(115074), out serialNumber);
-                f &= iSerial.GetParam(StringLookup.dgf(115089), out productDescription);
-                f &= iSerial.GetParam(StringLookup.dgf(115175), out softwareVersionString);
-                if (f)
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(115074), out serialNumber);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(115089), out productDescription);
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(115175), out softwareVersionString);
+                if (allQueriesOk)
                 {
                     productID = SqlCeWrapper.Products.GenesisCX;
                 }
@@ -1069,8 +1069,8 @@ namespace BaseGui
                 /*
                  * Capone
                  */
-                f &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
-                if (f)
+                allQueriesOk &= iSerial.GetParam(StringLookup.dgf(116689), out serialNumber);
+                if (allQueriesOk)
                 {
                     // This family has no description query, so a fixed lookup string is stored
                     // instead.
@@ -1086,13 +1086,13 @@ namespace BaseGui
             }
             else
             {
-                // An unrecognised reply and prompt always ends as Null. f stays true here, so only
+                // An unrecognised reply and prompt always ends as Null. allQueriesOk stays true here, so only
                 // this assignment applies.
                 productID = SqlCeWrapper.Products.Null;
             }
             // This runs after every branch and overrides any product a branch assigned when one of
             // its required queries failed.
-            if (!f)
+            if (!allQueriesOk)
             {
                 productID = SqlCeWrapper.Products.Null;
             }
