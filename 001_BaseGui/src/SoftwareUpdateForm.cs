@@ -240,16 +240,16 @@ namespace BaseGui
 
 			foundServer = true;
 
-			bool	closeLog = false;
+			bool	preferred = false;
 			DateTime	buildDate = new DateTime(1900, 1, 1);
 			int	theBuildNumber = selberiaBuildNumber;
-			while (selberiaBuildNumber > 0 && (GetXmlData(project, selberiaBuildNumber, out buildDate, out closeLog) == true && closeLog == false))
+			while (selberiaBuildNumber > 0 && (GetXmlData(project, selberiaBuildNumber, out buildDate, out preferred) == true && preferred == false))
 			{
-				System.Diagnostics.Debug.WriteLine("{0} - {1} ", selberiaBuildNumber, closeLog);
+				System.Diagnostics.Debug.WriteLine("{0} - {1} ", selberiaBuildNumber, preferred);
 				selberiaBuildNumber--;
 			}
 
-			if (closeLog == false)
+			if (preferred == false)
 				return closeForm;
 
 			// get latest version

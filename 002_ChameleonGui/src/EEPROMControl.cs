@@ -1401,10 +1401,10 @@ namespace ChameleonGui
             }
             if (HumidCount1 != -1)
             {
-                ArrayList tmpStrings = new ArrayList(stringArray.GetRange(HumidCount1, 4));
-                string [] tmp2 = new string[4] { (string)tmpStrings[1], (string)tmpStrings[3], (string)tmpStrings[0], (string)tmpStrings[2] };
+                ArrayList humidityRows = new ArrayList(stringArray.GetRange(HumidCount1, 4));
+                string [] reorderedHumidityRows = new string[4] { (string)humidityRows[1], (string)humidityRows[3], (string)humidityRows[0], (string)humidityRows[2] };
                 stringArray.RemoveRange(HumidCount1, 4);
-                stringArray.InsertRange(HumidCount1, tmp2);
+                stringArray.InsertRange(HumidCount1, reorderedHumidityRows);
             }
 
             foreach (string str in stringArray)

@@ -145,9 +145,9 @@ namespace PtarmiganGui
         {
             this.ptarmiganControl1.logger = this.dataLogger;
 
-            Assembly version = System.Reflection.Assembly.GetExecutingAssembly();
-            Version name = version.GetName().Version;
-            this.Text = "Ptarmigan v" + name.Major.ToString() + "." + name.Minor.ToString("D2");
+            Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
+            Version version = assembly.GetName().Version;
+            this.Text = "Ptarmigan v" + version.Major.ToString() + "." + version.Minor.ToString("D2");
         }
         
         /// <summary>
@@ -204,8 +204,8 @@ namespace PtarmiganGui
                             this.dataLogger.powerMeter.SendCommand(":WAVELENGTH 1064");
                         }
 
-                        Assembly version = System.Reflection.Assembly.GetExecutingAssembly();
-                        Version ver = version.GetName().Version;
+                        Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
+                        Version ver = assembly.GetName().Version;
                         System.DateTime buildDate = new System.DateTime(2000, 1, 1);
                         buildDate = buildDate.AddDays(ver.Build);
                         buildDate = buildDate.AddSeconds(ver.Revision * 2);

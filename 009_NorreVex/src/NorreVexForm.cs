@@ -598,8 +598,8 @@ namespace NorreVex
 			mccallanControl1.logger = dataLogger;
 
 			// Add the version number
-			System.Reflection.Assembly ass = System.Reflection.Assembly.GetExecutingAssembly();
-			System.Version ver = ass.GetName().Version;
+			System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
+			System.Version ver = assembly.GetName().Version;
 			// The minor number is padded to two digits, so version 1.5 is shown as "v1.05" and
 			// 1.12 as "v1.12".
 			this.Text = "QualeZa v" + ver.Major.ToString() + "." + ver.Minor.ToString("D2");
@@ -668,8 +668,8 @@ namespace NorreVex
 							dataLogger.powerMeter.SendCommand(":WAVELENGTH 520");
 						}
 
-						System.Reflection.Assembly ass	= System.Reflection.Assembly.GetExecutingAssembly();
-						System.Version ver				= ass.GetName().Version;
+						System.Reflection.Assembly assembly	= System.Reflection.Assembly.GetExecutingAssembly();
+						System.Version ver				= assembly.GetName().Version;
 
 						// Build is the number of days since 2000/1/1
 						DateTime baseTime = new DateTime(2000,1,1);
