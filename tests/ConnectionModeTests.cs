@@ -12,7 +12,7 @@ namespace Tests
 {
     /// <summary>
     /// The logger's links other than its serial port (DataLoggerTests covers that one), each set up
-    /// as the connect cycle (DataLogger.3.cs) or DataLogger.OpenPowerMeter sets it up and opened on
+    /// as the connect cycle (DataLogger.Connection.cs) or DataLogger.OpenPowerMeter sets it up and opened on
     /// a stand-in the test starts.
     /// </summary>
     [Collection("Serial ports")]

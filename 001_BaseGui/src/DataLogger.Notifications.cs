@@ -112,7 +112,7 @@ namespace BaseGui
 		public delegate void NewConnectionDelegate(string sessionsQuery);
 
 
-#if DUPLICATE // PendingItem stands twice; the struct in DataLogger.6.cs is built (its users name Default/Kind1../Normal/WriteOnly)
+#if DUPLICATE // PendingItem stands twice; the struct in DataLogger.Eprom.cs is built (its users name Default/Kind1../Normal/WriteOnly)
 		/// <summary>
 		/// Holds one queued entry: its position, session phase, active flag and label.
 		/// </summary>
