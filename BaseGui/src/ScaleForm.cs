@@ -571,8 +571,8 @@ namespace BaseGui
           }
         }
 
-        // Infinite limits are skipped because casting an infinite float to decimal throws
-        // OverflowException. Values outside the control's range are skipped because assigning them
+        // Limits that do not fit a decimal (infinite, NaN or very large) are skipped because the
+        // cast would throw OverflowException. Values outside the control's range are skipped because assigning them
         // to Value would throw.
         if (FitsDecimal(timeGraph.yPrimaryMax) && timeGraph.yPrimaryMax != float.PositiveInfinity &&
           timeGraph.yPrimaryMax != float.NegativeInfinity &&
