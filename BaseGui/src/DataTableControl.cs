@@ -340,6 +340,8 @@ namespace BaseGui
                                     // when starting with a data point gap, get the last value to fillDown to the first point
                                     if (lastValidGridRow == -1 && validGridRow > 0)
                                     {
+                                        // The reading's own text is kept aside while columnText holds the value before the view.
+                                        string readingText = columnText;
 										// add first row point
 										sqlParams.Clear();
 										sqlParams.Add(new SqlCeParameter(StringLookup.dgf(127592), viewDataFrom));
@@ -368,6 +370,7 @@ namespace BaseGui
 										}
 										resultSet2.Close();
 										resultSet2.Dispose();
+										columnText = readingText;
                                     }
 
                                     // fill down to last retrieved row point
