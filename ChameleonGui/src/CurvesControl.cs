@@ -167,7 +167,11 @@ namespace ChameleonGui
 
             // This is the inverse of the list layout: list index 5 maps to laser curve 4.
             CurrentCurve = lstBoxSelection - 1;     			//uP CURVE numbers are one less than the list box entries
+            int selection = lstBoxSelection;
             CurveNameChecker();
+            // A cancelled name dialog has already selected and sent the entry shown before.
+            if (lstBoxSelection != selection)
+                return;
 
             logger.iSerial.SendCommand("GDDCURVE=" + CurrentCurve);		// Change the curve numbers on the laser		
             Dispersion_curveTableControl.CurveNumber = CurrentCurve;		//Update the display on the GUI to the newly selection curve
@@ -252,10 +256,11 @@ namespace ChameleonGui
                         return;
                     }
                 }
-                else
+                else if (lstBoxCurves.SelectedItem.ToString().EndsWith("BLANK"))
                 {
-                    // A cancelled name dialog returns the list to the entry shown before, so a
-                    // BLANK curve is never left selected without a name.
+                    // A cancelled name dialog for a BLANK curve returns the list to the entry shown
+                    // before, so a BLANK curve is never left selected without a name. A cancelled
+                    // rename leaves the selection alone.
                     lstBoxCurves.SelectedIndex = prevLstBoxSelection;
                 }
             }
