@@ -349,10 +349,10 @@ namespace NorreVex
                     currentMax = (double)value;
                     updating = true;
                     Current_Max_numericUpDown.Value = value;
-                    updating = false;
                     // The setpoint's upper bound follows the maximum, so the spin box cannot go
-                    // past the current limit for this module.
+                    // past the current limit for this module. A setpoint it clamps is not sent.
                     Current_Setpoint_numericUpDown.Maximum = Current_Max_numericUpDown.Value;
+                    updating = false;
                 }
             }
         }
