@@ -514,8 +514,7 @@ namespace BaseGui
         public void ExtendMutexTimout(int newMutexTimeout, out int oldMutexTimeout, out int oldHeartbeat)
         {
             // -1 in both outputs means the mutex was not claimed and nothing changed; callers pass
-            // these to RestoreMutexTimeout, which then sees a larger current timeout only if one
-            // was set.
+            // these to RestoreMutexTimeout, which then leaves the timeout and heartbeat alone.
             oldMutexTimeout = -1;
             oldHeartbeat = -1;
             bool claimWorked = iSerial.GetMutex();
@@ -549,6 +548,7 @@ namespace BaseGui
 
         public void RestoreMutexTimeout(int oldMutexTimeout, int oldHeartbeat)
         {
+            if (oldMutexTimeout == -1) return;
             bool claimWorked = iSerial.GetMutex();
             if (!claimWorked) return;
             // Restore MutexTimeout and Heartbeat
@@ -559,8 +559,8 @@ namespace BaseGui
                 int newHeartbeat;
                 if (iSerial.GetParam("DC-HP", out newHeartbeat))
                 {
-                    // The heartbeat is only lowered back; a 0 or -1 old value would be sent as is,
-                    // so callers should pass what ExtendMutexTimout returned.
+                    // The heartbeat is only lowered back; a 0 old value would be sent as is, so
+                    // callers should pass what ExtendMutexTimout returned.
                     if (oldHeartbeat < newHeartbeat)
                     {
                         DebugText(NotificationDetails.Level.Maximum, "WaitMutexTimout() restoring Heartbeat " + newHeartbeat + " -> " + oldHeartbeat);
