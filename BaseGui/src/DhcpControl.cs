@@ -194,7 +194,7 @@ namespace BaseGui
                     param = "";
                 }
                 // DNS comes back as one field: "a,b" fills both boxes, and "a," fills DNS1 and
-                // clears DNS2. On write only DNS1 is sent under @B3@.
+                // clears DNS2. The write sends them back the same way under @B3@.
                 if (param.Contains(","))
                 {
                     string[] strArray = param.Split(new char[] { ',' });
@@ -517,7 +517,7 @@ namespace BaseGui
                 this.iSerial.SendCommand("@B0@" + this.staticGrpIp.Text);
                 this.iSerial.SendCommand("@B1@" + this.staticGrpSubnet.Text);
                 this.iSerial.SendCommand("@B2@" + this.staticGrpGateway.Text);
-                this.iSerial.SendCommand("@B3@" + this.staticGrpDns1.Text);
+                this.iSerial.SendCommand("@B3@" + this.staticGrpDns1.Text + ((this.staticGrpDns2.Text != "") ? ("," + this.staticGrpDns2.Text) : ""));
                 this.iSerial.SendCommand("@B4@" + this.staticGrpIpPort.Text);
                 // The mode command goes last, after the address values it relies on have been
                 // sent.
