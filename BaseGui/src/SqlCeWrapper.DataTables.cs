@@ -527,12 +527,11 @@ namespace BaseGui
                             cmd.ExecuteScalar();
                             cmd.CommandText = "RENAME TABLE " + tableNameCopy + " TO " + tableName;
                             cmd.ExecuteScalar();
-                            // Only @systemID and @paramID are bound here; the statement also names
-                            // @tableName.
                             cmd.CommandText = "INSERT INTO [dataTableCache] (systemID, paramID, databaseName) VALUES (@systemID, @paramID, @tableName)";
                             cmd.Parameters.Clear();
                             cmd.Parameters.Add("@systemID", systemID);
                             cmd.Parameters.Add("@paramID", paramID);
+                            cmd.Parameters.Add("@tableName", tableName);
                             cmd.ExecuteNonQuery();
                             // The deleted-row counter and the second cache id are reset only after
                             // every step has succeeded, just before commit; a failure rolls back
