@@ -252,7 +252,7 @@ namespace BaseGui {
 						// setter is read back, stepping down from Crc16 to Crc8 to Plain until one
 						// is accepted.
 						if(iSerial.GetParam("AFK", out echokey) && echokey == 0) {
-							serialPort.SendCommand("AFK1");
+							iSerial.SendCommand("AFK1");
 						
 							//set to autochecksum
 							if(iSerial == serialPort) {
