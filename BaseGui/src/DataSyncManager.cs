@@ -102,7 +102,7 @@ class DataSyncManager
                         // response, so only newer data is asked for.
                         if (startTime.Year > 1900)
                         {
-                            query += "&st=" + startTime.ToString() + "&pn=1";
+                            query += "&st=" + startTime.ToString((IFormatProvider)DateTimeFormatInfo.InvariantInfo) + "&pn=1";
                         }
 
                         // Marks when this request was sent. The 30-second timeout and the
