@@ -298,7 +298,12 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 		// date based on computer's locale
 		dateFormat = System.Globalization.DateTimeFormatInfo.CurrentInfo.ShortDatePattern;
 		dateFormat = dateFormat.Replace("yyyy", "yy");
-		if (dateFormat.Contains("yy"))
+		shortDateFormat = dateFormat;
+		if (dateFormat.StartsWith("yy"))
+		{
+			shortDateFormat = dateFormat.Substring(2).TrimStart(new char[] { '/', '-', ' ', '.' });
+		}
+		else if (dateFormat.Contains("yy"))
 		{
 			shortDateFormat = dateFormat.Remove(dateFormat.IndexOf("yy"));
 		}
@@ -766,7 +771,7 @@ public class TimeGraphControl : System.Windows.Forms.UserControl
 			// headers
 			for (i = 0; i < iCount; i++)
 			{
-				data += xLabel + "\t" + seriesList[i].description + "\t\t\t\t";
+				data += xLabel + "\t" + seriesList[i].description + "\t\t";
 				if (seriesList[i].data.Count > colMax) { colMax = seriesList[i].data.Count; }
 			}
 			data += "\r\n";
