@@ -188,7 +188,7 @@ namespace BaseGui
          {
             // A new connection may be a different device, so its rows and columns are discarded
             // before reloading.
-            dataTablePanel1.Items.Clear();
+            dataTablePanel1.ClearItems();
             dataTablePanel1.Columns.Clear();
             UpdateForm();
          }
