@@ -25,7 +25,7 @@ namespace BaseGui
 			InitializeComponent();
 			Font = baseGuiForm.Font;
 			this.baseGuiForm = baseGuiForm;
-			queryButton.Text = "Query cloud";
+			downloadSelectedButton.Text = "Query cloud";
 			listLoading = true;
 			downloadSelectedButton.Enabled = false;
 			spinnerControl1.Visible = true;
@@ -69,7 +69,7 @@ namespace BaseGui
 			{
 				spinnerControl1.Visible = true;
 				downloadSelectedButton.Enabled = false;
-				queryButton.Text = "Querying...";
+				downloadSelectedButton.Text = "Querying...";
 				// The date is converted to UTC and formatted like "5-Mar-24 2:07:09 PM".
 				var queryString = "admin=exampleadmin&ProductID=" + ((int)baseGuiForm.dataLogger.productID).ToString() + "&SerialNumber=" + baseGuiForm.dataLogger.serialNumber + "&ServerTime=" + dateTimePicker.Value.ToUniversalTime().ToString("d-MMM-yy h:mm:ss tt") + "&action=QueryConfiguration";
 				webServiceForm.SendQuery(queryString);
@@ -140,7 +140,7 @@ namespace BaseGui
 			{
 				spinnerControl1.Visible = false;
 				downloadSelectedButton.Enabled = true;
-				queryButton.Text = "Query cloud";
+				downloadSelectedButton.Text = "Query cloud";
 				//Error on querying (server offline..)
 				if (wsResponse.rows >= 1 && wsResponse.columns >= 2 && wsResponse.data[0, 0] == "< ERROR")
 				{
