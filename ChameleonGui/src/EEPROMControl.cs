@@ -1970,7 +1970,7 @@ namespace ChameleonGui
             subSection.Clear();
             for (int i = calTabStart; i < calTabStart + pts; i++)
             {
-                if (calTabStart != -1 && i < FileParms.Count)
+                if (calTabStart != 0 && i < FileParms.Count)
                     subSection.Add(FileParms[i]);
                 else
                     subSection.Add("");
@@ -1985,7 +1985,7 @@ namespace ChameleonGui
 
             for (int k = preCompTabStart; k < preCompTabStart + PreCompTableSize; k++)
             {
-                if (preCompTabStart != -1 && k < FileParms.Count)
+                if (preCompTabStart != 0 && k < FileParms.Count)
                 {
                     // Removes the trailing tab SaveAs adds to each precomp line. Otherwise Split
                     // would produce a seventh, empty field.
