@@ -474,11 +474,17 @@ namespace TaliskerGui
   
     public  void StopThread()
     {
-      // Only the flag is cleared, and the loop exits after finishing its current cycle.
+      // The loop exits after finishing its current cycle.
       threadRunning = false;
       
       // wait for final thread read to finish, otherwise sockets closed these
       // instances are still in the thread and want to update screen.
+      // Messages are pumped meanwhile, as the loop's last Invoke needs the UI thread.
+      while (!threadStopped)
+      {
+        Application.DoEvents();
+        Thread.Sleep(10);
+      }
       
       littleclock          =  new System.Windows.Forms.Timer();
       littleclock.Interval =  refreshRate + 1000;
