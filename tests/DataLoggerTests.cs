@@ -80,6 +80,18 @@ namespace Tests
         }
 
         [Fact]
+        public void LongJobExtendsTheMutexTimeoutAndRestoresIt()
+        {
+            int before = logger.iSerial.MutexTimeout, oldTimeout, oldHeartbeat;
+            logger.ExtendMutexTimout(before + 30000, out oldTimeout, out oldHeartbeat);
+            Assert.Equal(before + 30000, logger.iSerial.MutexTimeout);
+            logger.RestoreMutexTimeout(oldTimeout, oldHeartbeat);
+            Assert.Equal(before, logger.iSerial.MutexTimeout);
+            logger.RestoreMutexTimeout(-1, -1);     // what ExtendMutexTimout gives when it cannot claim the link
+            Assert.Equal(before, logger.iSerial.MutexTimeout);
+        }
+
+        [Fact]
         public void LaserAccessLevelIsReadFromTheLaser()
         {
             string reply;

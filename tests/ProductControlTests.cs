@@ -3,11 +3,13 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using BaseGui;
 using HarmonicsGui;
 using NorreVex;
 using PtarmiganGui;
+using TaliskerGui;
 using Xunit;
 
 namespace Tests
@@ -234,6 +236,8 @@ namespace Tests
                 Assert.Equal(1, switches);
                 laser.Take();
                 control.LightLoopSetpoint = 2m;
+                control.CurrentSetpoint = 400m;
+                control.CurrentMax = 200m;      // a lower maximum clamps the setpoint on screen only
                 Assert.Empty(laser.Take());
                 Bench.Find<NumericUpDown>(control, "LightLoop_Setpoint_numericUpDown").Value = 1.25m;
                 laser.AssertSent("LLSP:3=", 1.25m);
@@ -267,6 +271,63 @@ namespace Tests
                 mode.SelectedIndex = 1;         // LightLoop (index 0, CurrentLoop, goes as 1)
                 Bench.Raise(mode, "OnSelectionChangeCommitted");
                 Assert.Equal(new[] { "MODE:1=2" }, laser.Take());
+            }
+        }
+    }
+
+    /// <summary>TaliskerGui's top panel (TopPanelControl): its polling loop on the logger's link.</summary>
+    [Collection("Serial ports")]
+    public class TopPanelControlTests : IClassFixture<TaliskerHarmonicsLaser>
+    {
+        readonly TaliskerHarmonicsLaser laser;
+        public TopPanelControlTests(TaliskerHarmonicsLaser laser) { this.laser = laser; }
+
+        [Fact]
+        public void PanelPollsTheLaserUntilStopReturns()
+        {
+            TopPanelControl panel = new TopPanelControl();
+            using (Bench.Host(panel))
+            {
+                laser.Logger.logThreadRunning = true;
+                laser.Take();
+                panel.StartThread(laser.Logger);
+                List<string> polled = new List<string>();
+                for (int i = 0; i < 500 && !polled.Contains("?ATT"); i++, Thread.Sleep(10))
+                {
+                    Application.DoEvents();
+                    polled.AddRange(laser.Take());
+                }
+                Assert.Equal(new[] { "?ENERGYE", "?PPDOUT", "?RR", "?EXTRR", "?AOMMODE", "?STATE", "?seedf", "?HARM:MODE", "?ATT" }, polled);
+                panel.StopThread();
+                Assert.True(panel.threadStopped);   // the caller may close the link now
+                laser.Logger.logThreadRunning = false;
+            }
+        }
+    }
+
+    /// <summary>The settings dialog's IP tab (DhcpControl), on the logger's link as SettingsForm hands it on.</summary>
+    [Collection("Serial ports")]
+    public class DhcpControlTests : IClassFixture<GrouseLaser>
+    {
+        readonly GrouseLaser laser;
+        public DhcpControlTests(GrouseLaser laser) { this.laser = laser; }
+
+        [Fact]
+        public void StaticAddressGoesOutWithBothDnsServers()
+        {
+            DhcpControl control = new DhcpControl { iSerial = laser.Logger.iSerial };
+            using (Bench.Host(control))
+            {
+                Bench.Find<TextBox>(control, "staticGrpIp").Text = "127.0.0.5";     // on this machine's loopback network
+                Bench.Find<TextBox>(control, "staticGrpSubnet").Text = "255.0.0.0";
+                Bench.Find<TextBox>(control, "staticGrpDns1").Text = "127.0.0.1";
+                Bench.Find<TextBox>(control, "staticGrpDns2").Text = "127.0.0.2";
+                laser.Take();
+                bool reconnect;
+                string address;
+                Assert.True(control.Apply(out reconnect, out address));
+                Assert.Contains("@B3@127.0.0.1,127.0.0.2", laser.Take());
+                Assert.Equal("127.0.0.5", address);
             }
         }
     }
