@@ -13,7 +13,7 @@ namespace Tests
 {
     /// <summary>
     /// A laser on a pty pair holding dispersion curves: point p of curve c is 800 + 10p nm with
-    /// GDD 1000 + 100p + c (curves 7 and 8 are out of order); curve 2 is the active one. (The laser stand-in cannot answer the rows'
+    /// GDD 1000 + 100p + c (curves 7 and 8 are out of order); curve 2 is the active one and curve 9 is BLANK. (The laser stand-in cannot answer the rows'
     /// "?CURVEPT:c=p": it keeps a set NAME:n=value under NAME:n.) Every line it gets is kept.
     /// </summary>
     public sealed class CurveLaser : IDisposable
@@ -47,6 +47,7 @@ namespace Tests
                     return (p == 5 ? 840 : 800 + 10 * p) + " " + (1008 + 100 * p);
                 return (800 + 10 * p) + " " + (1000 + 100 * p + c);
             }
+            if (line == "?CURVEN:9") return "BLANK";
             if (line.StartsWith("?CURVEN:")) return "CURVE" + line.Substring(8);
             if (line.StartsWith("?GDDMAX:")) return "50000";
             switch (line)
@@ -170,6 +171,42 @@ namespace Tests
             Assert.False(table.ReOrderRows(1));
             Assert.Equal(before, table.x_axis);
             table.Dispose();
+        }
+
+        [Fact]
+        public void CancelledNameDialogLeavesListAndLaserOnTheSameCurve()
+        {
+            CurvesControl curves = new CurvesControl { logger = laser.Logger };
+            ListBox list = (ListBox)curves.Controls.Find("lstBoxCurves", true)[0];
+            Button rename = (Button)curves.Controls.Find("btnNewCurve", true)[0];
+            // Cancels the modal curve name dialog as soon as it is open.
+            using (System.Windows.Forms.Timer cancel = new System.Windows.Forms.Timer { Interval = 100 })
+            using (Form form = new Form())
+            {
+                cancel.Tick += (s, e) =>
+                {
+                    foreach (Form open in Application.OpenForms.OfType<CurveNameForm>().ToArray())
+                        open.DialogResult = DialogResult.Cancel;
+                };
+                form.Controls.Add(curves);
+                form.Show();
+                cancel.Start();
+                string line;
+
+                // A cancelled rename keeps curve 4 selected and on the laser.
+                list.SelectedIndex = 5;
+                while (laser.Received.TryDequeue(out line)) { }
+                rename.PerformClick();
+                Assert.Equal(5, list.SelectedIndex);
+                Assert.DoesNotContain(laser.Received, l => l.StartsWith("GDDCURVE="));
+
+                // From MANUAL, a cancelled name for BLANK curve 9 goes back to MANUAL, list and laser.
+                list.SelectedIndex = 0;
+                while (laser.Received.TryDequeue(out line)) { }
+                list.SelectedIndex = 10;
+                Assert.Equal(0, list.SelectedIndex);
+                Assert.Equal("GDDCURVE=MANUAL", laser.Received.Last(l => l.StartsWith("GDDCURVE=")));
+            }
         }
     }
 }
