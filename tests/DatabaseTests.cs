@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SqlServerCe;
 using System.IO;
 using System.Reflection;
@@ -79,6 +80,35 @@ namespace Tests
             DateTime t;
             Assert.False(db.GetAzureSyncTime(5, out t));
             Assert.Equal(1900, t.Year);
+        }
+
+        [Fact]
+        public void CompactingAParametersOwnTableAfterAThousandDeletesRebuildsIt()
+        {
+            // The table is registered as Open registers stored tables (LoadTableDefinitions):
+            // EnsureDataTable, the public route, casts the null scalar of its INSERT and throws.
+            db.ExecuteNonQuery(new SqlCeCommand("CREATE TABLE [D4_P2] ([timeStamp] DATETIME NOT NULL PRIMARY KEY, data REAL, textID INTEGER)"));
+            db.ExecuteNonQuery(new SqlCeCommand("INSERT INTO DataTables (ProductID, InfoStringID, ParamID) VALUES (4, 2, 0)"));
+            typeof(SqlCeWrapper).GetMethod("LoadTableDefinitions", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(db, null);
+            DateTime t = new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            using (SqlCeTransaction writes = db.BeginTransaction())   // one commit, not 1100
+            {
+                for (int i = 1; i <= 1100; i++)
+                    db.WriteData(4, 2, t.AddSeconds(i), i);
+                writes.Commit();
+            }
+
+            // The purge's steps: count, delete that many, compact (DataLogger.PurgeAndSync).
+            int old = db.CountData(4, 2, "WHERE [timeStamp] <= @time", new List<SqlCeParameter> { new SqlCeParameter("@time", t.AddSeconds(1050)) });
+            db.DeleteData(4, 2, "[timeStamp] <= @time", new List<SqlCeParameter> { new SqlCeParameter("@time", t.AddSeconds(1050)) }, old);
+            Assert.Equal(1050, db.DeletedRows(4, 2));
+            db.CompactDataTable(4, 2);
+            Assert.Equal(0, db.DeletedRows(4, 2));
+            Assert.Equal(50, db.CountData(4, 2, "", null));
+            SqlCeResultSet rs = db.ReadData(4, 2, "ORDER BY [timeStamp]", null);
+            Assert.True(rs.Read());
+            Assert.Equal(1051f, rs.GetFloat(1));
+            rs.Close();
         }
 
         [Fact]
