@@ -1,11 +1,16 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Drawing.Imaging;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BaseGui;
+using ChameleonGui;
+using DraveLia;
 using HarmonicsGui;
 using NorreVex;
 using PtarmiganGui;
@@ -328,6 +333,76 @@ namespace Tests
                 Assert.True(control.Apply(out reconnect, out address));
                 Assert.Contains("@B3@127.0.0.1,127.0.0.2", laser.Take());
                 Assert.Equal("127.0.0.5", address);
+            }
+        }
+    }
+
+    /// <summary>ChameleonGui's EEPROM tab (EEPROMControl), on the logger its Load takes from EEPROMControl.log.</summary>
+    [Collection("Serial ports")]
+    public class EEPROMControlTests : IClassFixture<GrouseLaser>
+    {
+        readonly GrouseLaser laser;
+        public EEPROMControlTests(GrouseLaser laser) { this.laser = laser; }
+
+        [Fact]
+        public void FileWithoutTheTableHeadersFillsNoTableRowsFromItsStart()
+        {
+            string file = Path.GetTempFileName();
+            // A saved file's first lines, cut before the calibration and precomp headers.
+            File.WriteAllLines(file, new[] { "Eprom data from Chameleon 0 saved on today", "Tuning points\t3", "", "" });
+            EEPROMControl.log = laser.Logger;
+            EEPROMControl control = new EEPROMControl { ChameleonSubModel = 1 };   // a Vision: 10 precomp rows
+            using (Bench.Host(control))     // Load reads the tables from the laser
+            {
+                EventHandler pick = null;   // the user picks the file in the Open dialog
+                pick = (s, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Open");
+                    if (dialog == null) return;
+                    Application.Idle -= pick;
+                    dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                    dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                };
+                Application.Idle += pick;
+                Bench.Find<Button>(control, "Open_button").PerformClick();
+                File.Delete(file);
+                Assert.Equal("3", Bench.Find<ListView>(control, "MainParamView").Items.Cast<ListViewItem>().Single(r => r.Text == "Tuning points").SubItems[1].Text);
+                Assert.Empty(Bench.Find<ListView>(control, "CalibrationParamView").Items);
+                ListView precomp = Bench.Find<ListView>(control, "PreCompView");
+                Assert.Equal(10, precomp.Items.Count);
+                Assert.All(precomp.Items.Cast<ListViewItem>(), r => Assert.Equal("", r.SubItems[1].Text));
+            }
+        }
+    }
+
+    /// <summary>DraveLia's time graph (TimeGraphControl), as the logger's graph windows draw it.</summary>
+    [Collection("Serial ports")]    // run beside the other WinForms tests, it stalls CurveTableTests' message loop under Mono
+    public class TimeGraphControlTests
+    {
+        [Fact]
+        public void YearFirstDatePatternGivesMonthAndDayTickLabels()
+        {
+            CultureInfo before = Thread.CurrentThread.CurrentCulture;
+            CultureInfo yearFirst = CultureInfo.GetCultureInfo("sv-SE"), monthFirst = (CultureInfo)yearFirst.Clone();
+            monthFirst.DateTimeFormat.ShortDatePattern = "MM-dd-yyyy";
+            Func<CultureInfo, byte[]> draw = culture =>
+            {
+                Thread.CurrentThread.CurrentCulture = culture;      // the graph takes its date pattern when made
+                TimeGraphControl graph = new TimeGraphControl();
+                graph.SetArea(new DateTime(2003, 3, 3, 9, 0, 0), new DateTime(2003, 3, 3, 15, 0, 0));
+                MemoryStream image = new MemoryStream();
+                graph.ToStream(image, 600, 300, ImageFormat.Bmp);
+                return image.ToArray();
+            };
+            try
+            {
+                // On 3 March 2003 "yy-MM-dd" and "MM-dd-yy" both write the last tick's full date as 03-03-03,
+                // so the two graphs match only if the other ticks show month and day alike.
+                Assert.Equal(draw(monthFirst), draw(yearFirst));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = before;
             }
         }
     }
